@@ -66,7 +66,7 @@ public class Analytics : MonoBehaviour {
     /// Adds tracking_id to the caller's dictionary, so passing the same dictionary twice throws on
     /// the duplicate key. Null gets a new dictionary.
     /// </summary>
-    public static void TrackAction (string actionName, Dictionary<string, object> data) {
+    public static void TrackAction (string actionName, Dictionary<string, object> data = null) {
         if (data==null) {
             data = new Dictionary<string, object>();
         }

@@ -48,6 +48,7 @@ public class AndroidPlatformCheck {
         pre_4,
         pre_5,
         post_5,
-        notandroid
+        notandroid,
+        IOS
     }
 }

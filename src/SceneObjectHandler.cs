@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using XmlEvents;
 
 /// <summary>
 /// Tracks the objects spawned in the scene and the current and previous selection.

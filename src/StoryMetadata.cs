@@ -1,5 +1,4 @@
 using UnityEngine;
-using EasyMediaPlayer;
 using System;
 
 /// <summary>

@@ -190,7 +190,7 @@ public class UI_AssetAddButton : UI_ListedButton, IPointerDownHandler, IPointerE
 				SpawnPrefab(m_draggable.transform.position);
 			}
 			Singleton<UI_GameScreenHandler>.Instance.m_bottomBarHandler.CheckNewSceneButtonValidity();
-			Singleton<UI_GameScreenHandler>.Instance.m_bottomBarHandler.SetBinAnim(anim: false);
+			Singleton<UI_GameScreenHandler>.Instance.m_bottomBarHandler.SetBinAnim(false);
 			UnityEngine.Object.Destroy(m_draggable);
 			m_draggable = null;
 			GetComponent<ButtonEX>().Play();

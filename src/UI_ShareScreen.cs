@@ -86,7 +86,7 @@ public class UI_ShareScreen : UI_SwitchableScreen
 			OpenMystories (true);
 		}
 
-		if (Singleton<UI_GameScreenHandler>.Instance.m_type == UI_GameScreenHandler.LoadType.newPlay) {
+		if (Singleton<UI_GameScreenHandler>.Instance.m_type == UI_GameScreenHandler.LoadType.newGame) {
 			OpenHomeScreen (true);
 		}
 
@@ -104,7 +104,7 @@ public class UI_ShareScreen : UI_SwitchableScreen
             m_screen.GoToScreen(Singleton<UI_GameScreenHandler>.Instance.m_myStoriesPanel);
 		}
 
-		if (Singleton<UI_GameScreenHandler>.Instance.m_type == UI_GameScreenHandler.LoadType.newPlay) {
+		if (Singleton<UI_GameScreenHandler>.Instance.m_type == UI_GameScreenHandler.LoadType.newGame) {
             m_screen.GoToScreen(Singleton<UI_GameScreenHandler>.Instance.m_homePanel);
 		}
 

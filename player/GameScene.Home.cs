@@ -1,0 +1,33 @@
+// The home screen, its popups and the buy panel, and the terms popup of the first launch.
+using UnityEngine;
+
+public partial class GameScene
+{
+    public UI_SwitchableScreen TooManyStories;
+
+    partial void BuildHome()
+    {
+        var home = Home.gameObject;
+        Home.m_screenHandler = Game;
+        Home.regional = Regional;
+        Btn("NewStoryButton", home, Home.NewGame);
+        Btn("LoadButton", home, Home.LoadGame);
+        Btn("MyStoriesButton", home, () => Home.GoToScreen(MyStories.gameObject));
+        Btn("SettingsButton", home, () => Home.GoToScreen(HomeSettings.gameObject));
+        Home.m_toyButton = Btn("ToyButton", home, Home.ShopButton).gameObject;
+
+        TooManyStories = Screen<UI_SwitchableScreen>("TooManyStoriesPopup", false, home);
+        Btn("TooManyStoriesClose", TooManyStories.gameObject, TooManyStories.Close);
+        Home.m_tooManyStories = TooManyStories;
+
+        var link = BuyPanel.gameObject.AddComponent<UI_WebLink>();
+        link.m_firesOnOpen = true;
+        link.m_autoReturnScreen = home;
+        Home.m_buyPanel = BuyPanel.gameObject;
+
+        var terms = TermsPopup.gameObject.AddComponent<UI_TermsPopup>();
+        terms.m_terms = Btn("TermsButton", TermsPopup.gameObject);
+        terms.m_privacy = Btn("PrivacyButton", TermsPopup.gameObject);
+        Btn("AcceptTermsButton", TermsPopup.gameObject, () => { terms.SetPrefs(); TermsPopup.Close(); });
+    }
+}

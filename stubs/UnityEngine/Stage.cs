@@ -1,0 +1,245 @@
+// Stands in for the engine's stage: Input, Screen, Camera, Physics with box colliders, textures, sprites, renderers, particles.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+namespace UnityEngine {
+
+public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
+public struct Touch {
+    public Vector2 position;
+    public TouchPhase phase;
+}
+
+public static class Input {
+    class Finger { public int id; public Vector2 pos, last; public bool began, ended; }
+    static readonly List<Finger> fingers = new List<Finger>();
+    static bool button, buttonBefore;
+    static Vector3 mouse;
+
+    public static Vector3 mousePosition => mouse;
+    public static bool GetMouseButton(int b) => b == 0 && button;
+    public static bool GetMouseButtonDown(int b) => b == 0 && button && !buttonBefore;
+    public static bool GetMouseButtonUp(int b) => b == 0 && !button && buttonBefore;
+    public static int touchCount => fingers.Count;
+    public static Touch GetTouch(int i) {
+        Finger f = fingers[i];
+        TouchPhase p = f.ended ? TouchPhase.Ended : f.began ? TouchPhase.Began : f.pos != f.last ? TouchPhase.Moved : TouchPhase.Stationary;
+        return new Touch { position = f.pos, phase = p };
+    }
+    public static Touch[] touches { get { var t = new Touch[fingers.Count]; for (int i = 0; i < t.Length; i++) t[i] = GetTouch(i); return t; } }
+
+    // host-side: the mouse (left button) at a screen point; presses and releases show as Down/Up for one frame.
+    public static void SetMouse(Vector3 position, bool down) { mouse = new Vector3(position.x, position.y, 0); button = down; }
+    // host-side: a finger on the screen (pressed, or moved while down); the first finger also drives the mouse, as on a phone.
+    public static void SetTouch(Vector2 position, int finger = 0) {
+        Finger f = fingers.Find(x => x.id == finger);
+        if (f == null || f.ended) { fingers.Remove(f); f = new Finger { id = finger, last = position, began = true }; fingers.Add(f); }
+        f.pos = position;
+        if (fingers[0] == f) SetMouse(position, true);
+    }
+    // host-side: the finger leaves the screen; it reports Ended for one frame.
+    public static void Lift(int finger = 0) {
+        Finger f = fingers.Find(x => x.id == finger);
+        if (f == null) return;
+        f.ended = true;
+        if (fingers[0] == f) SetMouse(mouse, false);
+    }
+    // host-side: called by the frame loop at the end of each frame.
+    public static void EndFrame() {
+        buttonBefore = button;
+        fingers.RemoveAll(f => f.ended);
+        foreach (Finger f in fingers) { f.began = false; f.last = f.pos; }
+    }
+    static Input() { Host.OnReset += () => { fingers.Clear(); button = buttonBefore = false; mouse = Vector3.zero; }; }
+}
+
+public struct Resolution { public int width, height; }
+
+public static class Screen {
+    static int nativeW = 1920, nativeH = 1080;
+    static Screen() { Host.OnReset += () => SetSize(1920, 1080); }
+    public static int width { get; private set; } = 1920;
+    public static int height { get; private set; } = 1080;
+    public static Resolution currentResolution => new Resolution { width = nativeW, height = nativeH };
+    public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; }
+    // host-side: the device's display size (also the current size).
+    public static void SetSize(int w, int h) { nativeW = width = w; nativeH = height = h; }
+}
+
+// Orthographic only (the stand-in has no perspective): the view is 2*orthographicSize high, aspect times as wide, looking along the transform's forward.
+public class Camera : Behaviour {
+    public float orthographicSize = 5, nearClipPlane = 0.3f;
+    public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0);
+    public RenderTexture targetTexture;
+
+    // The enabled camera on an active object named "MainCamera" or "Main Camera"; else the first enabled camera.
+    public static Camera main {
+        get {
+            Camera first = null;
+            foreach (Camera c in FindObjectsOfType<Camera>()) {
+                if (!c.enabled || !c.gameObject.activeInHierarchy) continue;
+                if (c.gameObject.name == "MainCamera" || c.gameObject.name == "Main Camera") return c;
+                first ??= c;
+            }
+            return first;
+        }
+    }
+    public int pixelWidth => targetTexture != null ? targetTexture.width : Screen.width;
+    public int pixelHeight => targetTexture != null ? targetTexture.height : Screen.height;
+    public float aspect => (float)pixelWidth / pixelHeight;
+
+    public Ray ScreenPointToRay(Vector3 p) {
+        Quaternion r = transform.rotation;
+        return new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, nearClipPlane)), r * Vector3.forward);
+    }
+    public Vector3 ScreenToWorldPoint(Vector3 p) {
+        float sx = (p.x / pixelWidth * 2 - 1) * orthographicSize * aspect, sy = (p.y / pixelHeight * 2 - 1) * orthographicSize;
+        return transform.position + transform.rotation * new Vector3(sx, sy, p.z);
+    }
+    public Vector3 WorldToScreenPoint(Vector3 w) {
+        Vector3 l = Quaternion.Inverse(transform.rotation) * (w - transform.position);
+        return new Vector3((l.x / (orthographicSize * aspect) + 1) / 2 * pixelWidth, (l.y / orthographicSize + 1) / 2 * pixelHeight, l.z);
+    }
+    // Nothing is drawn but the background: the target texture is filled with backgroundColor.
+    public void Render() { if (targetTexture != null) targetTexture.fill = backgroundColor; }
+}
+
+public class Collider : Component {
+    public bool enabled = true;
+    internal virtual bool Cast(Ray ray, out float distance) { distance = 0; return false; }
+}
+
+// Axis-aligned in world space: the transform's position plus center, size scaled by the lossy scale; rotation is ignored.
+public class BoxCollider : Collider {
+    public Vector3 center = Vector3.zero, size = Vector3.one;
+    internal override bool Cast(Ray ray, out float distance) {
+        Vector3 s = transform.lossyScale, c = transform.position + Vector3.Scale(center, s);
+        Vector3 half = new Vector3(MathF.Abs(size.x * s.x), MathF.Abs(size.y * s.y), MathF.Abs(size.z * s.z)) / 2;
+        float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
+        distance = 0;
+        for (int i = 0; i < 3; i++) {
+            float o = i == 0 ? ray.origin.x : i == 1 ? ray.origin.y : ray.origin.z;
+            float d = i == 0 ? ray.direction.x : i == 1 ? ray.direction.y : ray.direction.z;
+            float lo = (i == 0 ? c.x : i == 1 ? c.y : c.z) - (i == 0 ? half.x : i == 1 ? half.y : half.z);
+            float hi = lo + 2 * (i == 0 ? half.x : i == 1 ? half.y : half.z);
+            if (MathF.Abs(d) < 1e-9f) { if (o < lo || o > hi) return false; continue; }
+            float t1 = (lo - o) / d, t2 = (hi - o) / d;
+            tmin = MathF.Max(tmin, MathF.Min(t1, t2)); tmax = MathF.Min(tmax, MathF.Max(t1, t2));
+        }
+        if (tmin > tmax || tmin < 0) return false; // a ray starting inside a box does not hit it
+        distance = tmin;
+        return true;
+    }
+}
+
+public static class Physics {
+    // Nearest enabled collider on an active object along the ray.
+    public static bool Raycast(Ray ray, out RaycastHit hit) {
+        hit = default;
+        bool found = false;
+        foreach (Collider c in Object.FindObjectsOfType<Collider>()) {
+            if (!c.enabled || !c.gameObject.activeInHierarchy || !c.Cast(ray, out float d)) continue;
+            if (found && d >= hit.distance) continue;
+            hit = new RaycastHit { point = ray.GetPoint(d), distance = d, collider = c };
+            found = true;
+        }
+        return found;
+    }
+}
+
+public enum TextureFormat { ARGB32 }
+public enum RenderTextureFormat { ARGB32, Default }
+
+public class Texture : Object {
+    public int width { get; protected set; }
+    public int height { get; protected set; }
+}
+
+public class Texture2D : Texture {
+    byte[] rgba; // lazily allocated, 4 bytes a pixel, bottom row first
+    public Texture2D(int width, int height) { this.width = width; this.height = height; }
+    public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
+    // Copies from RenderTexture.active (its rendered colour; black for the screen or an unrendered texture).
+    public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true) {
+        Color c = RenderTexture.active?.fill ?? Color.black;
+        rgba ??= new byte[width * height * 4];
+        byte[] px = { B(c.r), B(c.g), B(c.b), B(c.a) };
+        for (int y = destY; y < Math.Min(height, destY + (int)source.height); y++)
+            for (int x = destX; x < Math.Min(width, destX + (int)source.width); x++)
+                Buffer.BlockCopy(px, 0, rgba, (y * width + x) * 4, 4);
+    }
+    static byte B(float f) => (byte)MathF.Round(Mathf.Clamp01(f) * 255);
+    public void Apply() { }
+    // A real PNG (8-bit RGBA) of the texture's pixels.
+    public byte[] EncodeToPNG() {
+        var raw = new MemoryStream();
+        using (var z = new ZLibStream(raw, CompressionLevel.Fastest, true))
+            for (int y = height - 1; y >= 0; y--) {
+                z.WriteByte(0);
+                if (rgba != null) z.Write(rgba, y * width * 4, width * 4); else z.Write(new byte[width * 4]);
+            }
+        var png = new MemoryStream();
+        png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
+        var ihdr = new byte[13];
+        BE(ihdr, 0, (uint)width); BE(ihdr, 4, (uint)height); ihdr[8] = 8; ihdr[9] = 6;
+        Chunk(png, "IHDR", ihdr); Chunk(png, "IDAT", raw.ToArray()); Chunk(png, "IEND", Array.Empty<byte>());
+        return png.ToArray();
+    }
+    static void BE(byte[] b, int at, uint v) { b[at] = (byte)(v >> 24); b[at + 1] = (byte)(v >> 16); b[at + 2] = (byte)(v >> 8); b[at + 3] = (byte)v; }
+    static void Chunk(Stream s, string type, byte[] data) {
+        var b = new byte[data.Length + 12];
+        BE(b, 0, (uint)data.Length);
+        for (int i = 0; i < 4; i++) b[4 + i] = (byte)type[i];
+        data.CopyTo(b, 8);
+        uint crc = 0xFFFFFFFF;
+        for (int i = 4; i < 8 + data.Length; i++) {
+            crc ^= b[i];
+            for (int k = 0; k < 8; k++) crc = (crc >> 1) ^ (0xEDB88320 & (0 - (crc & 1)));
+        }
+        BE(b, 8 + data.Length, ~crc);
+        s.Write(b);
+    }
+}
+
+public class RenderTexture : Texture {
+    public static RenderTexture active;
+    static RenderTexture() { Host.OnReset += () => active = null; }
+    public bool useMipMap;
+    public int antiAliasing = 1;
+    internal Color? fill; // what the last Camera.Render drew
+    public RenderTexture(int width, int height, int depth, RenderTextureFormat format = RenderTextureFormat.Default) {
+        this.width = width; this.height = height;
+    }
+}
+
+// A blank placeholder image (only its name is used).
+public class Sprite : Object { }
+
+public class MaterialPropertyBlock {
+    internal Dictionary<string, object> values = new Dictionary<string, object>();
+    public void SetFloat(string name, float value) { values[name] = value; }
+    public void SetColor(string name, Color value) { values[name] = value; }
+    public float GetFloat(string name) => values.TryGetValue(name, out object v) && v is float f ? f : 0;
+    public Color GetColor(string name) => values.TryGetValue(name, out object v) && v is Color c ? c : default;
+}
+
+public class Renderer : Component {
+    public bool enabled = true;
+    Dictionary<string, object> block = new Dictionary<string, object>();
+    public void GetPropertyBlock(MaterialPropertyBlock p) { p.values = new Dictionary<string, object>(block); }
+    public void SetPropertyBlock(MaterialPropertyBlock p) { block = new Dictionary<string, object>(p.values); }
+}
+
+public class SpriteRenderer : Renderer {
+    public Sprite sprite;
+    public Color color = Color.white;
+}
+
+// State only: nothing is simulated.
+public class ParticleSystem : Component {
+    public bool isPlaying { get; private set; }
+    public void Play() { isPlaying = true; }
+}
+}
