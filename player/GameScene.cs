@@ -29,23 +29,31 @@ public partial class GameScene
         Host.BeginLoad();
         var scene = new GameScene();
         scene.BuildCore();
+        scene.BuildOnline();
+        scene.BuildAssets();
         scene.BuildHome();
         scene.BuildGame();
         scene.BuildStories();
+        scene.BuildAgeGate();
         scene.BuildShare();
         scene.BuildSettings();
         scene.BuildTutorials();
+        scene.BuildMisc();
         Host.EndLoad();
         return scene;
     }
 
     // Each screen's insides, in the partial files; a part that is not there is left out.
+    partial void BuildOnline();
+    partial void BuildAssets();
     partial void BuildHome();
     partial void BuildGame();
     partial void BuildStories();
+    partial void BuildAgeGate();
     partial void BuildShare();
     partial void BuildSettings();
     partial void BuildTutorials();
+    partial void BuildMisc();
 
     /// <summary>Builds the scene and runs it until the start-up routine has finished.</summary>
     public static GameScene Start()

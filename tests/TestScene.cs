@@ -34,6 +34,19 @@ public static class TestScene
         return GameScene.Start();
     }
 
+    /// <summary>Runs player commands, each followed by a frame as the player does; returns what they printed.</summary>
+    public static string Do(params string[] lines)
+    {
+        var output = new StringWriter();
+        var commands = new Commands(output);
+        foreach (var line in lines)
+        {
+            commands.Run(line);
+            Host.Step();
+        }
+        return output.ToString();
+    }
+
     /// <summary>A later launch on the same phone: the scene is torn down and built again.</summary>
     public static GameScene Relaunch()
     {
