@@ -31,7 +31,7 @@ public class Commands
             case "press": Report(UIInput.Press(Find(name)), name); break;
             case "enter": Report(UIInput.Enter(Find(name)), name); break;
             case "exit": Report(UIInput.Exit(Find(name)), name); break;
-            case "type": Report(UIInput.Type(Find(name), string.Join(' ', words.Skip(2))), name); break;
+            case "type": Report(UIInput.Type(Find(name), Typed(line)), name); break;
             case "scroll": Report(UIInput.Scroll(Find(name), new Vector2(Number(words[2]), Number(words[3]))), name); break;
             case "down": Input.SetMouse(Point(words), true); break;
             case "move": Input.SetMouse(Point(words), Input.GetMouseButton(0)); break;
@@ -39,19 +39,33 @@ public class Commands
             case "touch": Input.SetTouch(Point(words)); break;
             case "lift": Input.Lift(); break;
             case "wait": Host.Run(Number(name)); break;
+            case "pause": case "resume": Host.ApplicationPause(words[0] == "pause"); break;
             case "look": Look(); break;
             default: m_out.WriteLine("unknown command: " + words[0]); break;
         }
         return true;
     }
 
+    // What follows "type NAME " as it was typed, spaces kept.
+    static string Typed(string line)
+    {
+        string rest = line.TrimStart().Substring(4).TrimStart();
+        int cut = rest.IndexOf(' ');
+        return cut < 0 ? "" : rest.Substring(cut + 1);
+    }
+
     static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
     static Vector3 Point(string[] words) => new Vector3(Number(words[1]), Number(words[2]), 0);
 
-    /// <summary>The active object so named, the newest if there are several.</summary>
-    public static GameObject Find(string name) =>
-        UnityEngine.Object.FindObjectsOfType<Transform>().LastOrDefault(t => t.gameObject.name == name)?.gameObject;
+    /// <summary>The active object so named, the newest if there are several; NAME#N is the N-th so named (oldest first).</summary>
+    public static GameObject Find(string name)
+    {
+        string[] parts = (name ?? "").Split('#');
+        var found = UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.gameObject.name == parts[0]).ToList();
+        int n = parts.Length > 1 ? int.Parse(parts[1]) - 1 : found.Count - 1;
+        return n >= 0 && n < found.Count ? found[n].gameObject : null;
+    }
 
     void Report(bool done, string name)
     {
@@ -66,10 +80,29 @@ public class Commands
         {
             m_out.WriteLine("[" + screen.gameObject.name + "]");
             foreach (var text in screen.GetComponentsInChildren<Text>())
-                if (!string.IsNullOrEmpty(text.text) && text.GetComponentInParent<Button>() == null)
+                if (text.enabled && !string.IsNullOrEmpty(text.text) && text.GetComponentInParent<Button>() == null)
                     m_out.WriteLine("  text " + text.gameObject.name + ": " + text.text);
             foreach (var button in screen.GetComponentsInChildren<Button>())
-                m_out.WriteLine("  button " + button.gameObject.name + (button.interactable ? "" : " (not interactable)"));
+                m_out.WriteLine(Describe(button));
         }
+        // The stage: each placed asset, and buttons outside every screen (a character's expression picker).
+        var assets = UnityEngine.Object.FindObjectsOfType<SpawnableAsset>();
+        var stage = UnityEngine.Object.FindObjectsOfType<Button>().Where(b => !b.GetComponentInParent<UI_SwitchableScreen>()).ToList();
+        if (assets.Length + stage.Count > 0)
+            m_out.WriteLine("[stage]");
+        foreach (var asset in assets)
+        {
+            var t = asset.transform;
+            var face = asset.GetComponent<UI_Emotion>();
+            m_out.WriteLine(string.Format(CultureInfo.InvariantCulture, "  asset {0} at {1:0.##} {2:0.##} turned {3:0} scale {4:0.##}{5}{6}",
+                asset.name, t.position.x, t.position.y, t.eulerAngles.z, t.localScale.x, face ? " face " + face.m_headObject.sprite.name : "",
+                SceneObjectHandler.Instance.m_currentSelection == asset.gameObject ? " (selected)" : ""));
+        }
+        foreach (var button in stage)
+            m_out.WriteLine(Describe(button));
     }
+
+    static string Describe(Button button) => "  button " + button.gameObject.name + (button.interactable ? "" : " (not interactable)")
+        + (button.image != null && button.image.sprite != null && button.image.sprite.name != button.gameObject.name ? " image " + button.image.sprite.name : "")
+        + (button.GetComponentInChildren<Text>() is Text label && label.text != "" ? " label " + label.text : "");
 }

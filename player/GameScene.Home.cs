@@ -26,8 +26,8 @@ public partial class GameScene
         Home.m_buyPanel = BuyPanel.gameObject;
 
         var terms = TermsPopup.gameObject.AddComponent<UI_TermsPopup>();
-        terms.m_terms = Btn("TermsButton", TermsPopup.gameObject);
-        terms.m_privacy = Btn("PrivacyButton", TermsPopup.gameObject);
+        terms.m_terms = Btn("TermsButton", TermsPopup.gameObject, WebviewPanel.Open);
+        terms.m_privacy = Btn("PrivacyButton", TermsPopup.gameObject, WebviewPanel.Open);
         Btn("AcceptTermsButton", TermsPopup.gameObject, () => { terms.SetPrefs(); TermsPopup.Close(); });
     }
 }

@@ -72,7 +72,7 @@ public partial class GameScene
         MainCamera.AddComponent<CameraShake>();
         new GameObject("EventSystem").AddComponent<EventSystem>();
         Stage = new GameObject("Stage");
-        Stage.transform.position = new Vector3(0, 0, 5);
+        Stage.transform.position = new Vector3(0, 0, 20);
         Stage.AddComponent<SpriteRenderer>();
         Stage.AddComponent<BoxCollider>().size = new Vector3(40, 25, 0.1f);
         Canvas = Obj("Canvas");

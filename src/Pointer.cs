@@ -372,6 +372,7 @@ public class Pointer : Singleton<Pointer>
 			{
 				DoRotate(point);
 			}
+			DoScale(point);
 		}else
 		{
 			CancelInput();

@@ -128,11 +128,11 @@ public class UI_IntroScreen : UI_SwitchableScreen
     {
         Singleton<UI_ScreenHandler>.Instance.m_transitionHandler.DoRandomTransition();
       m_screenHandler.m_screen.GoToScreen(m_screenHandler.gameObject);
-      Singleton<UI_GameScreenHandler>.Instance.Initialise(UI_GameScreenHandler.LoadType.loadGame);
       Debug.Log("INTRO SCREE _ LOAD GAME");
       Singleton<SceneObjectHandler>.Instance.ClearGame();
       // Always loads the story_0 slot from persistent data.
       Singleton<RecordSequence>.Instance.BeginStoryLoad(Application.persistentDataPath + "/story_0.story", true);
+      Singleton<UI_GameScreenHandler>.Instance.Initialise(UI_GameScreenHandler.LoadType.loadGame);
         Debug.Log("PINGPING");
       Singleton<UI_GameScreenHandler>.Instance.m_bottomBarHandler.CheckNewSceneButtonValidity();
 

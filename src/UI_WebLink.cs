@@ -4,8 +4,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Opens web, mail and store links. With m_firesOnOpen set, it opens url automatically after
-/// Config.m_timeToStore seconds and then switches to m_autoReturnScreen.
+/// Opens web, mail and store links. With m_firesOnOpen set, it opens the saved store link (else url)
+/// automatically after Config.m_timeToStore seconds and then switches to m_autoReturnScreen.
 /// </summary>
 public class UI_WebLink : MonoBehaviour {
     public string url;
@@ -32,6 +32,7 @@ public class UI_WebLink : MonoBehaviour {
     IEnumerator DoAutoLink()
     {
         yield return new WaitForSeconds(Singleton<Config>.Instance.m_timeToStore);
+        url = PlayerPrefs.GetString("store_url", url); // the store link that StoreAndVideoLinkManager saved
         openLink();
         StopCoroutine(c_storeLink);
         // Requires a UI_SwitchableScreen on the same object.

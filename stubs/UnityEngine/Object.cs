@@ -322,11 +322,11 @@ namespace UnityEngine
         internal object wait;
         internal int waitFrame;
         internal double resumeAt;
-        internal bool done;
+        internal bool done, stopped;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; root = routine; stack.Push(routine); }
 
-        internal void Stop() { done = true; stack.Clear(); }
+        internal void Stop() { done = stopped = true; stack.Clear(); }
 
         // Whether the wait is over for the normal resume phase of this frame.
         internal bool Ready()
@@ -335,7 +335,7 @@ namespace UnityEngine
             switch (wait)
             {
                 case WaitForSeconds _: return Host.scaledTime >= resumeAt - 1e-6;
-                case Coroutine c: return c.done;
+                case Coroutine c: return c.done && !c.stopped;  // a stopped coroutine never resumes its waiter
                 case CustomYieldInstruction y:
                     try { return !y.keepWaiting; }
                     catch (Exception e) { Host.Report(e); Stop(); return false; }

@@ -44,7 +44,8 @@ namespace UnityEngine
 
         public string url { get; }
         public bool isDone => task == null || task.IsCompleted;
-        public override bool keepWaiting => !isDone;
+        // A yield on a request waits for its answer (bounded by the client's timeout), so simulated time does not outrun the network.
+        public override bool keepWaiting { get { task?.Wait(); return !isDone; } }
         public string error => isDone ? failure : null;
         // As in Unity: empty while not done or when nothing was received; an HTTP error page's body is kept.
         public byte[] bytes => isDone && data != null ? data : Array.Empty<byte>();

@@ -1,0 +1,189 @@
+// Terms download and web view, region, ads, store links, toy button and analytics, against a server on 127.0.0.1.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+using com.adobe.mobile;
+using SuperAwesome;
+using UnityEngine;
+using Xunit;
+
+/// <summary>A web server on 127.0.0.1: serves Files by path (404 otherwise) and keeps the paths asked.</summary>
+public sealed class Loopback : IDisposable
+{
+    public readonly Dictionary<string, string> Files = new();
+    public readonly List<string> Asked = new();
+    public readonly string Address;
+    readonly HttpListener listener = new();
+
+    public Loopback()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        Address = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+        probe.Stop();
+        listener.Prefixes.Add(Address);
+        listener.Start();
+        Task.Run(async () =>
+        {
+            while (listener.IsListening)
+            {
+                var context = await listener.GetContextAsync();
+                string path = context.Request.Url.AbsolutePath;
+                lock (Asked) Asked.Add(path);
+                context.Response.StatusCode = Files.TryGetValue(path, out var text) ? 200 : 404;
+                await context.Response.OutputStream.WriteAsync(Encoding.UTF8.GetBytes(text ?? ""));
+                context.Response.Close();
+            }
+        });
+    }
+
+    public void Dispose() => listener.Close();
+}
+
+public class OnlineTests
+{
+    const string XmlPath = "/app_dev/storymaker-config.xml";
+    const string Xml = "<links><region name=\"StoreEurope\"><video>http://cdn.example/toy/eu.mp4</video><storelink>http://shop.example/eu</storelink></region>"
+        + "<region name=\"StoreUK\"><video>http://cdn.example/toy/uk.mp4</video><storelink>http://shop.example/uk</storelink></region>"
+        + "<region name=\"StoreUS\"><video>http://cdn.example/toy/us.mp4</video></region></links>";
+
+    static Loopback Web(string country)
+    {
+        var web = new Loopback();
+        web.Files["/json/"] = "{\"country\":\"" + country + "\",\"countryCode\":\"XX\"}";
+        return web;
+    }
+
+    static string Page(string file) => File.ReadAllText(Path.Combine(Application.persistentDataPath, file));
+
+    [Fact]
+    public void TermsAreDownloadedForTheLanguageAndShownInTheWebView()
+    {
+        using var web = Web("France");
+        web.Files["/legal/terms_french.html"] = "<p id=\"textBox_tou\">conditions</p>";
+        var scene = TestScene.Start(() => { Settings.WebAddress = web.Address; Settings.SystemLanguage = SystemLanguage.French; });
+        var view = scene.Webpage.webview;
+
+        TestScene.Do("tap TermsButton", "wait 1");
+        Assert.Equal("file://" + scene.Startup.termsAndConditionsFilepath + "#textBox_tou", view.url);
+        Assert.True(view.shown);
+        Assert.Equal(190, view.insets.left);
+        Assert.Equal(120, view.insets.top);
+        TestScene.Do("tap WebviewCloseButton", "wait 1.5", "tap PrivacyButton", "wait 1");
+        Assert.Equal("file://" + scene.Startup.privacyPolicyFilepath + "#textBox_priv", view.url);
+        Assert.True(view.shown);
+        PlayerPrefs.SetString(Startup.firstUseKey, "");
+        TestScene.Do("tap AcceptTermsButton");
+        Assert.True(Startup.s_firstUse);
+
+        TestScene.Relaunch(); // the first run's bundled copy came after the download; now the download stays
+        Assert.Equal("<p id=\"textBox_tou\">conditions</p>", Page("t&c.html"));
+        Assert.Equal(Page("t&c.html"), Page("privacy.html"));
+    }
+
+    [Fact]
+    public void RegionSetsUpAdsAndStoreLinksAndTheToyButtonLeadsToTheStore()
+    {
+        using var web = Web("United Kingdom");
+        web.Files[XmlPath] = Xml;
+        web.Files["/toy/uk.mp4"] = "video";
+        var scene = TestScene.Start(() => Settings.WebAddress = web.Address);
+        var ads = scene.Manager.GetComponent<SuperAwesomeAds>();
+
+        Assert.Equal("AdUK", scene.Regional.currentAdvertisingSupportedRegion.name);
+        Assert.True(SAVideoAd.TestMode && SAVideoAd.CloseAtEnd && !SAVideoAd.ParentalGate);
+        SAVideoAd.SetAdAvailable(30001, true);
+        ads.PlayVideoAd();
+        Assert.Equal(new[] { 30001 }, SAVideoAd.Played);
+        Assert.Equal("http://shop.example/uk", PlayerPrefs.GetString("store_url"));
+
+        Assert.Contains("button ToyButton", TestScene.Do("look"));
+        TestScene.Do("tap ToyButton", "wait 2.9");
+        Assert.Equal("http://cdn.example/toy/uk.mp4", Handheld.playedMovies.Last());
+        Assert.True(scene.BuyPanel.gameObject.activeSelf);
+        Assert.Empty(Application.openedUrls);
+        TestScene.Do("wait 0.2");
+        Assert.Equal(new[] { "http://shop.example/uk" }, Application.openedUrls);
+        Assert.True(scene.Home.m_isOpen);
+    }
+
+    [Fact]
+    public void TheFirstRegionHoldingTheLowerCasedCountryWinsAndAnUnknownCountryLeavesBothEmpty()
+    {
+        using var web = Web("TURKEY"); // in AdEurope (no placement) and, later, AdMiddleEast; in no store region
+        var scene = TestScene.Start(() => Settings.WebAddress = web.Address);
+        Assert.Equal("AdEurope", scene.Regional.currentAdvertisingSupportedRegion.name);
+        Assert.Null(scene.Regional.currentStoreSupportedRegion);
+        SAVideoAd.SetAdAvailable(0, true);
+        SAVideoAd.SetAdAvailable(30002, true);
+        scene.Manager.GetComponent<SuperAwesomeAds>().PlayVideoAd();
+        Assert.Empty(SAVideoAd.Played);
+        Assert.False(SAVideoAd.TestMode);
+
+        web.Files["/json/"] = "{\"country\":\"Atlantis\"}";
+        web.Files[XmlPath] = Xml;
+        scene = TestScene.Relaunch();
+        Assert.Equal("Atlantis", scene.Regional.regionData.country);
+        Assert.Null(scene.Regional.currentAdvertisingSupportedRegion);
+        Assert.Null(scene.Regional.currentStoreSupportedRegion);
+        Assert.DoesNotContain(XmlPath, web.Asked);
+        Assert.False(scene.Home.m_toyButton.activeSelf);
+    }
+
+    [Fact]
+    public void StoreLinksComeFromOurRegionInTheStoreXmlOnlyAndAToyVideoWithoutBytesHidesTheButton()
+    {
+        using var web = Web("Ireland"); // the store XML is missing at first: no event, the manager keeps waiting
+        var scene = TestScene.Start(() => Settings.WebAddress = web.Address);
+        var links = scene.Manager.GetComponent<StoreAndVideoLinkManager>();
+        web.Files["/other.xml"] = Xml;
+        web.Files[XmlPath] = Xml;
+
+        scene.Manager.GetComponent<DownloadXML>().StartDownload("http://cdn.example/other.xml");
+        TestScene.Do("wait 0.1");
+        Assert.True(string.IsNullOrEmpty(links.m_toyVideoUrl));
+        scene.Manager.GetComponent<DownloadXML>().StartDownload(scene.Config.m_storeLinkDataUrl);
+        TestScene.Do("wait 0.1");
+
+        Assert.Equal("http://cdn.example/toy/uk.mp4", links.m_toyVideoUrl);
+        Assert.Equal("http://shop.example/uk", links.m_toyStoreLinkUrl);
+        Assert.Equal("http://shop.example/uk", PlayerPrefs.GetString("store_url"));
+        Assert.Contains("/toy/uk.mp4", web.Asked);
+        Assert.False(scene.Home.m_toyButton.activeSelf);
+    }
+
+    [Fact]
+    public void OfflineNothingIsDownloadedAndNoRegionIsLookedFor()
+    {
+        var scene = TestScene.Start();
+        Assert.Contains("textBox_tou", Page("t&c.html")); // the bundled page of the first run
+        File.WriteAllText(Path.Combine(Application.persistentDataPath, "t&c.html"), "kept");
+
+        scene = TestScene.Relaunch();
+        Assert.Equal("kept", Page("t&c.html"));
+        Assert.Null(scene.Regional.regionData);
+        Assert.DoesNotContain("button ToyButton", TestScene.Do("look"));
+        Assert.False(SAVideoAd.TestMode);
+    }
+
+    [Fact]
+    public void AnalyticsTrackStartHeartbeatAndLifecycleWithTheTrackingId()
+    {
+        TestScene.Start();
+        Assert.Contains(ADBMobile.Actions, a => a.name == "app_start");
+        Assert.Contains(ADBMobile.Actions, a => a.name == "app_heartbeat");
+
+        TestScene.Do("pause");
+        Assert.False(ADBMobile.Collecting);
+        int count = ADBMobile.Actions.Count;
+        TestScene.Do("wait 1", "resume");
+        Assert.True(ADBMobile.Collecting);
+        Assert.Equal("app_heartbeat", ADBMobile.Actions.Skip(count).Single().name);
+        Assert.All(ADBMobile.Actions, a => Assert.Equal(SystemInfo.deviceUniqueIdentifier, (string)a.data["tracking_id"]));
+    }
+}
