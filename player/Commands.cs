@@ -41,6 +41,7 @@ public class Commands
             case "wait": Host.Run(Number(name)); break;
             case "pause": case "resume": Host.ApplicationPause(words[0] == "pause"); break;
             case "look": Look(); break;
+            case "show": Show(line.Trim().Substring(4).Trim()); break;
             default: m_out.WriteLine("unknown command: " + words[0]); break;
         }
         return true;
@@ -85,6 +86,24 @@ public class Commands
             foreach (var button in screen.GetComponentsInChildren<Button>())
                 m_out.WriteLine(Describe(button));
         }
+        // The tutorial overlay: its helper text, the hand's state, the blocker and the background shown.
+        if (UnityEngine.Object.FindObjectOfType<TutorialUIHandler>() is TutorialUIHandler tut)
+        {
+            string shown = (tut.m_helperTextAnim.currentState is string text ? " text " + text : "")
+                + (tut.m_hand.m_handAnim.currentState is string hand ? " hand " + hand : "") + (tut.m_blocker.activeSelf ? " blocker" : "")
+                + string.Concat(tut.m_tutorials.Where(t => t.m_background.activeInHierarchy).Select(t => " background " + t.m_background.name));
+            if (shown != "")
+                m_out.WriteLine("[tutorial]" + shown);
+        }
+        // The movie while it plays: the video player's frame, a transition under way, the voice and the music's volume.
+        var video = UnityEngine.Object.FindObjectOfType<ImageSequencePlayer>();
+        if (video != null || RecordFullStory.Instance.playing)
+        {
+            var voice = RecordSequence.Instance.audioHandler.audioSource;
+            var music = UI_Audio.Instance.m_music;
+            m_out.WriteLine("[movie]" + (video != null ? " frame " + video.m_image.sprite?.name : "") + (UI_TransitionHandler.s_isTransitioning ? " transition" : "")
+                + (voice.isPlaying ? " voice " + voice.clip.name : "") + string.Format(CultureInfo.InvariantCulture, " music {0:0.##}", music.isPlaying ? music.volume : 0));
+        }
         // The stage: each placed asset, and buttons outside every screen (a character's expression picker).
         var assets = UnityEngine.Object.FindObjectsOfType<SpawnableAsset>();
         var stage = UnityEngine.Object.FindObjectsOfType<Button>().Where(b => !b.GetComponentInParent<UI_SwitchableScreen>()).ToList();
@@ -102,7 +121,33 @@ public class Commands
             m_out.WriteLine(Describe(button));
     }
 
+    /// <summary>One active object close up: place, scale, size, colour, sprite, outline, animator state, particles playing,
+    /// the camera's grey screen, and its children in drawing order (inactive ones marked).</summary>
+    void Show(string name)
+    {
+        var go = Find(name);
+        if (go == null) { Report(false, name); return; }
+        var t = go.transform;
+        var r = t as RectTransform;
+        var graphic = go.GetComponent<Graphic>();
+        var sprite = go.GetComponent<SpriteRenderer>();
+        var block = new MaterialPropertyBlock();
+        sprite?.GetPropertyBlock(block);
+        static string F(string format, params object[] args) => string.Format(CultureInfo.InvariantCulture, format, args);
+        m_out.WriteLine(name + F(": at {0:0.##} {1:0.##} scale {2:0.##}", t.localPosition.x, t.localPosition.y, t.localScale.x)
+            + (r != null ? F(" size {0:0.##} {1:0.##}", r.sizeDelta.x, r.sizeDelta.y) : "")
+            + (graphic != null ? F(" colour {0:0.##} {1:0.##} {2:0.##}", graphic.color.r, graphic.color.g, graphic.color.b) : "")
+            + ((go.GetComponent<Image>()?.sprite ?? sprite?.sprite) is Sprite s ? " sprite " + s.name : "")
+            + (sprite != null ? F(" outline {0:0.##}", block.GetFloat("_Outline")) : "")
+            + (go.GetComponent<Animator>()?.currentState is string state ? " state " + state : "")
+            + (go.GetComponent<ParticleSystem>()?.isPlaying == true ? " playing" : "")
+            + (go.GetComponent<CameraShake>()?.m_greyScale == true ? " grey" : "")
+            + string.Concat(Enumerable.Range(0, t.childCount).Select(i => t.GetChild(i).gameObject)
+                .Select((c, i) => (i == 0 ? " children " : " ") + c.name + (c.activeSelf ? "" : " (off)"))));
+    }
+
     static string Describe(Button button) => "  button " + button.gameObject.name + (button.interactable ? "" : " (not interactable)")
         + (button.image != null && button.image.sprite != null && button.image.sprite.name != button.gameObject.name ? " image " + button.image.sprite.name : "")
-        + (button.GetComponentInChildren<Text>() is Text label && label.text != "" ? " label " + label.text : "");
+        + (button.GetComponentInChildren<Text>() is Text label && label.text != "" ? " label " + label.text : "")
+        + (button.image != null && button.image.color.r < 0.5f ? " (dimmed)" : "");
 }

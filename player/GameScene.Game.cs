@@ -1,7 +1,6 @@
 // The game screen's insides (UI_GameScreenHandler): the background picker, the top bar (scene list,
 // stop, hide, home, stories, help), the bottom bar (bin, filter popup, asset list, complete), the
-// recording line, the countdown, the popups, the story actions popup and the video player (plain),
-// and a plain tutorial entry per type.
+// recording line, the countdown, the popups, the story actions popup and the video player (plain).
 using System.Collections.Generic;
 using RandomchaosLtd.SAUIM;
 using UnityEngine;
@@ -38,6 +37,7 @@ public partial class GameScene
         confirm.m_playScene = Btn("PlaySceneButton", ConfirmPopup.gameObject);
         confirm.m_continue = Btn("ContinueButton", ConfirmPopup.gameObject);
         confirm.m_deleteScene = Btn("DeleteSceneButton", ConfirmPopup.gameObject);
+        AreYouSurePopup.GetComponent<UI_ReturnHomePopup>().m_confirm.onClick.AddPersistentListener(AreYouSurePopup.Close);
         Game.m_recordPopup = RecordPopup = Screen<UI_SwitchableScreen>("RecordPopup", false, game);
         Btn("RecordButton", RecordPopup.gameObject, Game.InitialiseRecording);
         Game.audioPermissionErrorPopup = AudioPermissionPopup = Screen<UI_SwitchableScreen>("AudioPermissionPopup", false, game);
@@ -47,12 +47,16 @@ public partial class GameScene
         var actions = Screen<UI_SwitchableScreen>("StoryActionsPopup", false, game).gameObject;
         Game.m_addFinishPopup = StoryActions = actions.AddComponent<UI_FinishStoryPopup>();
         Game.m_topBarHandler.m_storyActionsScreen = StoryActions;
+        var pulse = actions.GetComponent<Animator>();
+        pulse.AddState("Pulse", 0f, ScriptableObject.CreateInstance<UI_PulseDone>());
+        pulse.AddExit("In", "Pulse");
         StoryActions.m_continueButton = Btn("StoryContinueButton", actions);
         StoryActions.m_previewImage = Obj("StoryPreview", actions);
-        StoryActions.m_previewImage.AddComponent<Animator>();
+        StoryActions.m_previewImage.AddComponent<Animator>().AddState("go", 1f, ScriptableObject.CreateInstance<UI_PreviewDone>());
         StoryActions.m_previewImage.AddComponent<UI_StoryActionScreenPreview>().m_image = StoryActions.m_previewImage.AddComponent<RawImage>();
         StoryActions.m_readyPopup = Screen<UI_SwitchableScreen>("ReadyPopup", false, actions);
         Btn("MakeMovieButton", StoryActions.m_readyPopup.gameObject, StoryActions.Record);
+        Btn("ReadyPopupClose", StoryActions.m_readyPopup.gameObject, StoryActions.m_readyPopup.Close);
         StoryActions.m_areYouSurePopup = Screen<UI_SwitchableScreen>("DeleteScenePopup", false, actions);
         Btn("DeleteSceneConfirm", StoryActions.m_areYouSurePopup.gameObject, confirm.ReturnToBackgrounds);
         Btn("DeleteSceneCancel", StoryActions.m_areYouSurePopup.gameObject, StoryActions.m_areYouSurePopup.Close);
@@ -69,13 +73,7 @@ public partial class GameScene
         VideoPlayer.m_play = Blank("Play");
         VideoPlayer.m_top = ImageSequence("Intro");
         VideoPlayer.m_tail = ImageSequence("Tail");
-
-        foreach (TutorialUIHandler.tutType type in System.Enum.GetValues(typeof(TutorialUIHandler.tutType)))
-        {
-            var page = Obj(type + "Tutorial", Tutorials.gameObject);
-            page.SetActive(false);
-            Tutorials.m_tutorials.Add(new TutorialData { m_background = page, m_animation = type.ToString(), m_type = type });
-        }
+        BuildMovie(game);
     }
 
     void BuildBackgroundPicker(GameObject game)
@@ -116,7 +114,7 @@ public partial class GameScene
         scene.image = bar.buttonPrefab.GetComponent<Image>();
         scene.borderMask = bar.buttonPrefab.AddComponent<Mask>();
         scene.m_rollout = Obj("Rollout", bar.buttonPrefab).AddComponent<UI_SequenceSelectionRollout>();
-        scene.m_rollout.gameObject.AddComponent<Animator>();
+        scene.m_rollout.gameObject.AddComponent<Animator>().AddBoolState("isOut", false, 0.3f, ScriptableObject.CreateInstance<UI_PopupClearer>());
         scene.m_rollout.m_edit = Btn("EditSceneButton", scene.m_rollout.gameObject);
         scene.m_rollout.m_delete = Btn("RemoveSceneButton", scene.m_rollout.gameObject);
         scene.m_rollout.m_playback = Btn("WatchSceneButton", scene.m_rollout.gameObject);
@@ -190,8 +188,11 @@ public partial class GameScene
     static ImageSequenceObject ImageSequence(string name)
     {
         var sequence = Asset<ImageSequenceObject>(name);
-        sequence.m_sprites = new List<Sprite> { Blank(name + "0"), Blank(name + "1"), Blank(name + "2") };
-        sequence.m_clip = Clip(name, 0.1f);
+        // One second at the player's 30 frames a second, as long as the bundled Intro_01/Outro_01.wav.
+        sequence.m_sprites = new List<Sprite>();
+        for (int i = 0; i < 30; i++)
+            sequence.m_sprites.Add(Blank(name + i.ToString("00")));
+        sequence.m_clip = Clip(name, 1f);
         return sequence;
     }
 }

@@ -47,7 +47,7 @@ public partial class GameScene
         var title = Localised("SettingsTitle", "Settings", "Paramètres", "Einstellungen", "Ajustes", "Настройки", "Ustawienia",
             "Ayarlar", "الإعدادات", "Impostazioni", "Instellingen", "Inställningar", "Indstillinger");
         HomeSettingsPanel = BuildSettingsScreen(HomeSettings, entry, title, () => HomeSettings.GoToScreen(Home.gameObject));
-        GameSettingsPanel = BuildSettingsScreen(GameSettings, entry, title, GameSettings.Close);
+        GameSettingsPanel = BuildSettingsScreen(GameSettings, entry, title, () => GameSettings.GoToScreen(GameScreen.gameObject));
         Txt("HomeTitle", Home.gameObject).gameObject.AddComponent<LocalisedText>().m_asset = Localised("HomeTitle",
             "Make a story", "Crée une histoire", "Mach eine Geschichte", "Crea una historia", "Создай историю", "Stwórz historię",
             "Bir hikâye yap", "اصنع قصة", "Crea una storia", "Maak een verhaal", "Gör en berättelse", "Lav en historie");

@@ -147,6 +147,7 @@ public class RecordSequence : Singleton<RecordSequence> {
         if (seq != null)
         {
             currentSequence = seq;
+            sequenceLength = seq.sequenceLength;
 			loading = true;
 
             float time = 0.5f;

@@ -71,7 +71,6 @@ public class ScreenshotRecord : Singleton<ScreenshotRecord>
     {
         if (recording)
         {
-            // Only the path is listed; CleanupScreenshots deletes whichever of those files exist.
             if (timer < timeout)
             {
                timer +=  Time.deltaTime;
@@ -79,6 +78,7 @@ public class ScreenshotRecord : Singleton<ScreenshotRecord>
             else
             {
                 var filepath = Application.persistentDataPath + "/" + currentShot.ToString() + ".png";
+                ScreenCapture.CaptureScreenshot(currentShot.ToString() + ".png");
                 m_filepaths.Add(filepath);
                 currentShot++;                
                 timer = 0;

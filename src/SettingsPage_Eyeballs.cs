@@ -11,7 +11,7 @@ public class SettingsPage_Eyeballs : MonoBehaviour {
     public AudioSource m_eyeSqueak;
     bool blinking = false;
 
-    void Awake()
+    void OnEnable()
     {
         // Frames of waiting: WaitForSeconds(0) lasts one frame, so 70 means about 70 frames
         // between looks.

@@ -19,10 +19,11 @@ public class UI_FinishStoryPopup : MonoBehaviour
     }
 
     /// <summary>
-    /// Every enable hides Continue until ShowContinue runs.
+    /// Every enable hides Continue until ShowContinue runs, and the ready and are-you-sure popups.
     /// </summary>
     void OnEnable(){
         m_continueButton.gameObject.SetActive(false);
+        Initialise();
     }
 
     void OnDestroy(){

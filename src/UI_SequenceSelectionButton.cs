@@ -148,6 +148,12 @@ public class UI_SequenceSelectionButton : MonoBehaviour
         for(int i = 0; i < tempStory.objects.Count; i++){
             Sequence seq = tempStory.objects[i];
             seq.sequenceIndex = i;
+            // The voice file takes the new index too, so a scene added later at the old index does not overwrite it.
+            string fn = StoryDataManager.GetFilenameForPath(RecordSequence.Instance.currentStoryFilepath) + "_audio_" + i + ".wav";
+            if (seq.audioFilename != null && seq.audioFilename != fn){
+                System.IO.File.Move(System.IO.Path.Combine(Application.persistentDataPath, seq.audioFilename), System.IO.Path.Combine(Application.persistentDataPath, fn), true);
+                seq.audioFilename = fn;
+            }
         }
         RecordSequence.Instance.SaveStory();
     }

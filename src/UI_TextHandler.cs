@@ -11,7 +11,7 @@ public class UI_TextHandler : MonoBehaviour
     sentenceCase
   }
   public textType m_type;
-  private Text m_text;
+  private Text m_text => GetComponent<Text>();
 
   /// <summary>
   /// Casing is reapplied on every enable. Values normal and sentenceCase leave the text unchanged.

@@ -23,6 +23,7 @@ public static class TestScene
         Settings.ExternalStorage = null;
         Settings.FreeStorageMB = null;
         Settings.PickedVideo = null;
+        Settings.DeviceModel = "Google Pixel";
         return folder;
     }
 

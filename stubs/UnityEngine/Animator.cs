@@ -20,8 +20,9 @@ namespace UnityEngine
     }
 
     // The controller stand-in: a state is entered by a trigger (or by a bool parameter taking a value), calls its
-    // behaviours' OnStateEnter, and leaves (OnStateExit) once its length has passed in scaled time times speed, or when
-    // another state is entered (exit first, then enter). Length <= 0 stays until another state is entered.
+    // behaviours' OnStateEnter, and leaves (OnStateExit) once its length has passed in scaled time times speed (then the
+    // state set by AddExit, if any, is entered), or when another state is entered (exit first, then enter). Length <= 0
+    // stays until another state is entered.
     // Triggers and bool changes are taken in the animator's own Update, in the order they were set; a trigger with no
     // state stays set. As in Unity, parameters set while the object is inactive are ignored, and disabling resets the
     // animator: parameters are cleared and the current state is left without OnStateExit.
@@ -29,7 +30,7 @@ namespace UnityEngine
     {
         class State
         {
-            public string name, param; // param: the bool parameter, null for a trigger's state
+            public string name, param, next; // param: the bool parameter, null for a trigger's state; next: entered when length has passed
             public float length;
             public StateMachineBehaviour[] behaviours;
         }
@@ -52,6 +53,8 @@ namespace UnityEngine
         // host-side: a state entered when the bool parameter is set to value (from another value).
         public void AddBoolState(string param, bool value, float length, params StateMachineBehaviour[] behaviours) =>
             states.Add(new State { name = BoolKey(param, value), param = param, length = length, behaviours = behaviours });
+        // host-side: once the state's length has passed, the next state is entered (a transition on exit time).
+        public void AddExit(string state, string next) => states.Find(s => s.name == state).next = next;
 
         bool Playing
         {
@@ -96,7 +99,12 @@ namespace UnityEngine
             if (current != null && current.length > 0)
             {
                 elapsed += Time.deltaTime * speed;
-                if (elapsed >= current.length) Leave();
+                if (elapsed >= current.length)
+                {
+                    var next = states.Find(s => s.name == current.next);
+                    Leave();
+                    if (next != null && Live) Enter(next);
+                }
             }
             foreach (var p in pending.ToArray())
             {

@@ -87,6 +87,7 @@ namespace UnityEngine
         public void Stop() { playing = paused = false; position = 0; }
         public void Pause() { if (isPlaying) { position = Position; paused = true; } }
         public void UnPause() { if (paused) { paused = false; since = Time.realtimeSinceStartup; } }
+        void OnDisable() => Stop(); // as in Unity, switching the source or its object off stops it
     }
 
     public class AudioListener : Behaviour { }
@@ -167,18 +168,14 @@ namespace UnityEngine.Audio
 
 namespace UnityEngine.Android
 {
-    // The phone's permission dialog: a request is answered by Settings.MicrophonePermission.
+    // The phone's permission dialog. Unity's player asks for the manifest's permissions (the microphone) at launch,
+    // so the user's answer, Settings.MicrophonePermission, holds from the start; a later request gets the same answer.
     public static class Permission
     {
         public const string Microphone = "android.permission.RECORD_AUDIO";
-        static readonly HashSet<string> granted = new();
-        static Permission() { Host.OnReset += granted.Clear; }
 
-        public static bool HasUserAuthorizedPermission(string permission) => granted.Contains(permission);
-        public static void RequestUserPermission(string permission)
-        {
+        public static bool HasUserAuthorizedPermission(string permission) => permission == Microphone && Settings.MicrophonePermission;
+        public static void RequestUserPermission(string permission) =>
             Console.WriteLine("[permission] " + permission + (Settings.MicrophonePermission ? " granted" : " denied"));
-            if (Settings.MicrophonePermission) granted.Add(permission);
-        }
     }
 }

@@ -81,7 +81,7 @@ namespace UnityEngine
             OnReset?.Invoke();
         }
 
-        public static void BeginLoad() => loading = true;                 // host-side
+        public static void BeginLoad() { loading = true; UnityPlayerNative.Start(); } // host-side
         public static void EndLoad()                                       // host-side
         {
             loading = false;

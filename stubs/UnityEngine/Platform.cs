@@ -21,6 +21,7 @@ namespace UnityEngine
         public static string ExternalStorage;
         public static int? FreeStorageMB;
         public static string PickedVideo;
+        public static string DeviceModel = "Google Pixel";
 
         public static void FromEnvironment()
         {
@@ -35,6 +36,7 @@ namespace UnityEngine
             ExternalStorage = Env("GAME_STORAGE") ?? ExternalStorage;
             if (Env("GAME_FREE_MB") is string f) FreeStorageMB = int.Parse(f);
             PickedVideo = Env("GAME_VIDEO") ?? PickedVideo;
+            DeviceModel = Env("GAME_DEVICE") ?? DeviceModel;
         }
     }
 
@@ -60,7 +62,7 @@ namespace UnityEngine
     {
         public static string operatingSystem => Settings.OperatingSystem;
         public static int systemMemorySize => Settings.SystemMemorySize;
-        public static string deviceModel => "Google Pixel";
+        public static string deviceModel => Settings.DeviceModel;
         public static string deviceUniqueIdentifier { get; } =
             Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(Environment.MachineName))).ToLowerInvariant();
     }

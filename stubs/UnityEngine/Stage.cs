@@ -68,6 +68,12 @@ public static class Screen {
     public static void SetSize(int w, int h) { nativeW = width = w; nativeH = height = h; }
 }
 
+// Saves the screen at its current size as a PNG (black: the stand-in draws nothing); as on the phone, the name goes under persistentDataPath.
+public static class ScreenCapture {
+    public static void CaptureScreenshot(string filename) =>
+        File.WriteAllBytes(Path.Combine(Application.persistentDataPath, filename), new Texture2D(Screen.width, Screen.height).EncodeToPNG());
+}
+
 // Orthographic only (the stand-in has no perspective): the view is 2*orthographicSize high, aspect times as wide, looking along the transform's forward.
 public class Camera : Behaviour {
     public float orthographicSize = 5, nearClipPlane = 0.3f;

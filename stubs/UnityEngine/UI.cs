@@ -163,6 +163,17 @@ namespace UnityEngine.UI
         public RectTransform content, viewport;
         public bool horizontal = true, vertical = true;
         public Vector2 velocity;
+        public class ScrollRectEvent : UnityEvent<Vector2> { }
+        public ScrollRectEvent onValueChanged = new ScrollRectEvent();
+        Vector2 reported; // the content position last reported
+
+        // A move of the content, by a drag or by code, is reported once after the frame's updates (x: the normalized position; y is not kept).
+        void LateUpdate()
+        {
+            if (!content || content.anchoredPosition == reported) return;
+            reported = content.anchoredPosition;
+            onValueChanged.Invoke(new Vector2(horizontalNormalizedPosition, 0));
+        }
 
         RectTransform View => viewport ? viewport : transform as RectTransform;
 
