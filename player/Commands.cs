@@ -74,17 +74,20 @@ public class Commands
             m_out.WriteLine("no active object named " + name);
     }
 
-    /// <summary>Prints each open screen and popup with its texts and buttons.</summary>
+    /// <summary>Prints each open screen and popup with its texts and buttons, then the tutorial overlay,
+    /// the movie and the stage.</summary>
     public void Look()
     {
         foreach (var screen in UnityEngine.Object.FindObjectsOfType<UI_SwitchableScreen>())
         {
             m_out.WriteLine("[" + screen.gameObject.name + "]");
+            // A popup inside this screen is listed on its own.
             foreach (var text in screen.GetComponentsInChildren<Text>())
-                if (text.enabled && !string.IsNullOrEmpty(text.text) && text.GetComponentInParent<Button>() == null)
+                if (text.enabled && !string.IsNullOrEmpty(text.text) && text.GetComponentInParent<Button>() == null && text.GetComponentInParent<UI_SwitchableScreen>() == screen)
                     m_out.WriteLine("  text " + text.gameObject.name + ": " + text.text);
             foreach (var button in screen.GetComponentsInChildren<Button>())
-                m_out.WriteLine(Describe(button));
+                if (button.GetComponentInParent<UI_SwitchableScreen>() == screen)
+                    m_out.WriteLine(Describe(button));
         }
         // The tutorial overlay: its helper text, the hand's state, the blocker and the background shown.
         if (UnityEngine.Object.FindObjectOfType<TutorialUIHandler>() is TutorialUIHandler tut)

@@ -22,6 +22,7 @@ public partial class GameScene
     public UI_StorySelect MyStories;
     public UI_ShareScreen Share;
     public TutorialUIHandler Tutorials;
+    AudioLib m_screenSounds;
 
     /// <summary>Builds the whole scene without messages, then wakes it as a scene load does.</summary>
     public static GameScene Build()
@@ -212,7 +213,9 @@ public partial class GameScene
         go.SetActive(false);
         if (topLevel)
             Screens.m_Screens.Add(go);
-        return go.AddComponent<T>();
+        var screen = go.AddComponent<T>();
+        screen.m_transSounds = m_screenSounds ??= Sounds("ScreenTransition");
+        return screen;
     }
 
     public Button Btn(string name, GameObject parent, UnityAction onClick = null, string label = null)
