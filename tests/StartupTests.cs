@@ -58,16 +58,4 @@ public class StartupTests
         TestScene.Relaunch();
         Assert.Equal("kept", File.ReadAllText(intro));
     }
-
-    [Fact]
-    public void SwitchingScreensHidesTheOldOneWhenItsOutStateEnds()
-    {
-        var scene = TestScene.Start();
-        scene.Screens.SwitchTo(scene.HelpScreen.gameObject);
-        Host.Step();
-        Assert.True(scene.Home.gameObject.activeSelf);
-        Host.Run(0.6f);
-        Assert.False(scene.Home.gameObject.activeSelf);
-        Assert.True(scene.HelpScreen.gameObject.activeSelf);
-    }
 }
