@@ -8,12 +8,11 @@ namespace com.adobe.mobile
     public static class ADBMobile
     {
         public static readonly List<(string name, Dictionary<string, object> data)> Actions = new(); // host-side: tracked actions, in order
-        public static bool ContextSet { get; private set; } // host-side
         public static bool Collecting { get; private set; } // host-side: lifecycle data being collected
 
-        static ADBMobile() { Host.OnReset += () => { Actions.Clear(); ContextSet = Collecting = false; }; }
+        static ADBMobile() { Host.OnReset += () => { Actions.Clear(); Collecting = false; }; }
 
-        public static void SetContext() { ContextSet = true; Console.WriteLine("[analytics] context set"); }
+        public static void SetContext() => Console.WriteLine("[analytics] context set");
         public static void CollectLifecycleData() { Collecting = true; Console.WriteLine("[analytics] lifecycle collecting"); }
         public static void PauseCollectingLifecycleData() { Collecting = false; Console.WriteLine("[analytics] lifecycle paused"); }
 

@@ -9,20 +9,20 @@ namespace SuperAwesome
     {
         static readonly HashSet<int> available = new();
         public static readonly List<int> Played = new(); // host-side: placements played, in order
-        public static bool TestMode, ParentalGate = true, Landscape, BackButton = true, CloseButton = true, CloseAtEnd; // host-side: options as set
+        public static bool TestMode, ParentalGate = true, CloseAtEnd; // host-side: options as set
 
         static SAVideoAd()
         {
-            Host.OnReset += () => { available.Clear(); Played.Clear(); TestMode = Landscape = CloseAtEnd = false; ParentalGate = BackButton = CloseButton = true; };
+            Host.OnReset += () => { available.Clear(); Played.Clear(); TestMode = CloseAtEnd = false; ParentalGate = true; };
         }
 
         public static void SetAdAvailable(int placement, bool on) { if (on) available.Add(placement); else available.Remove(placement); } // host-side
 
         public static void enableTestMode() => TestMode = true;
         public static void disableParentalGate() => ParentalGate = false;
-        public static void setOrientationLandscape() => Landscape = true;
-        public static void disableBackButton() => BackButton = false;
-        public static void disableCloseButton() => CloseButton = false;
+        public static void setOrientationLandscape() { }
+        public static void disableBackButton() { }
+        public static void disableCloseButton() { }
         public static void enableCloseAtEnd() => CloseAtEnd = true;
 
         public static bool hasAdAvailable(int placement) => available.Contains(placement);

@@ -4,13 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public struct AnimatorStateInfo
-    {
-        internal string name;
-        public float length { get; internal set; }
-        public float normalizedTime { get; internal set; }
-        public bool IsName(string name) => this.name == name;
-    }
+    public struct AnimatorStateInfo { }
 
     public abstract class StateMachineBehaviour : ScriptableObject
     {
@@ -20,7 +14,7 @@ namespace UnityEngine
     }
 
     // The controller stand-in: a state is entered by a trigger (or by a bool parameter taking a value), calls its
-    // behaviours' OnStateEnter, and leaves (OnStateExit) once its length has passed in scaled time times speed (then the
+    // behaviours' OnStateEnter, and leaves (OnStateExit) once its length has passed in scaled time (then the
     // state set by AddExit, if any, is entered), or when another state is entered (exit first, then enter). Length <= 0
     // stays until another state is entered.
     // Triggers and bool changes are taken in the animator's own Update, in the order they were set; a trigger with no
@@ -35,7 +29,6 @@ namespace UnityEngine
             public StateMachineBehaviour[] behaviours;
         }
 
-        public float speed = 1f;
         readonly List<State> states = new List<State>();
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         readonly Dictionary<string, int> ints = new Dictionary<string, int>();
@@ -78,7 +71,6 @@ namespace UnityEngine
             pending.RemoveAll(p => p.param == name);
             pending.Add((BoolKey(name, value), name));
         }
-        public int GetInteger(string name) => ints.TryGetValue(name, out var v) ? v : 0;
         public void SetInteger(string name, int value) { if (Playing) ints[name] = value; }
 
         // A clone starts fresh: no current state and its own behaviour instances.
@@ -98,7 +90,7 @@ namespace UnityEngine
         {
             if (current != null && current.length > 0)
             {
-                elapsed += Time.deltaTime * speed;
+                elapsed += Time.deltaTime;
                 if (elapsed >= current.length)
                 {
                     var next = states.Find(s => s.name == current.next);
@@ -122,7 +114,7 @@ namespace UnityEngine
         {
             current = state;
             elapsed = 0;
-            foreach (var b in Behaviours(state)) b.OnStateEnter(this, Info(state), 0);
+            foreach (var b in Behaviours(state)) b.OnStateEnter(this, default, 0);
         }
 
         void Leave()
@@ -130,13 +122,8 @@ namespace UnityEngine
             var state = current;
             if (state == null) return;
             current = null;
-            foreach (var b in Behaviours(state)) b.OnStateExit(this, Info(state), 0);
+            foreach (var b in Behaviours(state)) b.OnStateExit(this, default, 0);
         }
-
-        AnimatorStateInfo Info(State s) => new AnimatorStateInfo
-        {
-            name = s.name, length = s.length, normalizedTime = s.length > 0 ? elapsed / s.length : 0
-        };
 
         // Each animator runs its own copies of the controller's behaviours, as in Unity.
         IEnumerable<StateMachineBehaviour> Behaviours(State s)

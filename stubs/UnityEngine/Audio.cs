@@ -144,7 +144,6 @@ namespace UnityEngine
 
         // Unity reports 0 once a non-looping recording has stopped at its end.
         public static int GetPosition(string deviceName) { Fill(); return recording ? (int)(filled % clip.samples) : 0; }
-        public static bool IsRecording(string deviceName) { Fill(); return recording; }
         public static void End(string deviceName) { Fill(); recording = false; }
     }
 }
@@ -160,7 +159,6 @@ namespace UnityEngine.Audio
 
     public class AudioMixerGroup : Object
     {
-        public AudioMixerGroup() : this(new AudioMixer()) { }
         public AudioMixerGroup(AudioMixer mixer) { audioMixer = mixer; } // host-side
         public AudioMixer audioMixer { get; }
     }

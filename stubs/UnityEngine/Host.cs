@@ -24,7 +24,6 @@ namespace UnityEngine
 {
     public static class Time
     {
-        public static float time => (float)Host.scaledTime;
         public static float deltaTime { get; internal set; } = Host.FrameStep;
         public static float timeScale { get; set; } = 1f;
         public static float realtimeSinceStartup => (float)Host.unscaledTime;

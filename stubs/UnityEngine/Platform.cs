@@ -79,7 +79,7 @@ namespace UnityEngine
     // Kept as a JSON file in persistentDataPath; every change is written at once.
     public static class PlayerPrefs
     {
-        static Dictionary<string, string> prefs; // values tagged "i:", "f:" or "s:"
+        static Dictionary<string, string> prefs; // values tagged "i:" or "s:"
         static string loadedFrom;
         static PlayerPrefs() { Host.OnReset += () => prefs = null; }
 
@@ -102,22 +102,16 @@ namespace UnityEngine
 
         public static string GetString(string key, string defaultValue = "") => Get(key, 's') ?? defaultValue;
         public static int GetInt(string key, int defaultValue = 0) => Get(key, 'i') is string v ? int.Parse(v) : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => Get(key, 'f') is string v ? float.Parse(v, System.Globalization.CultureInfo.InvariantCulture) : defaultValue;
         public static void SetString(string key, string value) => Set(key, 's', value);
         public static void SetInt(string key, int value) => Set(key, 'i', value.ToString());
-        public static void SetFloat(string key, float value) => Set(key, 'f', value.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
-        public static bool HasKey(string key) => Prefs.ContainsKey(key);
-        public static void DeleteKey(string key) { Prefs.Remove(key); Save(); }
         public static void DeleteAll() { Prefs.Clear(); Save(); }
         public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Prefs));
     }
 
     public class TextAsset : Object
     {
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { this.text = text; bytes = Encoding.UTF8.GetBytes(text); }
+        public TextAsset(string text) { this.text = text; }
         public string text { get; }
-        public byte[] bytes { get; internal set; }
     }
 
     // Loads Resources/<path>.* next to the binaries as a TextAsset.
@@ -129,11 +123,10 @@ namespace UnityEngine
             if (!Directory.Exists(dir)) return null;
             foreach (var file in Directory.GetFiles(dir, Path.GetFileName(path) + ".*"))
             {
-                return new TextAsset(File.ReadAllText(file)) { name = Path.GetFileNameWithoutExtension(file), bytes = File.ReadAllBytes(file) };
+                return new TextAsset(File.ReadAllText(file)) { name = Path.GetFileNameWithoutExtension(file) };
             }
             return null;
         }
-        public static T Load<T>(string path) where T : Object => Load(path) as T;
     }
 
     public static class JsonUtility
@@ -170,6 +163,5 @@ namespace UnityEngine
         public static void Log(object message) => Console.WriteLine(message ?? "Null");
         public static void LogWarning(object message) => Console.WriteLine("[warning] " + (message ?? "Null"));
         public static void LogError(object message) => Console.WriteLine("[error] " + (message ?? "Null"));
-        public static void LogException(Exception exception) => Console.WriteLine("[exception] " + exception);
     }
 }

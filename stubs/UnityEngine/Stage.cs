@@ -113,15 +113,14 @@ public class Camera : Behaviour {
 }
 
 public class Collider : Component {
-    public bool enabled = true;
     internal virtual bool Cast(Ray ray, out float distance) { distance = 0; return false; }
 }
 
-// Axis-aligned in world space: the transform's position plus center, size scaled by the lossy scale; rotation is ignored.
+// Axis-aligned in world space: centred on the transform's position, size scaled by the lossy scale; rotation is ignored.
 public class BoxCollider : Collider {
-    public Vector3 center = Vector3.zero, size = Vector3.one;
+    public Vector3 size = Vector3.one;
     internal override bool Cast(Ray ray, out float distance) {
-        Vector3 s = transform.lossyScale, c = transform.position + Vector3.Scale(center, s);
+        Vector3 s = transform.lossyScale, c = transform.position;
         Vector3 half = new Vector3(MathF.Abs(size.x * s.x), MathF.Abs(size.y * s.y), MathF.Abs(size.z * s.z)) / 2;
         float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
         distance = 0;
@@ -141,12 +140,12 @@ public class BoxCollider : Collider {
 }
 
 public static class Physics {
-    // Nearest enabled collider on an active object along the ray.
+    // Nearest collider on an active object along the ray.
     public static bool Raycast(Ray ray, out RaycastHit hit) {
         hit = default;
         bool found = false;
         foreach (Collider c in Object.FindObjectsOfType<Collider>()) {
-            if (!c.enabled || !c.gameObject.activeInHierarchy || !c.Cast(ray, out float d)) continue;
+            if (!c.gameObject.activeInHierarchy || !c.Cast(ray, out float d)) continue;
             if (found && d >= hit.distance) continue;
             hit = new RaycastHit { point = ray.GetPoint(d), distance = d, collider = c };
             found = true;
@@ -228,11 +227,9 @@ public class MaterialPropertyBlock {
     public void SetFloat(string name, float value) { values[name] = value; }
     public void SetColor(string name, Color value) { values[name] = value; }
     public float GetFloat(string name) => values.TryGetValue(name, out object v) && v is float f ? f : 0;
-    public Color GetColor(string name) => values.TryGetValue(name, out object v) && v is Color c ? c : default;
 }
 
 public class Renderer : Component {
-    public bool enabled = true;
     Dictionary<string, object> block = new Dictionary<string, object>();
     public void GetPropertyBlock(MaterialPropertyBlock p) { p.values = new Dictionary<string, object>(block); }
     public void SetPropertyBlock(MaterialPropertyBlock p) { block = new Dictionary<string, object>(p.values); }
@@ -240,7 +237,6 @@ public class Renderer : Component {
 
 public class SpriteRenderer : Renderer {
     public Sprite sprite;
-    public Color color = Color.white;
 }
 
 // State only: nothing is simulated.

@@ -13,18 +13,14 @@ namespace com.milazo.android.ppg
         static readonly byte[] placeholderVideo = { 0, 0, 0, 20, (byte)'f', (byte)'t', (byte)'y', (byte)'p', (byte)'i', (byte)'s', (byte)'o', (byte)'m', 0, 0, 2, 0, (byte)'m', (byte)'p', (byte)'4', (byte)'1' };
         static int count;
         public static bool Recording { get; private set; } // host-side
-        public static bool Initialised { get; private set; } // host-side
         public static string LastRecording { get; private set; } // host-side: file of the last stop
-        public static string LastProcessed { get; private set; } // host-side: output of the last successful processing
-        public static string LastError { get; private set; } // host-side
 
-        static PluginActivity() { Host.OnReset += () => { Recording = Initialised = false; LastRecording = LastProcessed = LastError = null; count = 0; }; }
+        static PluginActivity() { Host.OnReset += () => { Recording = false; LastRecording = null; count = 0; }; }
 
         public static PluginActivity getInstance() => instance;
 
         public void initialisePluginDependencies(AndroidJavaProxy callback)
         {
-            Initialised = true;
             Console.WriteLine("[recorder] initialised");
             callback?.Invoke("onSuccess", new object[] { "" });
         }
@@ -52,14 +48,12 @@ namespace com.milazo.android.ppg
             if (!Directory.Exists(dir) || !Directory.EnumerateFiles(dir).Any(f => frame.IsMatch(Path.GetFileName(f)))) { Fail(callback, "no frames " + pattern + " in " + dir); return; }
             Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(output)));
             File.WriteAllBytes(output, placeholderVideo);
-            LastProcessed = output;
             Console.WriteLine("[recorder] processed frames at " + fps + " fps into " + output);
             callback?.Invoke("onSuccess", new object[] { output });
         }
 
         static void Fail(AndroidJavaProxy callback, string message)
         {
-            LastError = message;
             Console.WriteLine("[recorder] error: " + message);
             callback?.Invoke("onError", new object[] { message });
         }
