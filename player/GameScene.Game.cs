@@ -106,6 +106,10 @@ public partial class GameScene
         bar.m_homeButton = Btn("GameHomeButton", go);
         bar.m_backStories = Btn("StoriesButton", go);
         bar.m_helpButton = Btn("GameHelpButton", go);
+        // Off until the game screen's set-up turns them on, as the top bar's own set-up leaves the stop button.
+        bar.m_recordButton.gameObject.SetActive(false);
+        bar.m_homeButton.gameObject.SetActive(false);
+        bar.m_backStories.gameObject.SetActive(false);
         bar.m_gameplaySettings = GameSettings;
 
         bar.buttonPrefab = ButtonPrefab("SceneButton");

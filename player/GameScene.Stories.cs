@@ -33,8 +33,8 @@ public partial class GameScene
         var popup = StoryPopup.gameObject;
         StoryPopup.m_load = MyStories;
         StoryPopup.m_shareScreen = Share.gameObject;
-        StoryPopup.m_play = Btn("PlayStoryButton", popup);
-        StoryPopup.m_edit = Btn("EditStoryButton", popup);
+        StoryPopup.m_play = Btn("PlayStoryButton", popup, StoryPopup.ForceClose);
+        StoryPopup.m_edit = Btn("EditStoryButton", popup, StoryPopup.ForceClose);
         StoryPopup.m_share = Btn("ShareStoryButton", popup);
         StoryPopup.m_delete = Btn("DeleteStoryButton", popup);
         foreach (var b in new[] { StoryPopup.m_play, StoryPopup.m_edit, StoryPopup.m_share })

@@ -159,6 +159,10 @@ public class UI_AgeGate : MonoBehaviour
 
 	public void initializeYears()
 	{
+		foreach (Transform item in yearSelector.m_PanelScroll.transform)
+		{
+			UnityEngine.Object.Destroy(item.gameObject);
+		}
 		yearSelector.m_values.Clear();
 		for (int i = 0; i < numberOfYears; i++)
 		{

@@ -132,6 +132,7 @@ public class UI_ScrollSelector : MonoBehaviour
     void snapToPoint(float point)
     {
         float currentPosition = m_PanelScroll.GetComponent<RectTransform>().localPosition.y;
+        if (m_lerp != null) StopCoroutine(m_lerp);
 		m_lerp = StartCoroutine (lerpToPoint (currentPosition, point, snapTime));
         Debug.Log("Snapping to POINT: " + point);
     }
@@ -145,6 +146,7 @@ public class UI_ScrollSelector : MonoBehaviour
         float point = (index+1) * height;
 
 		Debug.Log("Snapping to point in SNAPTOINDEX: " + point);
+        if (m_lerp != null) StopCoroutine(m_lerp);
 		m_lerp = StartCoroutine (lerpToPoint (currentPosition, point, snapTime));
     }
 

@@ -119,8 +119,11 @@ public class AgeGateTests
         Assert.False(Startup.s_ageGatePassed);
         Assert.DoesNotContain(ADBMobile.Actions, a => a.name == "age_gate_passed");
 
-        TestScene.Do("tap AgeGateFailureClose", "tap InstructionsButton", "wait 2");
+        // Reopened, it is rebuilt without the old years, and a pick at once wins over its opening snap.
+        TestScene.Do("tap AgeGateFailureClose", "tap InstructionsButton");
         Pick(scene, born);
+        Assert.Equal(100, scene.AgeGate.yearSelector.m_PanelScroll.transform.childCount);
+        Assert.Equal(40 + 40 * (DateTime.Now.Year - born.Year), scene.AgeGate.yearSelector.m_PanelScroll.transform.localPosition.y);
         TestScene.Do("tap AgeGateOK", "wait 1");
         Assert.True(scene.AgeGateSuccess.gameObject.activeSelf);
         Assert.True(Startup.s_ageGatePassed);

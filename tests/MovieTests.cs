@@ -72,6 +72,7 @@ public class MovieTests
         Assert.Contains("[NameScreen]\n  text NameTitle: Name your story\n  text NameText: two scenes", seen);
         Assert.DoesNotContain("[movie]", seen);
         Assert.True(UI_Audio.Instance.m_music.isPlaying);
+        Assert.True(Startup.s_tutorialDone);
     }
 
     [Fact]

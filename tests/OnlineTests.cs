@@ -74,7 +74,9 @@ public class OnlineTests
         Assert.True(view.shown);
         Assert.Equal(190, view.insets.left);
         Assert.Equal(120, view.insets.top);
-        TestScene.Do("tap WebviewCloseButton", "wait 1.5", "tap PrivacyButton", "wait 1");
+        TestScene.Do("tap WebviewCloseButton", "wait 1.5");
+        Assert.False(view.shown);
+        TestScene.Do("tap PrivacyButton", "wait 1");
         Assert.Equal("file://" + scene.Startup.privacyPolicyFilepath + "#textBox_priv", view.url);
         Assert.True(view.shown);
         PlayerPrefs.SetString(Startup.firstUseKey, "");

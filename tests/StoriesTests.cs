@@ -1,5 +1,6 @@
 // Home's new story and load, and My Stories: the list, its slots, the story popup and deletion.
 using System.IO;
+using com.adobe.mobile;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -97,6 +98,7 @@ public class StoriesTests
 
         string play = TestScene.Do("tap StoriesButton", "wait 1", "tap ReturnPopupConfirm", "wait 2", "tap StoryButton", "wait 1", "tap PlayStoryButton", "look");
         Assert.Contains("button VideoPauseButton", play);
+        Assert.Contains(ADBMobile.Actions, a => a.name == "story_viewed");
         Assert.Contains("text NameText: forest tale", TestScene.Do("wait 5", "look"));
     }
 
