@@ -152,7 +152,9 @@ public partial class GameScene
         scroll.viewport.sizeDelta = new Vector2(1200, 150);
         bar.m_holder = scroll.content = (RectTransform)Obj("AssetList", view).transform;
         scroll.content.sizeDelta = new Vector2(1800, 150);
+        scroll.content.gameObject.AddComponent<HorizontalLayoutGroup>(); // the six asset buttons fill the list
         bar.m_buttonPrefab = ButtonPrefab("AssetButton");
+        ((RectTransform)bar.m_buttonPrefab.transform).sizeDelta = new Vector2(300, 150);
         var add = bar.m_buttonPrefab.AddComponent<UI_AssetAddButton>();
         add.m_iconSlot = bar.m_buttonPrefab.GetComponent<Image>();
         add.m_clip = Clip("AssetButtonIn");

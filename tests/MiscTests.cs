@@ -207,13 +207,11 @@ public class MiscTests
         TestScene.Do("up 960 540", "wait 0.1");
         Assert.Equal(0, Outline());
 
-        // Markers 500 px either side of the bar's centre (960); 0.002 smaller per pixel past one, never under 0.15.
+        // The buttons, 300 px apart, come to 10, 310 ... 1510 px; markers 500 px either side of the bar's centre (960);
+        // 0.002 smaller per pixel past one, never under 0.15.
+        TestScene.Do("scroll AssetScroll -500 0");
         var items = scene.Game.m_bottomBarHandler.m_spawnedItems;
-        float[] xs = { 1300, 1650, 3000, 200 };
-        for (int i = 0; i < xs.Length; i++)
-            items[i].transform.position = new Vector3(xs[i] + 1, 75, 0);
-        TestScene.Do("scroll AssetScroll -1 0");
-        Assert.Equal(new[] { 1f, 0.62f, 0.15f, 0.48f }, items.Take(4).Select(b => (float)Math.Round(b.transform.GetChild(0).localScale.x, 2)));
+        Assert.Equal(new[] { 0.15f, 0.7f, 1, 1, 1, 0.9f }, items.Select(b => (float)Math.Round(b.transform.GetChild(0).localScale.x, 2)));
     }
 
     [Fact]

@@ -209,6 +209,19 @@ namespace UnityEngine.UI
         public RectOffset padding = new RectOffset();
     }
     public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup { }
-    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+    // Places the active children left to right from the left padding, after the frame's updates (y, sizes and the group's own size are left alone).
+    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup
+    {
+        void LateUpdate()
+        {
+            float x = ((RectTransform)transform).rect.xMin + padding.left;
+            foreach (Transform child in transform)
+                if (child.gameObject.activeSelf && child is RectTransform r)
+                {
+                    r.localPosition = new Vector3(x + r.pivot.x * r.rect.width, r.localPosition.y, r.localPosition.z);
+                    x += r.rect.width;
+                }
+        }
+    }
     public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
 }
