@@ -28,15 +28,15 @@ public class Commands
         {
             case "quit": return false;
             case "tap": Report(UIInput.Tap(Find(name)), name); break;
-            case "press": Report(UIInput.Press(Find(name)), name); break;
+            case "press": Report(Press(Find(name)), name); break;
             case "enter": Report(UIInput.Enter(Find(name)), name); break;
             case "exit": Report(UIInput.Exit(Find(name)), name); break;
             case "type": Report(UIInput.Type(Find(name), Typed(line)), name); break;
             case "scroll": Report(UIInput.Scroll(Find(name), new Vector2(Number(words[2]), Number(words[3]))), name); break;
-            case "down": Input.SetMouse(Point(words), true); break;
+            case "down": Leave(); Input.SetMouse(Point(words), true); break;
             case "move": Input.SetMouse(Point(words), Input.GetMouseButton(0)); break;
             case "up": Input.SetMouse(Point(words), false); break;
-            case "touch": Input.SetTouch(Point(words)); break;
+            case "touch": if (!Input.GetMouseButton(0)) Leave(); Input.SetTouch(Point(words)); break;
             case "lift": Input.Lift(); break;
             case "wait": Host.Run(Number(name)); break;
             case "pause": case "resume": Host.ApplicationPause(words[0] == "pause"); break;
@@ -45,6 +45,21 @@ public class Commands
             default: m_out.WriteLine("unknown command: " + words[0]); break;
         }
         return true;
+    }
+
+    // A finger pressing a button is down where the button is (an overlay canvas is in screen pixels).
+    static bool Press(GameObject go)
+    {
+        if (go != null && go.activeInHierarchy)
+            Input.SetMouse(go.transform.position, true);
+        return UIInput.Press(go);
+    }
+
+    // A new press on the stage: the pointer is no longer over the UI object it last entered.
+    static void Leave()
+    {
+        if (EventSystem.current != null && EventSystem.current.pointerOverObject != null)
+            UIInput.Exit(EventSystem.current.pointerOverObject);
     }
 
     // What follows "type NAME " as it was typed, spaces kept.
