@@ -14,7 +14,7 @@ public partial class GameScene
     // ((index + 1) x height, padding not counted) lands on the same centre as its snap after a scroll.
     const int EntryHeight = 40;
 
-    partial void BuildAgeGate()
+    void BuildAgeGate()
     {
         var share = Share.gameObject;
         AgeGateScreen = Screen<UI_SwitchableScreen>("AgeGatePopup", false, share);
@@ -69,9 +69,7 @@ public partial class GameScene
         selector.m_myAgeGate = AgeGate;
         selector.myType = type;
         selector.snapTime = 10;
-        var end = new EventTrigger.Entry { eventID = EventTriggerType.EndDrag };
-        end.callback.AddPersistentListener(_ => selector.checkPosition());
-        go.AddComponent<EventTrigger>().triggers.Add(end);
+        On(go, EventTriggerType.EndDrag, selector.checkPosition);
         return selector;
     }
 }

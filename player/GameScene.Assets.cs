@@ -12,7 +12,7 @@ public partial class GameScene
     public SceneAssetLibrary SceneAssets;
     GameObject m_emotePicker, m_emoteButton;
 
-    partial void BuildAssets()
+    void BuildAssets()
     {
         m_emotePicker = Host.Prefab("EmotePicker");
         m_emotePicker.AddComponent<RectTransform>();

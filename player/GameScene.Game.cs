@@ -12,7 +12,7 @@ public partial class GameScene
     public UI_FinishStoryPopup StoryActions;
     public ImageSequencePlayer VideoPlayer;
 
-    partial void BuildGame()
+    void BuildGame()
     {
         var game = GameScreen.gameObject;
         Game.m_panel = Obj("GamePanel", game).AddComponent<Animator>();

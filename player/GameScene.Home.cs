@@ -5,7 +5,7 @@ public partial class GameScene
 {
     public UI_SwitchableScreen TooManyStories;
 
-    partial void BuildHome()
+    void BuildHome()
     {
         var home = Home.gameObject;
         Home.m_screenHandler = Game;

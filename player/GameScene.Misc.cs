@@ -17,7 +17,7 @@ public partial class GameScene
     public UI_SwitchableScreen DevTools;
     public HeartEffect Hearts;
 
-    partial void BuildMisc()
+    void BuildMisc()
     {
         // Open, the return popups grey the stage until they close (UI_GreyOut on the state after "In").
         foreach (var popup in new[] { ReturnPopup, AreYouSurePopup })
@@ -47,13 +47,17 @@ public partial class GameScene
         var rate = Link("RateButton", settings, click, "Rate us", l => l.OpenRateLink);
         rate.GetComponentInChildren<Text>(true).gameObject.AddComponent<UI_TextHandler>().m_type = UI_TextHandler.textType.allCaps;
 
-        // Hearts beside the rate button: each beat of their animation brings the next one to the front.
+        // Hearts beside the rate button: each beat of their animation (a state that starts again as it
+        // ends) brings the next one to the front.
         var hearts = Obj("RateHearts", settings);
         Hearts = hearts.AddComponent<HeartEffect>();
         Hearts.heartList = new List<GameObject>();
         for (int i = 1; i <= 3; i++)
             Hearts.heartList.Add(Img("Heart" + i, hearts).gameObject);
-        Loop(hearts.AddComponent<Animator>(), "Beat", 1f, "shiftHeartsForward");
+        var beat = hearts.AddComponent<Animator>();
+        beat.AddState("Beat", 1f, Event("shiftHeartsForward"));
+        beat.AddExit("Beat", "Beat");
+        hearts.AddComponent<EntryState>().m_state = "Beat";
 
         var eyes = Obj("Eyeballs", settings);
         eyes.AddComponent<SpriteRenderer>();
@@ -109,9 +113,7 @@ public partial class GameScene
         }
         Carousel.m_leftButton = Btn("HowToLeft", popup, Carousel.shiftLeft).gameObject;
         Carousel.m_rightButton = Btn("HowToRight", popup, Carousel.shiftRight).gameObject;
-        var end = new EventTrigger.Entry { eventID = EventTriggerType.EndDrag };
-        end.callback.AddPersistentListener(_ => Carousel.checkPosition());
-        go.AddComponent<EventTrigger>().triggers.Add(end);
+        On(go, EventTriggerType.EndDrag, Carousel.checkPosition);
     }
 
     void BuildBehaviours()
@@ -121,9 +123,7 @@ public partial class GameScene
         move.m_anim = NameScreen.GetComponent<Animator>();
         move.m_anim.AddState("NameStory_MoveUp", 0.5f);
         move.m_anim.AddState("NameStory_MoveDown", 0.5f);
-        var tap = new EventTrigger.Entry { eventID = EventTriggerType.PointerClick };
-        tap.callback.AddPersistentListener(_ => move.moveUp());
-        NameStory.m_inputField.GetComponent<EventTrigger>().triggers.Add(tap);
+        On(NameStory.m_inputField.gameObject, EventTriggerType.PointerClick, move.moveUp);
         NameStory.m_inputField.onEndEdit.AddPersistentListener(_ => move.moveDown());
 
         // A tap on the helper text puts it away with its children.
@@ -184,14 +184,10 @@ public partial class GameScene
         Obj("VerboseLogToggle", tools).AddComponent<Toggle>().onValueChanged.AddPersistentListener(on => Debug.s_showSpam = on);
         var test = Btn("TestButton", tools).gameObject.AddComponent<TestButton>();
         test.GetComponent<Button>().onClick.AddPersistentListener(test.Click);
-        var events = test.gameObject.AddComponent<EventTrigger>();
-        foreach (var (id, call) in new (EventTriggerType, UnityEngine.Events.UnityAction)[] { (EventTriggerType.PointerEnter, test.Enter),
-            (EventTriggerType.PointerDown, test.Down), (EventTriggerType.PointerUp, test.PointerUP), (EventTriggerType.PointerExit, test.Exit) })
-        {
-            var entry = new EventTrigger.Entry { eventID = id };
-            entry.callback.AddPersistentListener(_ => call());
-            events.triggers.Add(entry);
-        }
+        On(test.gameObject, EventTriggerType.PointerEnter, test.Enter);
+        On(test.gameObject, EventTriggerType.PointerDown, test.Down);
+        On(test.gameObject, EventTriggerType.PointerUp, test.PointerUP);
+        On(test.gameObject, EventTriggerType.PointerExit, test.Exit);
 
         var shots = Manager.GetComponent<ScreenshotRecord>();
         Btn("ScreenshotToggle", tools, shots.ToggleRecord);
@@ -211,14 +207,6 @@ public partial class GameScene
         var field = Obj(name, parent).AddComponent<InputField>();
         field.textComponent = Txt(name + "Text", field.gameObject);
         return field;
-    }
-
-    /// <summary>A state that starts again as it ends, its clip's event calling method on the animator's object.</summary>
-    static void Loop(Animator anim, string state, float length, string method)
-    {
-        anim.AddState(state, length, Event(method));
-        anim.AddExit(state, state);
-        anim.gameObject.AddComponent<EntryState>().m_state = state;
     }
 
     static ClipEvent Event(string method)

@@ -4,15 +4,13 @@ using UnityEngine;
 
 public partial class GameScene
 {
-    public UI_SwitchableScreen StoragePopup;
-
     void BuildMovie(GameObject game)
     {
         VideoPlayer.m_transition.AddState("In", 0.5f);
         VideoPlayer.m_transition.AddState("Out", 0.5f);
-        StoragePopup = Screen<UI_SwitchableScreen>("StorageErrorPopup", false, game);
-        Txt("StorageErrorText", StoragePopup.gameObject, "Not enough space to make your movie");
-        Btn("StorageErrorClose", StoragePopup.gameObject, StoragePopup.Close);
-        Manager.GetComponent<RecordFullStory>().storageErrorPopup = StoragePopup;
+        var popup = Screen<UI_SwitchableScreen>("StorageErrorPopup", false, game);
+        Txt("StorageErrorText", popup.gameObject, "Not enough space to make your movie");
+        Btn("StorageErrorClose", popup.gameObject, popup.Close);
+        Manager.GetComponent<RecordFullStory>().storageErrorPopup = popup;
     }
 }

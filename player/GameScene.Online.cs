@@ -7,12 +7,10 @@ public partial class GameScene
 {
     public UI_SwitchableScreen WebviewPanel;
 
-    partial void BuildOnline()
+    void BuildOnline()
     {
         Startup.languageList.list = new List<TermsPrivacyLinkObject>();
-        foreach (var language in new[] { SystemLanguage.English, SystemLanguage.French, SystemLanguage.German,
-            SystemLanguage.Spanish, SystemLanguage.Russian, SystemLanguage.Polish, SystemLanguage.Turkish,
-            SystemLanguage.Arabic, SystemLanguage.Italian, SystemLanguage.Dutch, SystemLanguage.Swedish, SystemLanguage.Danish })
+        foreach (var (language, _) in s_languages)
         {
             var link = Asset<TermsPrivacyLinkObject>("Terms" + language);
             link.language = language;

@@ -7,17 +7,16 @@ using UnityEngine.UI;
 
 public partial class GameScene
 {
-    public UI_Settings HomeSettingsPanel, GameSettingsPanel;
-    public List<LocalisedAsset> Languages;
+    public UI_Settings HomeSettingsPanel;
 
-    // The popup's languages, each with its own name; the terms list (GameScene.Online) holds them all.
+    // The popup's languages, each with its own name; the terms list (GameScene.Online) has one link for each.
     static readonly (SystemLanguage language, string own)[] s_languages = {
         (SystemLanguage.English, "english"), (SystemLanguage.French, "français"), (SystemLanguage.German, "deutsch"),
         (SystemLanguage.Spanish, "español"), (SystemLanguage.Russian, "русский"), (SystemLanguage.Polish, "polski"),
         (SystemLanguage.Turkish, "türkçe"), (SystemLanguage.Arabic, "العربية"), (SystemLanguage.Italian, "italiano"),
         (SystemLanguage.Dutch, "nederlands"), (SystemLanguage.Swedish, "svenska"), (SystemLanguage.Danish, "dansk") };
 
-    partial void BuildSettings()
+    void BuildSettings()
     {
         var localisation = Manager.GetComponent<LocalisationManager>();
         localisation.m_russianFont = new Font { name = "CyrillicFont" };
@@ -25,7 +24,7 @@ public partial class GameScene
         localisation.m_arabicFont = new Font { name = "ArabicFont" };
 
         // Each language asset: its English name first (lower case, as UI_LanguagePopup compares it), then its own.
-        Languages = new List<LocalisedAsset>();
+        var languages = new List<LocalisedAsset>();
         foreach (var (language, own) in s_languages)
         {
             var asset = Asset<LocalisedAsset>("Language" + language);
@@ -33,7 +32,7 @@ public partial class GameScene
             asset.m_data.m_info.Add(new LocalisedInfo { m_language = SystemLanguage.English, m_text = language.ToString().ToLower() });
             if (language != SystemLanguage.English)
                 asset.m_data.m_info.Add(new LocalisedInfo { m_language = language, m_text = own });
-            Languages.Add(asset);
+            languages.Add(asset);
         }
 
         var entry = Host.Prefab("LanguageEntry");
@@ -46,14 +45,14 @@ public partial class GameScene
 
         var title = Localised("SettingsTitle", "Settings", "Paramètres", "Einstellungen", "Ajustes", "Настройки", "Ustawienia",
             "Ayarlar", "الإعدادات", "Impostazioni", "Instellingen", "Inställningar", "Indstillinger");
-        HomeSettingsPanel = BuildSettingsScreen(HomeSettings, entry, title, () => HomeSettings.GoToScreen(Home.gameObject));
-        GameSettingsPanel = BuildSettingsScreen(GameSettings, entry, title, () => GameSettings.GoToScreen(GameScreen.gameObject));
+        HomeSettingsPanel = BuildSettingsScreen(HomeSettings, entry, languages, title, () => HomeSettings.GoToScreen(Home.gameObject));
+        BuildSettingsScreen(GameSettings, entry, languages, title, () => GameSettings.GoToScreen(GameScreen.gameObject));
         Txt("HomeTitle", Home.gameObject).gameObject.AddComponent<LocalisedText>().m_asset = Localised("HomeTitle",
             "Make a story", "Crée une histoire", "Mach eine Geschichte", "Crea una historia", "Создай историю", "Stwórz historię",
             "Bir hikâye yap", "اصنع قصة", "Crea una storia", "Maak een verhaal", "Gör en berättelse", "Lav en historie");
     }
 
-    UI_Settings BuildSettingsScreen(UI_SwitchableScreen screen, GameObject entry, LocalisedAsset title, UnityEngine.Events.UnityAction back)
+    UI_Settings BuildSettingsScreen(UI_SwitchableScreen screen, GameObject entry, List<LocalisedAsset> languages, LocalisedAsset title, UnityEngine.Events.UnityAction back)
     {
         var go = screen.gameObject;
         var settings = go.AddComponent<UI_Settings>();
@@ -76,8 +75,8 @@ public partial class GameScene
         var popup = settings.m_languagePopup = Screen<UI_LanguagePopup>("LanguagePopup", false, go);
         popup.m_prefab = entry;
         popup.m_holder = Obj("LanguageList", popup.gameObject).transform;
-        popup.m_english = Languages[0];
-        popup.m_languageObjects = new List<LocalisedAsset>(Languages);
+        popup.m_english = languages[0];
+        popup.m_languageObjects = new List<LocalisedAsset>(languages);
         return settings;
     }
 

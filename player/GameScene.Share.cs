@@ -9,9 +9,9 @@ using UnityEngine.UI;
 public partial class GameScene
 {
     public UI_NameStory NameStory;
-    public UI_SwitchableScreen ShareConfirm, ShareInstructions;
+    public UI_SwitchableScreen ShareInstructions;
 
-    partial void BuildShare()
+    void BuildShare()
     {
         var name = NameScreen.gameObject;
         NameStory = name.AddComponent<UI_NameStory>();
@@ -20,9 +20,7 @@ public partial class GameScene
         field.textComponent = Txt("NameText", field.gameObject);
         field.placeholder = Txt("NamePlaceholder", field.gameObject, "Type a name");
         field.onValueChanged.AddPersistentListener(NameStory.CheckInput);
-        var tap = new EventTrigger.Entry { eventID = EventTriggerType.PointerClick };
-        tap.callback.AddPersistentListener(_ => NameStory.ClearPlaceholder());
-        field.gameObject.AddComponent<EventTrigger>().triggers.Add(tap);
+        On(field.gameObject, EventTriggerType.PointerClick, NameStory.ClearPlaceholder);
         NameStory.m_inputField = field;
         NameStory.m_confirmButton = Btn("ConfirmNameButton", name);
         NameStory.m_buttonImage = Img("ConfirmNameImage", NameStory.m_confirmButton.gameObject);
@@ -39,10 +37,9 @@ public partial class GameScene
         Share.m_cancelShare = Btn("CancelShareButton", share);
         Share.m_instructions = Btn("InstructionsButton", share);
         // Reached with GoToScreen, so a screen of its own; its button goes back to the share screen.
-        ShareConfirm = Screen<UI_SwitchableScreen>("ShareConfirmPopup", true);
-        Txt("ShareConfirmText", ShareConfirm.gameObject, "Your story is in your videos");
-        Btn("ShareConfirmClose", ShareConfirm.gameObject, ShareConfirm.ReturnToPrevious);
-        Share.m_confirmPopup = ShareConfirm;
+        var confirm = Share.m_confirmPopup = Screen<UI_SwitchableScreen>("ShareConfirmPopup", true);
+        Txt("ShareConfirmText", confirm.gameObject, "Your story is in your videos");
+        Btn("ShareConfirmClose", confirm.gameObject, confirm.ReturnToPrevious);
         ShareInstructions = Screen<UI_SwitchableScreen>("ShareInstructionsPopup", false, share);
         var howTo = ShareInstructions.gameObject.AddComponent<UI_ShareHowToScreen>();
         howTo.m_display = Img("ShareHowToImage", ShareInstructions.gameObject);

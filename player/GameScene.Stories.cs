@@ -6,7 +6,7 @@ public partial class GameScene
     public UI_LoadStoryPopup StoryPopup;
     public UI_SwitchableScreen DeleteStoryPopup;
 
-    partial void BuildStories()
+    void BuildStories()
     {
         var stories = MyStories.gameObject;
         MyStories.m_screenHandler = Game;

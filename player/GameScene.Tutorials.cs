@@ -6,7 +6,7 @@ using UnityEngine;
 
 public partial class GameScene
 {
-    partial void BuildTutorials()
+    void BuildTutorials()
     {
         var hand = Tutorials.m_hand.m_handAnim;
         hand.AddState("Start", 0f);

@@ -9,7 +9,7 @@ using UnityEngine.UI;
 
 public partial class GameScene
 {
-    public GameObject Manager, Canvas, MainCamera, Stage;
+    public GameObject Manager, Canvas, Stage;
     public Config Config;
     public BackgroundLibrary Backgrounds;
     public UI_ScreenHandler Screens;
@@ -24,8 +24,9 @@ public partial class GameScene
     public TutorialUIHandler Tutorials;
     AudioLib m_screenSounds;
 
-    /// <summary>Builds the whole scene without messages, then wakes it as a scene load does.</summary>
-    public static GameScene Build()
+    /// <summary>Builds the whole scene without messages, wakes it as a scene load does and runs it
+    /// until the start-up routine has finished.</summary>
+    public static GameScene Start()
     {
         Host.BeginLoad();
         var scene = new GameScene();
@@ -41,36 +42,17 @@ public partial class GameScene
         scene.BuildTutorials();
         scene.BuildMisc();
         Host.EndLoad();
-        return scene;
-    }
-
-    // Each screen's insides, in the partial files; a part that is not there is left out.
-    partial void BuildOnline();
-    partial void BuildAssets();
-    partial void BuildHome();
-    partial void BuildGame();
-    partial void BuildStories();
-    partial void BuildAgeGate();
-    partial void BuildShare();
-    partial void BuildSettings();
-    partial void BuildTutorials();
-    partial void BuildMisc();
-
-    /// <summary>Builds the scene and runs it until the start-up routine has finished.</summary>
-    public static GameScene Start()
-    {
-        var scene = Build();
         Host.Run(2f);
         return scene;
     }
 
     void BuildCore()
     {
-        MainCamera = new GameObject("Main Camera");
-        MainCamera.transform.position = new Vector3(0, 0, -10);
-        MainCamera.AddComponent<Camera>();
-        MainCamera.AddComponent<AudioListener>();
-        MainCamera.AddComponent<CameraShake>();
+        var camera = new GameObject("Main Camera");
+        camera.transform.position = new Vector3(0, 0, -10);
+        camera.AddComponent<Camera>();
+        var listener = camera.AddComponent<AudioListener>();
+        camera.AddComponent<CameraShake>();
         new GameObject("EventSystem").AddComponent<EventSystem>();
         Stage = new GameObject("Stage");
         Stage.transform.position = new Vector3(0, 0, 20);
@@ -106,7 +88,7 @@ public partial class GameScene
         var record = Manager.AddComponent<RecordSequence>();
         record.audioHandler = Manager.AddComponent<SequenceAudio>();
         record.audioHandler.audioSource = Manager.AddComponent<AudioSource>();
-        record.audioHandler.audioListener = MainCamera.GetComponent<AudioListener>();
+        record.audioHandler.audioListener = listener;
         Manager.AddComponent<RecordFullStory>();
         Manager.AddComponent<ScreenshotRecord>();
         var objects = Manager.AddComponent<SceneObjectHandler>();
@@ -166,7 +148,6 @@ public partial class GameScene
     void BuildBackgrounds(BackgroundManager manager)
     {
         Backgrounds = Asset<BackgroundLibrary>("Backgrounds");
-        Backgrounds.m_lib = new List<BackgroundObject>();
         for (int i = 0; i < 4; i++)
         {
             var bg = Asset<BackgroundObject>("Background" + i);
@@ -228,6 +209,14 @@ public partial class GameScene
         if (label != null)
             Txt(name + "Label", go, label);
         return button;
+    }
+
+    /// <summary>An EventTrigger entry on go (its trigger, added if missing) calling call, as set in the inspector.</summary>
+    static void On(GameObject go, EventTriggerType id, UnityAction call)
+    {
+        var entry = new EventTrigger.Entry { eventID = id };
+        entry.callback.AddPersistentListener(_ => call());
+        (go.GetComponent<EventTrigger>() ?? go.AddComponent<EventTrigger>()).triggers.Add(entry);
     }
 
     public Text Txt(string name, GameObject parent, string text = "")

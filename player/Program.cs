@@ -8,7 +8,7 @@ public static class Program
     public static void Main()
     {
         Settings.FromEnvironment();
-        var scene = GameScene.Start();
+        GameScene.Start();
         var commands = new Commands(Console.Out);
         Console.WriteLine("ready");
         string line;

@@ -14,11 +14,7 @@ public class DragToMove : MonoBehaviour
 
     void Awake()
     {
-        if (m_parent == null)
-        {
-            SpawnableAsset asset = GetComponentInParent<SpawnableAsset>();
-            m_parent = asset ? asset.gameObject : gameObject;
-        }
+        m_parent = GetComponentInParent<SpawnableAsset>().gameObject;
     }
 
     void Update()

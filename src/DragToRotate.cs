@@ -2,27 +2,20 @@ using UnityEngine;
 
 /// <summary>
 /// A turn handle of an asset: dragging it round m_target turns m_target about its own position
-/// (its z axis). With usesMultiTouch the pointer leaves it alone and a two-finger twist on the
-/// selected asset turns it instead. Limbs are held still while turning.
+/// (its z axis). Limbs are held still while turning.
 /// </summary>
 public class DragToRotate : MonoBehaviour
 {
-    public Transform m_target;
     public bool usesMultiTouch;
 
+    Transform m_target;
     Vector2 m_lastPosition;
     Motion_Handler m_limbs;
     bool m_locked;
-    bool m_twisting;
-    float m_lastTwist;
 
     void Awake()
     {
-        if (m_target == null)
-        {
-            SpawnableAsset asset = GetComponentInParent<SpawnableAsset>();
-            m_target = asset ? asset.transform : transform;
-        }
+        m_target = GetComponentInParent<SpawnableAsset>().transform;
         m_limbs = m_target.GetComponentInChildren<Motion_Handler>();
     }
 
@@ -47,37 +40,13 @@ public class DragToRotate : MonoBehaviour
 
     void Update()
     {
-        if (usesMultiTouch)
-        {
-            Twist();
-        }
-        // Limbs are released once neither a drag nor a twist is turning this asset.
+        // Limbs are released once no drag is turning this asset.
         Pointer pointer = Singleton<Pointer>.Instance;
-        bool dragged = pointer && pointer.m_rotateable == this;
-        if (m_locked && !dragged && !m_twisting)
+        if (m_locked && !(pointer && pointer.m_rotateable == this))
         {
             m_locked = false;
             if (m_limbs) m_limbs.clearLock();
         }
-    }
-
-    void Twist()
-    {
-        SceneObjectHandler handler = Singleton<SceneObjectHandler>.Instance;
-        bool selected = handler && handler.m_currentSelection == m_target.gameObject;
-        if (!selected || Input.touchCount < 2)
-        {
-            m_twisting = false;
-            return;
-        }
-        Touch[] touches = Input.touches;
-        float twist = Angle(touches[1].position - touches[0].position);
-        if (m_twisting)
-        {
-            Turn(twist - m_lastTwist);
-        }
-        m_twisting = true;
-        m_lastTwist = twist;
     }
 
     void Turn(float degrees)

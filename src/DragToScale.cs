@@ -7,11 +7,11 @@ using UnityEngine;
 /// </summary>
 public class DragToScale : MonoBehaviour
 {
-    public Transform m_target;
     public float m_speed = 0.1f;
     public float m_minScale = 0.5f;
     public float m_maxScale = 2f;
 
+    Transform m_target;
     Vector3 m_baseScale;
     Vector2 m_lastPosition;
     bool m_dragging;
@@ -20,11 +20,7 @@ public class DragToScale : MonoBehaviour
 
     void Awake()
     {
-        if (m_target == null)
-        {
-            SpawnableAsset asset = GetComponentInParent<SpawnableAsset>();
-            m_target = asset ? asset.transform : transform;
-        }
+        m_target = GetComponentInParent<SpawnableAsset>().transform;
         m_baseScale = m_target.localScale;
         m_limbs = m_target.GetComponentInChildren<Motion_Handler>();
     }

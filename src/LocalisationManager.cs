@@ -20,7 +20,6 @@ public class LocalisationManager : Singleton<LocalisationManager> {
 
     public void Initialise()
     {
-        m_currentLanguage = SavedLanguage();
         Debug.LogSpam("Language: " + m_currentLanguage);
         CollectFields();
     }

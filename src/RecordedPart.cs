@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// One recorded track of a spawned asset: a single property (position, rotation or scale) of
-/// m_target, stored as one TransformKeyframe per recorded frame and replayed by time.
+/// this object, stored as one TransformKeyframe per recorded frame and replayed by time.
 /// m_id is set by the owning SpawnableAsset and matches SequenceObject.objectId in saved data.
 /// </summary>
 public class RecordedPart : MonoBehaviour
@@ -16,17 +16,8 @@ public class RecordedPart : MonoBehaviour
     }
 
     public propertyType m_property;
-    public Transform m_target;
     public int m_id;
     public SequenceObject m_sequenceObject;
-
-    void Awake()
-    {
-        if (m_target == null)
-        {
-            m_target = transform;
-        }
-    }
 
     public void PrepareToRecord()
     {
@@ -140,9 +131,9 @@ public class RecordedPart : MonoBehaviour
     {
         switch (m_property)
         {
-            case propertyType.rotation: return m_target.localEulerAngles;
-            case propertyType.scale: return m_target.localScale;
-            default: return m_target.localPosition;
+            case propertyType.rotation: return transform.localEulerAngles;
+            case propertyType.scale: return transform.localScale;
+            default: return transform.localPosition;
         }
     }
 
@@ -150,9 +141,9 @@ public class RecordedPart : MonoBehaviour
     {
         switch (m_property)
         {
-            case propertyType.rotation: m_target.localEulerAngles = value; break;
-            case propertyType.scale: m_target.localScale = value; break;
-            default: m_target.localPosition = value; break;
+            case propertyType.rotation: transform.localEulerAngles = value; break;
+            case propertyType.scale: transform.localScale = value; break;
+            default: transform.localPosition = value; break;
         }
     }
 }

@@ -1,11 +1,10 @@
 // Job 6, building a scene, through the player's commands: background, asset list and filters, adding
 // with caps, selecting, moving, turning, scaling, expressions and the bin.
-using System;
-using Object = UnityEngine.Object;
 using System.Linq;
 using com.adobe.mobile;
 using UnityEngine;
 using Xunit;
+using static TestScene;
 
 public class BuildSceneTests
 {
@@ -13,14 +12,9 @@ public class BuildSceneTests
     static GameScene EditScreen(int memory = 2048)
     {
         var scene = TestScene.Start(() => Settings.SystemMemorySize = memory);
-        TestScene.Do("tap AcceptTermsButton", "wait 1", "tap NewStoryButton", "wait 2",
-            "tap BackgroundButton(Clone)#2", "tap AcceptBackgroundButton", "wait 3");
+        TestScene.Do(TestScene.EditScreen);
         return scene;
     }
-
-    /// <summary>The screen point of a stage point.</summary>
-    static string At(Vector3 world, float dx = 0, float dy = 0) =>
-        FormattableString.Invariant($"{960 + (world.x + dx) * 108} {540 + (world.y + dy) * 108}");
 
     static SpawnableAsset[] Assets() => Object.FindObjectsOfType<SpawnableAsset>();
     static bool Selected(SpawnableAsset a) => a.GetComponentInChildren<SpriteOutline>().enabled;

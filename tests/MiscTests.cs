@@ -10,20 +10,6 @@ public class MiscTests
 {
     static readonly string NL = Environment.NewLine;
 
-    /// <summary>Runs player commands and returns what the game logged meanwhile.</summary>
-    static string Logged(params string[] lines)
-    {
-        var stdout = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try { TestScene.Do(lines); }
-        finally { Console.SetOut(stdout); }
-        return log.ToString();
-    }
-
-    static readonly string[] EditScreen = { "tap AcceptTermsButton", "wait 1", "tap NewStoryButton", "wait 2",
-        "tap BackgroundButton(Clone)#2", "tap AcceptBackgroundButton", "wait 4" };
-
     static bool Grey => CameraShake.Instance.m_greyScale;
 
     [Fact]
@@ -39,9 +25,9 @@ public class MiscTests
         Assert.StartsWith("[HomeScreen]", TestScene.Do("wait 1", "look"));
         Assert.Equal("BackgroundImage0", scene.Stage.GetComponent<SpriteRenderer>().sprite.name);
 
-        TestScene.Do(EditScreen.Skip(2).Take(1).ToArray());
+        TestScene.Do("tap NewStoryButton");
         Assert.True(UI_TransitionHandler.s_isTransitioning);
-        TestScene.Do(EditScreen.Skip(3).Append("tap AssetButton(Clone)#1").Append("wait 1").ToArray());
+        TestScene.Do("wait 2", "tap BackgroundButton(Clone)#2", "tap AcceptBackgroundButton", "wait 4", "tap AssetButton(Clone)#1", "wait 1");
         Assert.False(UI_TransitionHandler.s_isTransitioning);
         var record = RecordSequence.Instance;
         record.dataManager.SaveStoryForFilepath(record.currentStory, record.currentStoryMetadata, record.currentStoryFilepath);
@@ -61,12 +47,13 @@ public class MiscTests
     public void AReopenedReturnPopupHasOnlyItsNewDestinationAndAreYouSureGoesBackToEditing()
     {
         var scene = TestScene.Start();
-        TestScene.Do(EditScreen.Append("tap AssetButton(Clone)#1").Append("tap GameHomeButton").Append("wait 1").Append("tap ReturnPopupCancel").ToArray());
+        TestScene.Do(TestScene.EditScreen);
+        TestScene.Do("tap AssetButton(Clone)#1", "tap GameHomeButton", "wait 1", "tap ReturnPopupCancel");
         scene.Game.ShowReturnPopup(UI_ReturnHomePopup.destination.mystories);
         Assert.StartsWith("[MyStoriesScreen]", TestScene.Do("wait 1", "tap ReturnPopupConfirm", "wait 1", "look"));
         Assert.Empty(Object.FindObjectsOfType<SpawnableAsset>());
 
-        TestScene.Do(EditScreen.Skip(2).Prepend("wait 1").Prepend("tap StoriesHomeButton").ToArray());
+        TestScene.Do("tap StoriesHomeButton", "wait 1", "tap NewStoryButton", "wait 2", "tap BackgroundButton(Clone)#2", "tap AcceptBackgroundButton", "wait 4");
         scene.ConfirmPopup.Open();
         string look = TestScene.Do("wait 1", "tap DeleteSceneButton", "wait 1", "tap AreYouSurePopupConfirm", "wait 1.5", "look");
         Assert.Contains("button BinButton", look);
@@ -106,7 +93,7 @@ public class MiscTests
         TestScene.Do("tap AcceptTermsButton", "wait 1", "tap SettingsButton", "wait 1", "tap WebsiteButton", "tap ContactButton", "tap RateButton");
         Assert.Equal(new[] { "http://www.example.com/", "mailto:hello@example.com?subject=Histoires%20%26%20id%C3%A9es&body=Hello%2C%20here%20is%20my%20idea%3A",
             "amzn://apps/android?asin=com.example.app" }, Application.openedUrls);
-        Settings.DeviceModel = "Google Pixel";
+        Settings.Reset();
         TestScene.Do("wait 2", "tap RateButton");
         Assert.Equal("market://details?id=com.example.app", Application.openedUrls.Last());
     }
@@ -116,9 +103,9 @@ public class MiscTests
     {
         string[] pick = { "tap AcceptTermsButton", "wait 1", "tap SettingsButton", "wait 1", "tap DevToolsButton", "wait 1", "tap PickVideoButton" };
         TestScene.Start(() => Settings.PickedVideo = "/sdcard/Movies/trip.mp4");
-        Assert.Contains("---->VideoPicked" + NL + "/sdcard/Movies/trip.mp4" + NL, Logged(pick));
+        Assert.Contains("---->VideoPicked" + NL + "/sdcard/Movies/trip.mp4" + NL, TestScene.Logged(pick));
         TestScene.Start();
-        Assert.DoesNotContain("VideoPicked", Logged(pick));
+        Assert.DoesNotContain("VideoPicked", TestScene.Logged(pick));
     }
 
     [Fact]
@@ -191,7 +178,8 @@ public class MiscTests
     public void TheEffectBurstsAsItAppearsShowsItsOutlineWhileSelectedAndAssetButtonsShrinkPastTheBarsEnds()
     {
         var scene = TestScene.Start();
-        TestScene.Do(EditScreen.Append("tap AssetButton(Clone)#5").Append("wait 0.3").ToArray());
+        TestScene.Do(TestScene.EditScreen);
+        TestScene.Do("tap AssetButton(Clone)#5", "wait 0.3");
         var effect = Object.FindObjectOfType<SpawnableAsset>();
         var particles = effect.GetComponentsInChildren<ParticleSystem>();
         Assert.Equal(2, particles.Length);
@@ -241,7 +229,7 @@ public class MiscTests
         var scene = TestScene.Start(() => Settings.WebAddress = web.Address);
         scene.SceneAssets.m_objects.Reverse();
         scene.VideoPlayer.m_top.m_sprites.Reverse();
-        string log = Logged("tap AcceptTermsButton", "wait 1", "tap SettingsButton", "wait 1", "tap DevToolsButton", "wait 1",
+        string log = TestScene.Logged("tap AcceptTermsButton", "wait 1", "tap SettingsButton", "wait 1", "tap DevToolsButton", "wait 1",
             "tap VerboseLogToggle", "enter TestButton", "tap TestButton", "exit TestButton", "tap VerboseLogToggle", "tap TestButton",
             "tap WWWTestButton", "wait 1", "tap AssignIDsButton", "tap SortFramesButton", "tap LoadBlacklistButton");
         Assert.Contains(string.Join(NL, "entering button", "button Down", "Pointer Up", "Clicking button", "Exiting button") + NL, log);
@@ -254,7 +242,7 @@ public class MiscTests
         Assert.All(scene.NameStory.m_lists, l => Assert.Equal(l.m_count, l.m_list.Count));
 
         web.Files.Clear();
-        Assert.Contains("WWW Error: ", Logged("tap WWWTestButton", "wait 1"));
+        Assert.Contains("WWW Error: ", TestScene.Logged("tap WWWTestButton", "wait 1"));
     }
 
     [Fact]
@@ -263,10 +251,10 @@ public class MiscTests
         TestScene.Start();
         TestScene.Do("tap AcceptTermsButton", "wait 1", "tap SettingsButton", "wait 1", "tap DevToolsButton", "wait 1");
         var mover = GameObject.Find("RecordTestObject").transform;
-        Logged("tap RecordTestButton", "wait 5");
+        TestScene.Logged("tap RecordTestButton", "wait 5");
         Assert.Equal(2.5f, mover.position.x, 1);
         Assert.Equal((30, 0), (Application.targetFrameRate, QualitySettings.vSyncCount));
-        Logged("wait 6");
+        TestScene.Logged("wait 6");
         Assert.InRange(mover.position.x, 4.9f, 4.99f);
 
         TestScene.Do("type ScreenshotScale 0.5", "type ScreenshotFps 10", "tap ScreenshotToggle", "wait 1", "tap ScreenshotToggle", "wait 1");

@@ -114,15 +114,11 @@ public class MovieTests
         Assert.Equal(960, Screen.width);
         Assert.InRange(Directory.GetFiles(data, "*.png").Length, 10, 20);
 
-        var log = new StringWriter();
-        var stdout = Console.Out;
-        Console.SetOut(log);
-        TestScene.Do("wait 8");
-        Console.SetOut(stdout);
+        string log = TestScene.Logged("wait 8");
         Assert.Equal(1920, Screen.width);
         Assert.Equal(new[] { "Intro_01.wav", story + "_audio_0.wav", story + "_audio_1.wav", "Outro_01.wav" }.Select(f => "file " + Path.Combine(data, f)),
             File.ReadAllText(Path.Combine(data, "audio.txt")).Split(Environment.NewLine));
-        Assert.Contains("[recorder] processed frames at 10 fps into " + data + "/" + story + ".mp4", log.ToString());
+        Assert.Contains("[recorder] processed frames at 10 fps into " + data + "/" + story + ".mp4", log);
         Assert.Empty(Directory.GetFiles(data, "*.png"));
         Assert.Equal(story + ".mp4", RecordSequence.Instance.currentStoryMetadata.videoFilepath);
     }

@@ -1,5 +1,4 @@
 // Jobs 10 and 11: name the finished story, then share its video.
-using System;
 using System.IO;
 using android.media;
 using UnityEngine;
@@ -8,13 +7,12 @@ using static UI_GameScreenHandler.LoadType;
 
 public class NameShareTests
 {
-    static string s_movies;
+    static string Movies => Path.Combine(Settings.ExternalStorage, "Movies", "movie.mp4");
 
     /// <summary>A story saved with its video named in the metadata, and the movie's end (CompleteStory).</summary>
     static GameScene MovieEnds(UI_GameScreenHandler.LoadType type, bool video = true)
     {
         var scene = TestScene.Start(() => Settings.ExternalStorage = Path.Combine(Settings.PersistentDataPath, "phone"));
-        s_movies = Path.Combine(Settings.ExternalStorage, "Movies", "movie.mp4");
         TestScene.Do("tap AcceptTermsButton", "wait 1", "tap NewStoryButton", "wait 1");
         var record = Singleton<RecordSequence>.Instance;
         record.currentStoryMetadata.videoFilepath = "movie.mp4";
@@ -46,31 +44,19 @@ public class NameShareTests
     }
 
     [Fact]
-    public void ShareCopiesTheVideoIntoMoviesAndScansIt()
-    {
-        MovieEnds(newGame);
-        string look = TestScene.Do("type NameInput Tale", "tap ConfirmNameButton", "wait 1", "tap ShareButton", "wait 1", "look");
-
-        Assert.Equal("video", File.ReadAllText(s_movies));
-        Assert.Equal(new[] { s_movies }, MediaScannerConnection.Scanned);
-        Assert.Contains("[ShareConfirmPopup]", look);
-        Assert.Contains("[ShareScreen]", TestScene.Do("tap ShareConfirmClose", "wait 1", "look"));
-    }
-
-    [Fact]
-    public void MissingVideoLeavesMoviesEmptyAndLogsTheFailure()
+    public void ShareLogsAMissingVideoAndCopiesAPresentOneIntoMoviesAndScansIt()
     {
         MovieEnds(newGame, video: false);
-        var log = new StringWriter();
-        var stdout = Console.Out;
-        Console.SetOut(log);
-        string look = TestScene.Do("type NameInput Tale", "tap ConfirmNameButton", "wait 1", "tap ShareButton", "wait 1", "look");
-        Console.SetOut(stdout);
-
-        Assert.False(File.Exists(s_movies));
+        Assert.Contains("copy fail", TestScene.Logged("type NameInput Tale", "tap ConfirmNameButton", "wait 1", "tap ShareButton", "wait 1"));
+        Assert.False(File.Exists(Movies));
         Assert.Empty(MediaScannerConnection.Scanned);
-        Assert.Contains("copy fail", log.ToString());
-        Assert.Contains("[ShareConfirmPopup]", look);
+        Assert.Contains("[ShareConfirmPopup]", TestScene.Do("look"));
+        Assert.Contains("[ShareScreen]", TestScene.Do("tap ShareConfirmClose", "wait 1", "look"));
+
+        File.WriteAllText(Path.Combine(Application.persistentDataPath, "movie.mp4"), "video");
+        Assert.Contains("[ShareConfirmPopup]", TestScene.Do("tap ShareButton", "wait 1", "look"));
+        Assert.Equal("video", File.ReadAllText(Movies));
+        Assert.Equal(new[] { Movies }, MediaScannerConnection.Scanned);
     }
 
     [Fact]

@@ -6,14 +6,12 @@ using System.Linq;
 using com.adobe.mobile;
 using UnityEngine;
 using Xunit;
+using static TestScene;
 using Object = UnityEngine.Object;
 
 public class RecordTests
 {
     static RecordSequence Record => RecordSequence.Instance;
-
-    static string At(Vector3 world, float dx = 0, float dy = 0) =>
-        FormattableString.Invariant($"{960 + (world.x + dx) * 108} {540 + (world.y + dy) * 108}");
 
     /// <summary>The record panel of a new story on the second background with a cat placed; the microphone hears a
     /// 12 s tone.</summary>
@@ -27,15 +25,13 @@ public class RecordTests
             Settings.MicrophoneWav = Path.Combine(Application.persistentDataPath, "mic.wav");
             setup?.Invoke();
         });
-        TestScene.Do("tap AcceptTermsButton", "wait 1", "tap NewStoryButton", "wait 2", "tap BackgroundButton(Clone)#2",
-            "tap AcceptBackgroundButton", "wait 3", "tap AssetButton(Clone)#1", "wait 1", "tap CompleteButton", "wait 1");
+        TestScene.Do(TestScene.EditScreen);
+        TestScene.Do("tap AssetButton(Clone)#1", "wait 1", "tap CompleteButton", "wait 1");
         return scene;
     }
 
     static SpawnableAsset Cat() => Object.FindObjectsOfType<SpawnableAsset>().Single();
     static void Near(Vector3 expected, Vector3 actual) => Assert.True((expected - actual).magnitude < 1e-3f, $"{expected} {actual}");
-    static float[] Samples(string wav) => Samples(AudioClip.FromWav(File.ReadAllBytes(wav), "wav"));
-    static float[] Samples(AudioClip clip) { var data = new float[clip.samples]; clip.GetData(data, 0); return data; }
 
     [Fact]
     public void RecordedMotionExpressionAndVoiceAreSavedPlayedBackToTheConfirmPopupAndLoadAgain()

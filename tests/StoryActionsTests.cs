@@ -1,17 +1,13 @@
 // Job 8, story actions, through the player's commands: the scene list, add scene, edit, play and delete a
 // scene, the preview and continue.
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestScene;
 
 public class StoryActionsTests
 {
-    static string At(Vector3 world, float dx = 0) =>
-        FormattableString.Invariant($"{960 + (world.x + dx) * 108} {540 + world.y * 108}");
-
     /// <summary>Story_0 saved the game's own way: recorded 2 s scenes on these backgrounds, scene i holding asset i
     /// (Cat, Dog, Tree, ...) moving from x 0 to 3, and a voice of (i + 1) tenths of a second.</summary>
     static void Save(params int[] backgrounds)
@@ -40,8 +36,8 @@ public class StoryActionsTests
     public void ARecordedSceneContinuesToItsStoryActionsWherePlayReturnsAndContinueMakesTheMovie()
     {
         var scene = TestScene.Start();
-        TestScene.Do("tap AcceptTermsButton", "wait 1", "tap NewStoryButton", "wait 2", "tap BackgroundButton(Clone)#2", "tap AcceptBackgroundButton", "wait 3",
-            "tap AssetButton(Clone)#1", "wait 1", "tap CompleteButton", "wait 1", "tap RecordButton", "wait 3.5");
+        TestScene.Do(TestScene.EditScreen);
+        TestScene.Do("tap AssetButton(Clone)#1", "wait 1", "tap CompleteButton", "wait 1", "tap RecordButton", "wait 3.5");
         var cat = UnityEngine.Object.FindObjectOfType<SpawnableAsset>();
         Vector3 start = cat.transform.position;
         TestScene.Do("down " + At(start), "move " + At(start, 3), "up " + At(start, 3), "tap StopRecordButton", "wait 4", "tap ContinueButton", "wait 0.3");
@@ -117,7 +113,7 @@ public class StoryActionsTests
         Assert.Contains("asset Cat(Clone)", seen);
         Assert.Equal(new[] { (0, 1), (1, 3) }, Saved().Select(s => (s.sequenceIndex, s.backgroundId)));
         Assert.Equal("story_0.story_audio_1.wav", Saved()[1].audioFilename);
-        Assert.Equal(44 + 2 * 3 * 4410, new FileInfo(Application.persistentDataPath + "/story_0.story_audio_1.wav").Length);
+        Assert.Equal(3 * 4410, Samples(Application.persistentDataPath + "/story_0.story_audio_1.wav").Length);
 
         seen = TestScene.Do("tap CompleteButton", "wait 1", "tap RecordButton", "wait 5", "tap StopRecordButton", "wait 5", "tap ContinueButton", "wait 2", "look");
         Assert.DoesNotContain("[DeleteScenePopup]", seen);

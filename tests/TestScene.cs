@@ -6,24 +6,18 @@ using UnityEngine;
 
 public static class TestScene
 {
+    /// <summary>The commands from the terms to a new story's edit screen on the second background.</summary>
+    public static readonly string[] EditScreen = { "tap AcceptTermsButton", "wait 1", "tap NewStoryButton", "wait 2",
+        "tap BackgroundButton(Clone)#2", "tap AcceptBackgroundButton", "wait 3" };
+
     /// <summary>A new, empty persistent-data folder with the default phone settings.</summary>
     public static string FreshPhone()
     {
         Host.Reset();
-        Time.timeScale = 1;
+        Settings.Reset();
         string folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(folder);
         Settings.PersistentDataPath = folder;
-        Settings.WebAddress = null;
-        Settings.MicrophoneWav = null;
-        Settings.MicrophonePermission = true;
-        Settings.OperatingSystem = "Android OS 8.0.0 / API-26 (OPR6.170623.013/4283548)";
-        Settings.SystemLanguage = SystemLanguage.English;
-        Settings.SystemMemorySize = 2048;
-        Settings.ExternalStorage = null;
-        Settings.FreeStorageMB = null;
-        Settings.PickedVideo = null;
-        Settings.DeviceModel = "Google Pixel";
         return folder;
     }
 
@@ -48,12 +42,33 @@ public static class TestScene
         return output.ToString();
     }
 
-    /// <summary>A later launch on the same phone: the scene is torn down and built again.</summary>
-    public static GameScene Relaunch()
+    /// <summary>Runs player commands and returns what the game logged meanwhile.</summary>
+    public static string Logged(params string[] lines)
     {
-        string folder = Settings.PersistentDataPath;
-        Host.Reset();
-        Settings.PersistentDataPath = folder;
-        return GameScene.Start();
+        var stdout = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try { Do(lines); }
+        finally { Console.SetOut(stdout); }
+        return log.ToString();
     }
+
+    /// <summary>The screen point of a stage point moved by (dx, dy), as the player's pointer commands take it.</summary>
+    public static string At(Vector3 world, float dx = 0, float dy = 0)
+    {
+        Vector3 p = Camera.main.WorldToScreenPoint(world + new Vector3(dx, dy));
+        return FormattableString.Invariant($"{p.x} {p.y}");
+    }
+
+    /// <summary>The samples of a mono WAV file.</summary>
+    public static float[] Samples(string wav)
+    {
+        var clip = AudioClip.FromWav(File.ReadAllBytes(wav), "wav");
+        var data = new float[clip.samples];
+        clip.GetData(data, 0);
+        return data;
+    }
+
+    /// <summary>A later launch on the same phone: the scene is torn down and built again.</summary>
+    public static GameScene Relaunch() { Host.Reset(); return GameScene.Start(); }
 }

@@ -31,7 +31,6 @@ namespace UnityEngine
 
         readonly List<State> states = new List<State>();
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        readonly Dictionary<string, int> ints = new Dictionary<string, int>();
         readonly List<(string key, string param)> pending = new List<(string, string)>(); // triggers (param null) and bool changes, in order
         Dictionary<StateMachineBehaviour, StateMachineBehaviour> own = new Dictionary<StateMachineBehaviour, StateMachineBehaviour>();
         State current;
@@ -71,7 +70,7 @@ namespace UnityEngine
             pending.RemoveAll(p => p.param == name);
             pending.Add((BoolKey(name, value), name));
         }
-        public void SetInteger(string name, int value) { if (Playing) ints[name] = value; }
+        public void SetInteger(string name, int value) => _ = Playing;
 
         // A clone starts fresh: no current state and its own behaviour instances.
         void Awake()
@@ -83,7 +82,7 @@ namespace UnityEngine
         void OnDisable()
         {
             current = null;
-            bools.Clear(); ints.Clear(); pending.Clear();
+            bools.Clear(); pending.Clear();
         }
 
         void Update()

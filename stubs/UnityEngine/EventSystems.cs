@@ -28,8 +28,7 @@ namespace UnityEngine.EventSystems
 
     public class EventSystem : MonoBehaviour
     {
-        static readonly List<EventSystem> systems = new List<EventSystem>();
-        public static EventSystem current { get { systems.RemoveAll(s => !s); return systems.Count > 0 ? systems[0] : null; } }
+        public static EventSystem current => Array.Find(FindObjectsOfType<EventSystem>(), e => e.m_on);
 
         public GameObject currentSelectedGameObject { get; private set; }
         public GameObject pointerOverObject; // host-side: the UI object under the pointer (UIInput.Enter/Exit set it)
@@ -37,9 +36,6 @@ namespace UnityEngine.EventSystems
         public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
         public bool IsPointerOverGameObject() => IsPointerOverGameObject(-1);
         public bool IsPointerOverGameObject(int pointerId) => pointerOverObject && pointerOverObject.activeInHierarchy;
-
-        void OnEnable() { if (!systems.Contains(this)) systems.Add(this); }
-        void OnDisable() => systems.Remove(this);
 
         // As the input module does: a press that lands on no UI object clears the selection.
         void Update()

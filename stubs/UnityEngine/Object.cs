@@ -183,9 +183,7 @@ namespace UnityEngine
         internal Component AddComponentRaw(Type type)
         {
             if (transform != null && (type == typeof(Transform) || type == typeof(RectTransform) && transform is RectTransform)) return transform;
-            Component.s_constructing = this;
             var c = (Component)Activator.CreateInstance(type, true);
-            Component.s_constructing = null;
             c.m_go = this;
             if (c is Transform t)
             {
@@ -239,10 +237,8 @@ namespace UnityEngine
 
     public class Component : Object
     {
-        [ThreadStatic] internal static GameObject s_constructing;
         internal GameObject m_go;
         internal bool m_awake, m_on, m_started;
-        public Component() { m_go = s_constructing; }
 
         public GameObject gameObject => m_go;
         public Transform transform => m_go?.transform;

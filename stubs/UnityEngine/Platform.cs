@@ -14,14 +14,20 @@ namespace UnityEngine
         public static string PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-data");
         public static string WebAddress;             // every http(s) request goes here; null = offline
         public static string MicrophoneWav;          // the microphone hears this WAV; null = silence
-        public static bool MicrophonePermission = true;
-        public static string OperatingSystem = "Android OS 8.0.0 / API-26 (OPR6.170623.013/4283548)";
-        public static SystemLanguage SystemLanguage = SystemLanguage.English;
-        public static int SystemMemorySize = 2048;
-        public static string ExternalStorage;
+        public static bool MicrophonePermission;
+        public static string OperatingSystem, ExternalStorage, PickedVideo, DeviceModel;
+        public static SystemLanguage SystemLanguage;
+        public static int SystemMemorySize;
         public static int? FreeStorageMB;
-        public static string PickedVideo;
-        public static string DeviceModel = "Google Pixel";
+        static Settings() => Reset();
+
+        // The default phone: every setting but the data folder.
+        public static void Reset()
+        {
+            WebAddress = MicrophoneWav = ExternalStorage = PickedVideo = null; FreeStorageMB = null;
+            MicrophonePermission = true; SystemLanguage = SystemLanguage.English; SystemMemorySize = 2048; DeviceModel = "Google Pixel";
+            OperatingSystem = "Android OS 8.0.0 / API-26 (OPR6.170623.013/4283548)";
+        }
 
         public static void FromEnvironment()
         {
@@ -80,7 +86,6 @@ namespace UnityEngine
     public static class PlayerPrefs
     {
         static Dictionary<string, string> prefs; // values tagged "i:" or "s:"
-        static string loadedFrom;
         static PlayerPrefs() { Host.OnReset += () => prefs = null; }
 
         static string FilePath => Path.Combine(Application.persistentDataPath, "playerprefs.json");
@@ -89,12 +94,7 @@ namespace UnityEngine
             get
             {
                 string file = FilePath;
-                if (prefs == null || loadedFrom != file)
-                {
-                    prefs = File.Exists(file) ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(file)) : new();
-                    loadedFrom = file;
-                }
-                return prefs;
+                return prefs ??= File.Exists(file) ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(file)) : new();
             }
         }
         static string Get(string key, char tag) => Prefs.TryGetValue(key, out var v) && v[0] == tag ? v.Substring(2) : null;

@@ -125,10 +125,7 @@ public class BoxCollider : Collider {
         float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
         distance = 0;
         for (int i = 0; i < 3; i++) {
-            float o = i == 0 ? ray.origin.x : i == 1 ? ray.origin.y : ray.origin.z;
-            float d = i == 0 ? ray.direction.x : i == 1 ? ray.direction.y : ray.direction.z;
-            float lo = (i == 0 ? c.x : i == 1 ? c.y : c.z) - (i == 0 ? half.x : i == 1 ? half.y : half.z);
-            float hi = lo + 2 * (i == 0 ? half.x : i == 1 ? half.y : half.z);
+            float o = Axis(ray.origin, i), d = Axis(ray.direction, i), lo = Axis(c, i) - Axis(half, i), hi = lo + 2 * Axis(half, i);
             if (MathF.Abs(d) < 1e-9f) { if (o < lo || o > hi) return false; continue; }
             float t1 = (lo - o) / d, t2 = (hi - o) / d;
             tmin = MathF.Max(tmin, MathF.Min(t1, t2)); tmax = MathF.Min(tmax, MathF.Max(t1, t2));
@@ -137,6 +134,7 @@ public class BoxCollider : Collider {
         distance = tmin;
         return true;
     }
+    static float Axis(Vector3 v, int i) => i == 0 ? v.x : i == 1 ? v.y : v.z;
 }
 
 public static class Physics {
