@@ -22,6 +22,7 @@ public partial class GameScene
         localisation.m_russianFont = new Font { name = "CyrillicFont" };
         localisation.m_turkishPolishFont = new Font { name = "LatinExtendedFont" };
         localisation.m_arabicFont = new Font { name = "ArabicFont" };
+        localisation.m_languages = new List<SystemLanguage>();
 
         // Each language asset: its English name first (lower case, as UI_LanguagePopup compares it), then its own.
         var languages = new List<LocalisedAsset>();
@@ -33,6 +34,7 @@ public partial class GameScene
             if (language != SystemLanguage.English)
                 asset.m_data.m_info.Add(new LocalisedInfo { m_language = language, m_text = own });
             languages.Add(asset);
+            localisation.m_languages.Add(language);
         }
 
         var entry = Host.Prefab("LanguageEntry");

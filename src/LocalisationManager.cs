@@ -1,12 +1,15 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Holds the current language (the saved choice, else the phone's) and the fonts for scripts the
-/// default font lacks, and applies them to every LocalisedText.
+/// Holds the current language (the saved choice, else the phone's when it is one of the game's
+/// m_languages, else English) and the fonts for scripts the default font lacks, and applies them to
+/// every LocalisedText.
 /// </summary>
 public class LocalisationManager : Singleton<LocalisationManager> {
     public SystemLanguage m_currentLanguage;
+    public List<SystemLanguage> m_languages;
     public Font m_russianFont;
     public Font m_turkishPolishFont;
     public Font m_arabicFont;
@@ -31,7 +34,7 @@ public class LocalisationManager : Singleton<LocalisationManager> {
         {
             return lang;
         }
-        return Application.systemLanguage;
+        return m_languages.Contains(Application.systemLanguage) ? Application.systemLanguage : SystemLanguage.English;
     }
 
     public void SetLanguage(SystemLanguage lang)

@@ -88,12 +88,6 @@ public class SpawnableAsset : MonoBehaviour
         {
             m_emotion.ClearUI();
         }
-        // A removed asset is no longer recorded, saved or played.
-        RecordSequence recorder = Singleton<RecordSequence>.Instance;
-        if (recorder && recorder.assetObjects != null)
-        {
-            recorder.assetObjects.Remove(this);
-        }
         if (e_despawn != null)
         {
             e_despawn();

@@ -58,10 +58,10 @@ public class UI_AgeGate : MonoBehaviour
 		{
 			calendarObject = new GregorianCalendar();
 		}
-		// Starts on today's date; the year list runs back numberOfYears from the current year,
-		// e.g. 100 years from 2024 gives 2024 to 1925.
-		currentMonth = DateTime.Now.Month;
-		currentDay = DateTime.Now.Day;
+		// Starts on the date the selectors open on, 1 January of the current year; the year list
+		// runs back numberOfYears from the current year, e.g. 100 years from 2024 gives 2024 to 1925.
+		currentMonth = 1;
+		currentDay = 1;
 		currentYear = DateTime.Now.Year;
 		// The argument is not used; day count comes from currentYear and currentMonth.
 		repopulateDays(1);

@@ -95,8 +95,9 @@ public class UI_ScreenHandler : Singleton<UI_ScreenHandler>
         // Search for current active screen and store it. Should be first time set to default
         foreach (GameObject screens in m_Screens)
         {
-            // If several screens are active, the last one in the list wins.
-            if (screens.activeInHierarchy)
+            // If several screens are active, the last one in the list wins; the new screen is never
+            // the outgoing one, even while its own Out animation still runs.
+            if (screens.activeInHierarchy && screens != newScreen)
             {
                 m_previousScreen = screens;
             }

@@ -44,7 +44,7 @@ public class AgeGateTests
         var gate = scene.AgeGate;
         var now = DateTime.Now;
         Assert.Equal(new[] { "MonthSelector", "DaySelector", "YearSelector" }, Order(scene));
-        Assert.Equal(DateTime.DaysInMonth(now.Year, now.Month), gate.daySelector.m_values.Count);
+        Assert.Equal((new DateTime(now.Year, 1, 1), 31), (Date(gate), gate.daySelector.m_values.Count));
         Assert.Equal(Enumerable.Range(0, 100).Select(i => (now.Year - i).ToString()), gate.yearSelector.m_values.Select(v => v.GetComponent<UnityEngine.UI.Text>().text));
         Assert.All(new[] { gate.daySelector, gate.monthSelector, gate.yearSelector }, s => Assert.Equal(40, s.m_PanelScroll.transform.localPosition.y));
 

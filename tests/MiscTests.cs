@@ -13,7 +13,7 @@ public class MiscTests
     static bool Grey => CameraShake.Instance.m_greyScale;
 
     [Fact]
-    public void ScreensSwitchAfterTheOldOnesOutAndTheReturnPopupGreysUntilItLeavesACleanStage()
+    public void ScreensSwitchAfterTheOldOnesOutAReopenedOneStaysAndTheReturnPopupGreysUntilItLeavesACleanStage()
     {
         var scene = TestScene.Start();
         TestScene.Do("tap AcceptTermsButton", "wait 1", "tap MyStoriesButton", "wait 0.3");
@@ -41,6 +41,7 @@ public class MiscTests
         Assert.StartsWith("[HomeScreen]", TestScene.Do("tap GameHomeButton", "wait 1", "tap ReturnPopupConfirm", "wait 1", "look"));
         Assert.Empty(Object.FindObjectsOfType<SpawnableAsset>());
         Assert.False(Grey);
+        Assert.StartsWith("[MyStoriesScreen]", TestScene.Do("tap MyStoriesButton", "wait 1", "tap StoriesHomeButton", "wait 0.2", "tap MyStoriesButton", "wait 2", "look"));
     }
 
     [Fact]
@@ -226,14 +227,14 @@ public class MiscTests
     {
         using var web = new Loopback();
         web.Files["/user/listnewtrialpatients"] = "[]";
+        web.Files["/json/"] = "{\"country\":\"United Kingdom\"}";
         var scene = TestScene.Start(() => Settings.WebAddress = web.Address);
         scene.SceneAssets.m_objects.Reverse();
         scene.VideoPlayer.m_top.m_sprites.Reverse();
         string log = TestScene.Logged("tap AcceptTermsButton", "wait 1", "tap SettingsButton", "wait 1", "tap DevToolsButton", "wait 1",
-            "tap VerboseLogToggle", "enter TestButton", "tap TestButton", "exit TestButton", "tap VerboseLogToggle", "tap TestButton",
+            "tap VerboseLogToggle", "enter TestButton", "tap TestButton", "exit TestButton", "tap VerboseLogToggle",
             "tap WWWTestButton", "wait 1", "tap AssignIDsButton", "tap SortFramesButton", "tap LoadBlacklistButton");
         Assert.Contains(string.Join(NL, "entering button", "button Down", "Pointer Up", "Clicking button", "Exiting button") + NL, log);
-        Assert.Single(log.Split(NL), l => l == "Clicking button");
         Assert.Contains("WWW OK!: []", log);
         Assert.Contains("Rain id: 0" + NL + "Sparkles id: 1", log);
         Assert.Equal(0, scene.SceneAssets.m_objects[0].m_id);

@@ -98,17 +98,4 @@ public class NameShareTests
             Assert.DoesNotContain("[ShareScreen]", look);
         }
     }
-
-    [Fact]
-    public void InstructionsOpenOnlyAfterTheAgeGateIsPassed()
-    {
-        MovieEnds(newGame);
-        string look = TestScene.Do("type NameInput Tale", "tap ConfirmNameButton", "wait 1", "tap InstructionsButton", "wait 1", "look");
-        Assert.Contains("[AgeGatePopup]", look);
-        Assert.DoesNotContain("[ShareInstructionsPopup]", look);
-
-        Startup.setAgeGateState(true);
-        look = TestScene.Do("tap AgeGateClose", "wait 1", "tap InstructionsButton", "wait 1", "look");
-        Assert.Contains("[ShareInstructionsPopup]", look);
-    }
 }

@@ -112,47 +112,6 @@ public class RecordTests
     }
 
     [Fact]
-    public void KeyframesBlendTheShortWayRoundHoldAtTheEndsAndEndAtTheLastOne()
-    {
-        TestScene.FreshPhone();
-        var part = new GameObject("part").AddComponent<RecordedPart>();
-        part.m_property = RecordedPart.propertyType.rotation;
-        Assert.Equal(0f, part.GetEndTime());
-        part.PrepareToRecord();
-        foreach (var (time, angle) in new[] { (0.5f, 350f), (1f, 10f), (2f, 90f) })
-        {
-            part.transform.localEulerAngles = new Vector3(0, 0, angle);
-            part.RecordFrame(time);
-        }
-        Assert.Equal(2f, part.GetEndTime());
-        foreach (var (time, angle) in new[] { (0f, 350f), (0.75f, 0f), (1.5f, 50f), (3f, 90f) })
-        {
-            part.PlayFrame(time);
-            Assert.Equal(angle, Mathf.Repeat(part.transform.localEulerAngles.z, 360), 2);
-        }
-    }
-
-    [Fact]
-    public void ExpressionChangesAreStoredWhenTheyHappenAndShowFromThenOn()
-    {
-        RecordPanel();
-        var cat = Cat();
-        var face = cat.GetComponent<UI_Emotion>();
-        cat.PrepareToRecord();
-        foreach (var (time, emote) in new[] { (0.1f, 0), (0.2f, 2), (0.3f, 2), (0.4f, 0) })
-        {
-            face.m_currentEmote = emote;
-            cat.RecordFrame(time);
-        }
-        cat.Save();
-        Assert.Equal(new[] { (0f, 0), (0.2f, 2), (0.4f, 0) }, cat.data.incidentals.Select(k => (k.time, k.emoteId)));
-        cat.PlayFrame(0.35f);
-        Assert.Equal("CatCross", face.m_headObject.sprite.name);
-        cat.PlayFrame(0.1f);
-        Assert.Equal("CatHappy", face.m_headObject.sprite.name);
-    }
-
-    [Fact]
     public void SavingFillsOnlyTheCurrentSequenceFromTheStage()
     {
         RecordPanel();

@@ -37,7 +37,7 @@ public class StartupTests
     }
 
     [Fact]
-    public void OldLowMemoryPhoneSkipsIntroCopiesAudioOnceAndUnlistedLanguageGetsUkTerms()
+    public void OldLowMemoryPhoneSkipsIntroCopiesAudioOnceAndAnUnofferedLanguageStartsAsEnglish()
     {
         TestScene.Start(() =>
         {
@@ -53,6 +53,7 @@ public class StartupTests
         Assert.Null(PluginActivity.LastRecording);
         Assert.True(File.Exists(Path.Combine(folder, "Outro_01.wav")));
         Assert.Contains("lang=\"en\"", File.ReadAllText(Path.Combine(folder, "t&c.html")));
+        Assert.Equal(SystemLanguage.English, Singleton<LocalisationManager>.Instance.m_currentLanguage);
 
         File.WriteAllText(intro, "kept");
         TestScene.Relaunch();

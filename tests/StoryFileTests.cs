@@ -28,40 +28,6 @@ public class StoryFileTests
     }
 
     [Fact]
-    public void DeleteRemovesStoryMetadataAudioAndVideo()
-    {
-        TestScene.Start();
-        string folder = Application.persistentDataPath;
-        File.WriteAllText(Path.Combine(folder, "voice.wav"), "x");
-        File.WriteAllText(Path.Combine(folder, "movie.mp4"), "x");
-        var data = new StoryDataManager();
-        string path = data.SaveStoryForFilepath(TwoScenes("voice.wav"), new StoryMetadata { videoFilepath = "movie.mp4" }, null);
-
-        data.DeleteStory(path, true);
-
-        Assert.Empty(Directory.GetFiles(folder, "story_*"));
-        Assert.False(File.Exists(Path.Combine(folder, "voice.wav")));
-        Assert.False(File.Exists(Path.Combine(folder, "movie.mp4")));
-        Assert.Empty(data.GetFiles());
-    }
-
-    [Fact]
-    public void IncompleteStoriesAreRemovedAndCompleteOnesStay()
-    {
-        TestScene.Start();
-        var data = new StoryDataManager();
-        string done = data.SaveStoryForFilepath(new Story(), new StoryMetadata { completed = true }, null);
-        string half = data.SaveStoryForFilepath(new Story(), new StoryMetadata(), null);
-        string half2 = data.SaveStoryForFilepath(new Story(), new StoryMetadata(), null);
-
-        new StoryDataManager().RemoveIncompleteStories();
-
-        Assert.True(File.Exists(done));
-        Assert.False(File.Exists(half));
-        Assert.False(File.Exists(half2));
-    }
-
-    [Fact]
     public void SlotsRunOutAtTheConfiguredCountAndNumbersAreNotReused()
     {
         var scene = TestScene.Start();

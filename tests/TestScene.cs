@@ -29,7 +29,8 @@ public static class TestScene
         return GameScene.Start();
     }
 
-    /// <summary>Runs player commands, each followed by a frame as the player does; returns what they printed.</summary>
+    /// <summary>Runs player commands, each followed by a frame as the player does; returns what they printed.
+    /// Fails when the game threw meanwhile (the engine logs and swallows it).</summary>
     public static string Do(params string[] lines)
     {
         var output = new StringWriter();
@@ -39,6 +40,7 @@ public static class TestScene
             commands.Run(line);
             Host.Step();
         }
+        Xunit.Assert.Empty(Host.Exceptions);
         return output.ToString();
     }
 

@@ -12,20 +12,18 @@ public class UniWebView : MonoBehaviour
     public string url;
     public bool autoShowWhenLoadComplete;
     public UniWebViewEdgeInsets insets = new UniWebViewEdgeInsets();
-    public string pageText; // host-side: text of the loaded page, null when nothing loaded
     public bool shown; // host-side
     bool loading;
 
-    // Reads the page now; the load completes on the next frame, when autoShowWhenLoadComplete is read.
+    // Finds the page now; the load completes on the next frame, when autoShowWhenLoadComplete is read.
     public void Load()
     {
-        pageText = null;
         string path = url ?? "";
         if (!path.StartsWith("file://")) { Console.WriteLine("[webview] cannot load " + url); return; }
         path = path.Substring(7);
         int hash = path.IndexOf('#');
         if (hash >= 0) path = path.Substring(0, hash);
-        if (File.Exists(path)) { pageText = File.ReadAllText(path); loading = true; Console.WriteLine("[webview] loaded " + url); }
+        if (File.Exists(path)) { loading = true; Console.WriteLine("[webview] loaded " + url); }
         else Console.WriteLine("[webview] no file " + path);
     }
 

@@ -77,7 +77,6 @@ public static class ScreenCapture {
 // Orthographic only (the stand-in has no perspective): the view is 2*orthographicSize high, aspect times as wide, looking along the transform's forward.
 public class Camera : Behaviour {
     public float orthographicSize = 5, nearClipPlane = 0.3f;
-    public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0);
     public RenderTexture targetTexture;
 
     // The enabled camera on an active object named "MainCamera" or "Main Camera"; else the first enabled camera.
@@ -108,8 +107,8 @@ public class Camera : Behaviour {
         Vector3 l = Quaternion.Inverse(transform.rotation) * (w - transform.position);
         return new Vector3((l.x / (orthographicSize * aspect) + 1) / 2 * pixelWidth, (l.y / orthographicSize + 1) / 2 * pixelHeight, l.z);
     }
-    // Nothing is drawn but the background: the target texture is filled with backgroundColor.
-    public void Render() { if (targetTexture != null) targetTexture.fill = backgroundColor; }
+    // Nothing is drawn.
+    public void Render() { }
 }
 
 public class Collider : Component {
@@ -161,27 +160,18 @@ public class Texture : Object {
 }
 
 public class Texture2D : Texture {
-    byte[] rgba; // lazily allocated, 4 bytes a pixel, bottom row first
     public Texture2D(int width, int height) { this.width = width; this.height = height; }
     public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
-    // Copies from RenderTexture.active (its rendered colour; black for the screen or an unrendered texture).
-    public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true) {
-        Color c = RenderTexture.active?.fill ?? Color.black;
-        rgba ??= new byte[width * height * 4];
-        byte[] px = { B(c.r), B(c.g), B(c.b), B(c.a) };
-        for (int y = destY; y < Math.Min(height, destY + (int)source.height); y++)
-            for (int x = destX; x < Math.Min(width, destX + (int)source.width); x++)
-                Buffer.BlockCopy(px, 0, rgba, (y * width + x) * 4, 4);
-    }
-    static byte B(float f) => (byte)MathF.Round(Mathf.Clamp01(f) * 255);
+    // Nothing is drawn, so the texture stays blank.
+    public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true) { }
     public void Apply() { }
-    // A real PNG (8-bit RGBA) of the texture's pixels.
+    // A real PNG (8-bit RGBA) of the texture's size, blank.
     public byte[] EncodeToPNG() {
         var raw = new MemoryStream();
         using (var z = new ZLibStream(raw, CompressionLevel.Fastest, true))
             for (int y = height - 1; y >= 0; y--) {
                 z.WriteByte(0);
-                if (rgba != null) z.Write(rgba, y * width * 4, width * 4); else z.Write(new byte[width * 4]);
+                z.Write(new byte[width * 4]);
             }
         var png = new MemoryStream();
         png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
@@ -211,7 +201,6 @@ public class RenderTexture : Texture {
     static RenderTexture() { Host.OnReset += () => active = null; }
     public bool useMipMap;
     public int antiAliasing = 1;
-    internal Color? fill; // what the last Camera.Render drew
     public RenderTexture(int width, int height, int depth, RenderTextureFormat format = RenderTextureFormat.Default) {
         this.width = width; this.height = height;
     }
