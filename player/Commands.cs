@@ -139,7 +139,7 @@ public class Commands
             m_out.WriteLine(Describe(button));
     }
 
-    /// <summary>One active object close up: place, scale, size, colour, sprite, outline, animator state, particles playing,
+    /// <summary>One active object close up: place, turn, scale, size, colour, sprite, outline, animator state, particles playing,
     /// the camera's grey screen, and its children in drawing order (inactive ones marked).</summary>
     void Show(string name)
     {
@@ -152,7 +152,7 @@ public class Commands
         var block = new MaterialPropertyBlock();
         sprite?.GetPropertyBlock(block);
         static string F(string format, params object[] args) => string.Format(CultureInfo.InvariantCulture, format, args);
-        m_out.WriteLine(name + F(": at {0:0.##} {1:0.##} scale {2:0.##}", t.localPosition.x, t.localPosition.y, t.localScale.x)
+        m_out.WriteLine(name + F(": at {0:0.##} {1:0.##} turned {2:0} scale {3:0.##}", t.localPosition.x, t.localPosition.y, t.localEulerAngles.z, t.localScale.x)
             + (r != null ? F(" size {0:0.##} {1:0.##}", r.sizeDelta.x, r.sizeDelta.y) : "")
             + (graphic != null ? F(" colour {0:0.##} {1:0.##} {2:0.##}", graphic.color.r, graphic.color.g, graphic.color.b) : "")
             + ((go.GetComponent<Image>()?.sprite ?? sprite?.sprite) is Sprite s ? " sprite " + s.name : "")

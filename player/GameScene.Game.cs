@@ -42,7 +42,7 @@ public partial class GameScene
         Btn("RecordButton", RecordPopup.gameObject, Game.InitialiseRecording);
         Game.audioPermissionErrorPopup = AudioPermissionPopup = Screen<UI_SwitchableScreen>("AudioPermissionPopup", false, game);
         AudioPermissionPopup.gameObject.AddComponent<UI_MicPermissions>().m_button = Btn("MicPermissionButton", AudioPermissionPopup.gameObject);
-        Btn("MicPermissionClose", AudioPermissionPopup.gameObject, AudioPermissionPopup.Close);
+        Btn("MicPermissionClose", AudioPermissionPopup.gameObject, AudioPermissionPopup.Close).onClick.AddPersistentListener(Game.ShowRecordPanel);
 
         var actions = Screen<UI_SwitchableScreen>("StoryActionsPopup", false, game).gameObject;
         Game.m_addFinishPopup = StoryActions = actions.AddComponent<UI_FinishStoryPopup>();
@@ -156,7 +156,8 @@ public partial class GameScene
         bar.m_buttonPrefab = ButtonPrefab("AssetButton");
         ((RectTransform)bar.m_buttonPrefab.transform).sizeDelta = new Vector2(300, 150);
         var add = bar.m_buttonPrefab.AddComponent<UI_AssetAddButton>();
-        add.m_iconSlot = bar.m_buttonPrefab.GetComponent<Image>();
+        // The icon is the button's first child, the part AssetBarScaleElement scales.
+        bar.m_buttonPrefab.GetComponent<Button>().image = add.m_iconSlot = Img("AssetIcon", bar.m_buttonPrefab);
         add.m_clip = Clip("AssetButtonIn");
         var click = bar.m_buttonPrefab.AddComponent<ButtonEX>();
         click.m_clip = Sounds("AssetButtonClick");

@@ -91,8 +91,11 @@ public partial class GameScene
         var go = Obj("HowToCarousel", popup);
         ((RectTransform)go.transform).sizeDelta = new Vector2(800, 400);
         go.AddComponent<Mask>();
+        // Pages start at the panel's left edge plus the padding (-800 + 400), so page i is in view at
+        // UI_Carousel's snap point x = 400 - 400 - 800 i.
         var pages = Obj("HowToPages", go);
-        pages.AddComponent<HorizontalLayoutGroup>().padding = new RectOffset(400, 400, 0, 0); // page i is in view at x = -800 i
+        ((RectTransform)pages.transform).sizeDelta = new Vector2(1600, 400);
+        pages.AddComponent<HorizontalLayoutGroup>().padding = new RectOffset(400, 400, 0, 0);
         var scroll = go.AddComponent<ScrollRect>();
         scroll.content = (RectTransform)pages.transform;
         scroll.vertical = false;
@@ -153,7 +156,6 @@ public partial class GameScene
         scaler.scaleModifier = 0.002f;
         bar.m_bottomScroll.onValueChanged.AddPersistentListener(_ => scaler.scaleAllAssets());
         bar.m_buttonPrefab.AddComponent<AssetBarScaleElement>();
-        Obj("AssetFrame", bar.m_buttonPrefab);
     }
 
     /// <summary>The settings screen's developer tools, closed at the end of their "Out" state (UI_PopupClearer).</summary>
@@ -179,6 +181,7 @@ public partial class GameScene
         record.targetPosition = new Vector2(5, 3);
         Btn("RecordTestButton", tools, record.TestRecord);
         Btn("WWWTestButton", tools, new GameObject("WWWTest").AddComponent<WWWTest>().TestCall);
+        Btn("PlayVideoAdButton", tools, Manager.GetComponent<SuperAwesomeAds>().PlayVideoAd);
 
         // The pointer test button logs as verbose output, shown while the log toggle is on.
         Obj("VerboseLogToggle", tools).AddComponent<Toggle>().onValueChanged.AddPersistentListener(on => Debug.s_showSpam = on);

@@ -1,5 +1,5 @@
 // Help and tutorials: one tutorial per type the game shows (its background, under the blocker, and
-// its helper-text trigger, whose 4 s state raises UI_TutorialTrigger), the hand's "Start" and per-type
+// its helper text, shown 4 s before a state that raises UI_TutorialTrigger), the hand's "Start" and per-type
 // states (each ends the tutorial: UI_HelpScreenTutorialSwitcher), the help screen (UI_SettingsHelp)
 // and a help button on each settings screen.
 using UnityEngine;
@@ -16,7 +16,9 @@ public partial class GameScene
             var page = Img(type + "TutorialBackground", Tutorials.m_blocker).gameObject;
             page.SetActive(false);
             Tutorials.m_tutorials.Add(new TutorialData { m_background = page, m_animation = type + "Text", m_type = type });
-            Tutorials.m_helperTextAnim.AddState(type + "Text", 4f, ScriptableObject.CreateInstance<UI_TutorialTrigger>());
+            Tutorials.m_helperTextAnim.AddState(type + "Text", 4f);
+            Tutorials.m_helperTextAnim.AddState(type + "Ready", 0f, ScriptableObject.CreateInstance<UI_TutorialTrigger>());
+            Tutorials.m_helperTextAnim.AddExit(type + "Text", type + "Ready");
             hand.AddState(type.ToString(), 3f, ScriptableObject.CreateInstance<UI_HelpScreenTutorialSwitcher>());
         }
 

@@ -184,13 +184,16 @@ public partial class GameScene
     }
 
     /// <summary>A screen or popup: its switchable-screen component and an Animator whose "Out" state
-    /// reports the end of the animation (UI_animScreenClear). Top-level screens join m_Screens.</summary>
+    /// reports the end of the animation (UI_animScreenClear). Top-level screens join m_Screens; a popup's
+    /// clearer does not clear.</summary>
     public T Screen<T>(string name, bool topLevel = false, GameObject parent = null) where T : UI_SwitchableScreen
     {
         var go = Obj(name, parent);
         var anim = go.AddComponent<Animator>();
         anim.AddState("In", 0.5f);
-        anim.AddState("Out", 0.5f, ScriptableObject.CreateInstance<UI_animScreenClear>());
+        var clear = ScriptableObject.CreateInstance<UI_animScreenClear>();
+        clear.doesNotClear = !topLevel;
+        anim.AddState("Out", 0.5f, clear);
         go.SetActive(false);
         if (topLevel)
             Screens.m_Screens.Add(go);

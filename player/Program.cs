@@ -8,6 +8,8 @@ public static class Program
     public static void Main()
     {
         Settings.FromEnvironment();
+        if (int.TryParse(Environment.GetEnvironmentVariable("GAME_AD"), out int placement))
+            SuperAwesome.SAVideoAd.SetAdAvailable(placement, true);
         GameScene.Start();
         var commands = new Commands(Console.Out);
         Console.WriteLine("ready");

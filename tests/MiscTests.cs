@@ -124,7 +124,7 @@ public class MiscTests
         Assert.Contains("button HowToRight", look);
         Assert.Equal(80, dots[0].GetComponent<RectTransform>().sizeDelta.x);
         look = Look("scroll HowToCarousel -410 0");
-        Assert.Equal(-800, pages.localPosition.x);
+        Assert.Equal((-800, 0), (pages.localPosition.x, pages.localPosition.x + pages.GetChild(1).localPosition.x));
         Assert.Equal(new[] { 60f, 80f, 60f }, dots.Select(d => d.GetComponent<RectTransform>().sizeDelta.x));
         Assert.Contains("button HowToLeft", look);
         Look("scroll HowToCarousel 20 0");
@@ -200,7 +200,7 @@ public class MiscTests
         // 0.002 smaller per pixel past one, never under 0.15.
         TestScene.Do("scroll AssetScroll -500 0");
         var items = scene.Game.m_bottomBarHandler.m_spawnedItems;
-        Assert.Equal(new[] { 0.15f, 0.7f, 1, 1, 1, 0.9f }, items.Select(b => (float)Math.Round(b.transform.GetChild(0).localScale.x, 2)));
+        Assert.Equal(new[] { 0.15f, 0.7f, 1, 1, 1, 0.9f }, items.Select(b => (float)Math.Round(b.GetComponent<UI_AssetAddButton>().m_iconSlot.transform.localScale.x, 2)));
     }
 
     [Fact]

@@ -86,7 +86,7 @@ public class RecordTests
     }
 
     [Fact]
-    public void WithoutMicrophonePermissionOnlyThePopupOpensAndNothingRecords()
+    public void WithoutMicrophonePermissionOnlyThePopupOpensNothingRecordsAndClosingItGoesBackToTheRecordPanel()
     {
         var scene = RecordPanel(() => Settings.MicrophonePermission = false);
         TestScene.Do("tap RecordButton", "wait 5");
@@ -94,6 +94,8 @@ public class RecordTests
         Assert.Contains(ADBMobile.Actions, a => a.name == "microphone_permission_not_granted_popup");
         Assert.False(Record.recording || UI_GameScreenHandler.s_PlayingCountdown);
         Assert.Empty(Directory.GetFiles(Application.persistentDataPath, "story_*"));
+        Assert.Contains("[RecordPopup]", TestScene.Do("tap MicPermissionClose", "wait 1", "look"));
+        Assert.Equal(UI_GameScreenHandler.currentPhase.recordPanel, scene.Game.m_phase);
     }
 
     [Theory]

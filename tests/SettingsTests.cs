@@ -48,6 +48,15 @@ public class SettingsTests
     }
 
     [Fact]
+    public void ChoosingALanguageOnTheSecondVisitToTheGameSettingsLeavesThemOpen()
+    {
+        TestScene.Start();
+        TestScene.Do(TestScene.EditScreen);
+        Assert.Contains("[GameSettingsScreen]", TestScene.Do("tap GameHelpButton", "wait 1", "tap SettingsBackButton", "wait 1",
+            "tap GameHelpButton", "wait 1", "tap LanguageButton", "wait 1", "tap LanguageEntry(Clone)#2", "wait 2", "look"));
+    }
+
+    [Fact]
     public void TheSavedChoiceWinsOverTheSystemLanguageAtLaterLaunches()
     {
         TestScene.Start(() => Settings.SystemLanguage = SystemLanguage.German);

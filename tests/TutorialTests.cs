@@ -8,12 +8,13 @@ public class TutorialTests
     public void FirstUseShowsTheHandAndHelpReplaysATutorialThenGoesBack()
     {
         var scene = TestScene.Start();
-        string seen = TestScene.Do("tap AcceptTermsButton", "wait 1", "tap NewStoryButton", "wait 1", "look");
+        string seen = TestScene.Do("tap AcceptTermsButton", "wait 1", "tap NewStoryButton", "wait 1", "look", "wait 3.5", "look");
+        Assert.Contains("[tutorial] text backgroundsText\n", seen);
         Assert.Contains("[tutorial] hand backgrounds blocker\n", seen);
         Assert.Equal(new[] { "Start", "backgrounds" }, scene.Tutorials.m_hand.m_handAnim.triggersSet);
         Assert.Equal((1, 0), (PlayerPrefs.GetInt("backgrounds"), PlayerPrefs.GetInt("addCharacters")));
 
-        seen = TestScene.Do("wait 3", "tap GameHelpButton", "wait 1", "tap SettingsHelpButton", "wait 1", "tap HelpAssetsButton", "wait 1", "look");
+        seen = TestScene.Do("wait 3", "tap GameHelpButton", "wait 1", "tap SettingsHelpButton", "wait 1", "tap HelpAssetsButton", "wait 4.5", "look");
         Assert.Contains("[tutorial] hand addCharacters blocker background addCharactersTutorialBackground\n", seen);
         Assert.True(UI_SettingsHelp.s_showingTuts);
         seen = TestScene.Do("wait 3", "look", "tap HelpBackButton", "wait 1", "look");
@@ -37,7 +38,7 @@ public class TutorialTests
         Assert.Contains("[tutorial] text addCharactersText\n", seen);
         Assert.Equal(0, PlayerPrefs.GetInt("addCharacters"));
 
-        TestScene.Do("tap GameHelpButton", "wait 1", "tap SettingsHelpButton", "wait 1", "tap HelpBackgroundsButton", "wait 1");
+        TestScene.Do("tap GameHelpButton", "wait 1", "tap SettingsHelpButton", "wait 1", "tap HelpBackgroundsButton", "wait 4.5");
         Assert.Equal(new[] { "Start", "backgrounds" }, hand.triggersSet);
         Assert.True(scene.Tutorials.m_blocker.activeSelf);
     }

@@ -116,8 +116,8 @@ namespace UnityEngine.EventSystems
         {
             var field = go ? go.GetComponent<UI.InputField>() : null;
             if (!Live(go) || !field || !field.enabled || !field.interactable) return false;
-            field.text = text;
-            field.onEndEdit.Invoke(field.text);
+            try { field.text = text; field.onEndEdit.Invoke(field.text); }
+            catch (Exception e) { Host.Report(e); } // the event system logs a handler's exception and goes on
             return true;
         }
 
