@@ -6,7 +6,7 @@
 //                                LateUpdate, WaitForEndOfFrame resumes, then due Destroy calls.
 //   Host.Run(float seconds)      Step() for that many seconds of unscaled time (30 frames a second).
 //   Host.Reset()                 OnDisable/OnDestroy on everything, empties the scene (prefabs too), resets Time,
-//                                then raises Host.OnReset, where other stand-ins clear their static state.
+//                                clears the game's static events, then raises Host.OnReset, where other stand-ins clear their static state.
 //   Host.BeginLoad()/EndLoad()   build a scene without messages; EndLoad sends Awake then OnEnable to each active
 //                                scene component in creation order (Start comes on the next Step).
 //   Host.Prefab(string name)     a GameObject outside the scene: it and anything parented under it get no messages
@@ -76,6 +76,12 @@ namespace UnityEngine
             loading = false;
             foreach (var g in objects.ToArray()) if (g.transform.parent == null) DestroyNow(g);
             objects.Clear(); components.Clear(); coroutines.Clear(); pending.Clear(); Exceptions.Clear();
+            // A relaunch is a new process: the game's static events lose their subscribers.
+            foreach (var a in AppDomain.CurrentDomain.GetAssemblies())
+                if (a.GetName().Name == "Assembly-CSharp")
+                    foreach (var t in a.GetTypes())
+                        foreach (var e in t.GetEvents(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                            t.GetField(e.Name, BindingFlags.Static | BindingFlags.NonPublic)?.SetValue(null, null);
             scaledTime = unscaledTime = 0; Time.frameCount = 0; Time.timeScale = 1f; Time.deltaTime = FrameStep;
             OnReset?.Invoke();
         }
