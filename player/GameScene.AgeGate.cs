@@ -18,8 +18,8 @@ public partial class GameScene
     {
         var share = Share.gameObject;
         AgeGateScreen = Screen<UI_SwitchableScreen>("AgeGatePopup", false, share);
-        AgeGateSuccess = Screen<UI_SwitchableScreen>("AgeGateSuccessPopup", false, share);
-        AgeGateFailure = Screen<UI_SwitchableScreen>("AgeGateFailurePopup", false, share);
+        AgeGateSuccess = Popup("AgeGateSuccess", share, "Thank you!");
+        AgeGateFailure = Popup("AgeGateFailure", share, "Sorry, please ask a grown-up.");
         var gate = AgeGateScreen.gameObject;
         AgeGate = gate.AddComponent<UI_AgeGate>();
         AgeGate.manager = Manager;
@@ -45,10 +45,6 @@ public partial class GameScene
         Txt("AgeGateTitle", gate, "Please enter your date of birth");
         Btn("AgeGateOK", gate, AgeGate.checkAgeIsOver, "OK");
         Btn("AgeGateClose", gate, AgeGateScreen.Close);
-        Txt("AgeGateSuccessText", AgeGateSuccess.gameObject, "Thank you!");
-        Btn("AgeGateSuccessClose", AgeGateSuccess.gameObject, AgeGateSuccess.Close);
-        Txt("AgeGateFailureText", AgeGateFailure.gameObject, "Sorry, please ask a grown-up.");
-        Btn("AgeGateFailureClose", AgeGateFailure.gameObject, AgeGateFailure.Close);
     }
 
     /// <summary>A scroll panel (NAMESelector) whose content (NAMEPanel) stacks the entries; the end of a

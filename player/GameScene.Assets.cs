@@ -33,7 +33,6 @@ public partial class GameScene
         Manager.GetComponent<SceneObjectHandler>().m_currentList = SceneAssets;
         var pointer = Manager.GetComponent<Pointer>();
         pointer.m_assetDelete = new GameObject("AssetDelete").AddComponent<ParticleSystem>();
-        pointer.m_currentSelectionImage = new GameObject("SelectionImage");
     }
 
     /// <summary>A library entry and its prefab (width x height body); characters get one expression per name.</summary>

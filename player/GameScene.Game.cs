@@ -2,13 +2,12 @@
 // stop, hide, home, stories, help), the bottom bar (bin, filter popup, asset list, complete), the
 // recording line, the countdown, the popups, the story actions popup and the video player (plain).
 using System.Collections.Generic;
-using RandomchaosLtd.SAUIM;
 using UnityEngine;
 using UnityEngine.UI;
 
 public partial class GameScene
 {
-    public UI_SwitchableScreen ReturnPopup, ConfirmPopup, RecordPopup, AreYouSurePopup, AudioPermissionPopup;
+    public UI_SwitchableScreen ConfirmPopup, RecordPopup, AudioPermissionPopup;
     public UI_FinishStoryPopup StoryActions;
     public ImageSequencePlayer VideoPlayer;
 
@@ -30,14 +29,14 @@ public partial class GameScene
         Game.m_countDownAnim.AddState("Go", 3f, ScriptableObject.CreateInstance<UI_GSAnimTimer>());
         Game.m_countDownAnim.AddState("Stop", 0f);
 
-        Game.m_returnPopup = ReturnPopup = HomePopup("ReturnPopup", game);
-        Game.m_areyousurePopup = AreYouSurePopup = HomePopup("AreYouSurePopup", game);
+        Game.m_returnPopup = HomePopup("ReturnPopup", game);
+        Game.m_areyousurePopup = HomePopup("AreYouSurePopup", game);
         Game.m_confirmPopup = ConfirmPopup = Screen<UI_SwitchableScreen>("ConfirmPopup", false, game);
         var confirm = ConfirmPopup.gameObject.AddComponent<UI_ConfirmPopup>();
         confirm.m_playScene = Btn("PlaySceneButton", ConfirmPopup.gameObject);
         confirm.m_continue = Btn("ContinueButton", ConfirmPopup.gameObject);
         confirm.m_deleteScene = Btn("DeleteSceneButton", ConfirmPopup.gameObject);
-        AreYouSurePopup.GetComponent<UI_ReturnHomePopup>().m_confirm.onClick.AddPersistentListener(AreYouSurePopup.Close);
+        Game.m_areyousurePopup.GetComponent<UI_ReturnHomePopup>().m_confirm.onClick.AddPersistentListener(Game.m_areyousurePopup.Close);
         Game.m_recordPopup = RecordPopup = Screen<UI_SwitchableScreen>("RecordPopup", false, game);
         Btn("RecordButton", RecordPopup.gameObject, Game.InitialiseRecording);
         Game.audioPermissionErrorPopup = AudioPermissionPopup = Screen<UI_SwitchableScreen>("AudioPermissionPopup", false, game);
@@ -136,9 +135,8 @@ public partial class GameScene
         bar.m_bar = panel.AddComponent<CanvasGroup>();
         bar.m_binButton = Btn("BinButton", panel);
         var bin = bar.m_binButton.gameObject.AddComponent<UI_GSBinDragHandler>();
-        bin.m_anim = bin.gameObject.AddComponent<Animator>();
+        bin.gameObject.AddComponent<Animator>();
         bin.m_bg = bar.m_binButton.image;
-        bin.m_delete = new Color(1, 0, 0);
         bar.m_filterButton = Btn("FilterButton", panel);
         bar.m_recordingIcon = Img("RecordingIcon", panel).gameObject;
         bar.m_completeButton = Btn("CompleteButton", bar.gameObject);
@@ -147,7 +145,6 @@ public partial class GameScene
         scroll.vertical = false;
         var view = Obj("Viewport", scroll.gameObject);
         view.AddComponent<Mask>();
-        bar.m_viewport = view.AddComponent<SoftMaskScript>();
         scroll.viewport = (RectTransform)view.transform;
         scroll.viewport.sizeDelta = new Vector2(1200, 150);
         bar.m_holder = scroll.content = (RectTransform)Obj("AssetList", view).transform;
@@ -177,8 +174,7 @@ public partial class GameScene
         bar.m_charactersSpriteActive = Blank("CharactersIconActive");
         bar.m_effectsSpriteActive = Blank("EffectsIconActive");
         bar.m_backgroundsSpriteActive = Blank("BackgroundsIconActive");
-        bar.m_highlight = Color.white;
-        bar.m_nonHighlight = bar.m_unselectedColor = Color.grey;
+        bar.m_unselectedColor = Color.grey;
     }
 
     /// <summary>A popup of UI_ReturnHomePopup: confirm (wired by its Initialise) and cancel.</summary>
@@ -189,6 +185,10 @@ public partial class GameScene
         home.m_confirm = Btn(name + "Confirm", popup.gameObject);
         home.m_handler = Game;
         Btn(name + "Cancel", popup.gameObject, popup.Close);
+        // Open, it greys the stage until it closes (UI_GreyOut on the state after "In").
+        var anim = popup.GetComponent<Animator>();
+        anim.AddState("Open", 0f, ScriptableObject.CreateInstance<UI_GreyOut>());
+        anim.AddExit("In", "Open");
         return popup;
     }
 

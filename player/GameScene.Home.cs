@@ -16,9 +16,7 @@ public partial class GameScene
         Btn("SettingsButton", home, () => Home.GoToScreen(HomeSettings.gameObject));
         Home.m_toyButton = Btn("ToyButton", home, Home.ShopButton).gameObject;
 
-        TooManyStories = Screen<UI_SwitchableScreen>("TooManyStoriesPopup", false, home);
-        Btn("TooManyStoriesClose", TooManyStories.gameObject, TooManyStories.Close);
-        Home.m_tooManyStories = TooManyStories;
+        Home.m_tooManyStories = TooManyStories = Popup("TooManyStories", home);
 
         var link = BuyPanel.gameObject.AddComponent<UI_WebLink>();
         link.m_firesOnOpen = true;

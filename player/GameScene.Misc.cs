@@ -1,10 +1,9 @@
 // Screens, links, the video picker, the carousel, small behaviours and the editor and test tools:
-// the return popups grey the stage while they are open; My Stories' own background; the home
-// settings screen's web, mail and rate links (click sound, lock, pressed tint, capitals), hearts
-// and eyeballs; the carousel of the share instructions; the name field moving the name screen up;
-// the helper text dismissed by a tap; the effect that bursts as it appears; the asset bar's
+// My Stories' own background; the home settings screen's web, mail and rate links (click sound,
+// lock, pressed tint, capitals), hearts and eyeballs; the carousel of the share instructions; the
+// name field moving the name screen up; the effect that bursts as it appears; the asset bar's
 // scaling; and the settings screen's developer tools popup (video picker, test recording, test
-// button, web test, screenshots, editor menus).
+// button, web test, video ad, screenshots, editor menus).
 using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
@@ -19,13 +18,6 @@ public partial class GameScene
 
     void BuildMisc()
     {
-        // Open, the return popups grey the stage until they close (UI_GreyOut on the state after "In").
-        foreach (var popup in new[] { ReturnPopup, AreYouSurePopup })
-        {
-            var anim = popup.GetComponent<Animator>();
-            anim.AddState("Open", 0f, ScriptableObject.CreateInstance<UI_GreyOut>());
-            anim.AddExit("In", "Open");
-        }
         // My Stories has a background of its own; the home screen brings back the menu's.
         MyStories.m_background = Asset<BackgroundObject>("StoriesBackground");
         MyStories.m_background.m_fullImage = Blank("StoriesBackgroundImage");
@@ -128,12 +120,6 @@ public partial class GameScene
         move.m_anim.AddState("NameStory_MoveDown", 0.5f);
         On(NameStory.m_inputField.gameObject, EventTriggerType.PointerClick, move.moveUp);
         NameStory.m_inputField.onEndEdit.AddPersistentListener(_ => move.moveDown());
-
-        // A tap on the helper text puts it away with its children.
-        var helper = Tutorials.m_helperTextAnim.gameObject;
-        Txt("HelperTextLabel", helper, "Follow the hand");
-        helper.AddComponent<Image>().sprite = Blank("HelperText");
-        helper.AddComponent<Button>().onClick.AddPersistentListener(helper.AddComponent<UI_HelperText>().setHelperPanelInActive);
 
         // The effect bursts as it appears: its clip's event (Explode) plays its Explosion's particles.
         var sparkles = SceneAssets.m_objects.Find(a => a.name == "Sparkles").m_prefab;

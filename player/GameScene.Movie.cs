@@ -8,9 +8,6 @@ public partial class GameScene
     {
         VideoPlayer.m_transition.AddState("In", 0.5f);
         VideoPlayer.m_transition.AddState("Out", 0.5f);
-        var popup = Screen<UI_SwitchableScreen>("StorageErrorPopup", false, game);
-        Txt("StorageErrorText", popup.gameObject, "Not enough space to make your movie");
-        Btn("StorageErrorClose", popup.gameObject, popup.Close);
-        Manager.GetComponent<RecordFullStory>().storageErrorPopup = popup;
+        Manager.GetComponent<RecordFullStory>().storageErrorPopup = Popup("StorageError", game, "Not enough space to make your movie");
     }
 }

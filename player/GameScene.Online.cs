@@ -15,7 +15,6 @@ public partial class GameScene
             var link = Asset<TermsPrivacyLinkObject>("Terms" + language);
             link.language = language;
             link.termsAndConditionsUrl = "http://cdn.example/legal/terms_" + language.ToString().ToLower() + ".html";
-            link.privacyPolicyUrl = "http://cdn.example/legal/privacy_" + language.ToString().ToLower() + ".html";
             Startup.languageList.list.Add(link);
         }
 
@@ -27,7 +26,6 @@ public partial class GameScene
         {
             var store = Asset<StoreRegionDataObject>(name);
             store.countries = new List<string>(countries);
-            store.turnerToyUrl = "http://shop.example/" + name.ToLower();
             Regional.storeSupportedRegions.Add(store);
         }
 
@@ -51,9 +49,6 @@ public partial class GameScene
         region.superAwesomePlacementNumber = placement;
         region.adTechAlias = name.Substring(2).ToLower();
         region.adTechUrl = "http://ads.example/" + region.adTechAlias;
-        region.turnerToyUrl = "http://shop.example/" + region.adTechAlias;
-        region.termsAndConditionsUrl = "http://cdn.example/legal/terms_" + region.adTechAlias + ".html";
-        region.privacyPolicyUrl = "http://cdn.example/legal/privacy_" + region.adTechAlias + ".html";
         Regional.supportedRegions.Add(region);
     }
 }

@@ -70,15 +70,13 @@ public partial class GameScene
         settings.m_terms = Btn("SettingsTermsButton", go, WebviewPanel.Open);
         settings.m_privacy = Btn("SettingsPrivacyButton", go, WebviewPanel.Open);
         Btn("SettingsBackButton", go, back);
-        settings.m_languages = new List<SystemLanguage>();
-        foreach (var (language, _) in s_languages)
-            settings.m_languages.Add(language);
+        settings.m_languages = new List<SystemLanguage>(); // filled by the popup's SpawnAssets, in asset order
 
         var popup = settings.m_languagePopup = Screen<UI_LanguagePopup>("LanguagePopup", false, go);
         popup.m_prefab = entry;
         popup.m_holder = Obj("LanguageList", popup.gameObject).transform;
-        popup.m_english = languages[0];
-        popup.m_languageObjects = new List<LocalisedAsset>(languages);
+        popup.m_languageObjects = languages;
+        Btn("SettingsHelpButton", go, () => screen.GoToScreen(HelpScreen.gameObject));
         return settings;
     }
 

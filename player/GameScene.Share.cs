@@ -44,7 +44,6 @@ public partial class GameScene
         var howTo = ShareInstructions.gameObject.AddComponent<UI_ShareHowToScreen>();
         howTo.m_display = Img("ShareHowToImage", ShareInstructions.gameObject);
         howTo.m_android = Blank("ShareHowToAndroid");
-        howTo.m_iOS = Blank("ShareHowToIOS");
         Btn("ShareInstructionsClose", ShareInstructions.gameObject, ShareInstructions.Close);
         Share.m_instructionsPopup = ShareInstructions;
         Share.m_ageGate = AgeGateScreen;

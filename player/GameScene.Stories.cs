@@ -3,9 +3,6 @@ using UnityEngine;
 
 public partial class GameScene
 {
-    public UI_LoadStoryPopup StoryPopup;
-    public UI_SwitchableScreen DeleteStoryPopup;
-
     void BuildStories()
     {
         var stories = MyStories.gameObject;
@@ -29,23 +26,21 @@ public partial class GameScene
         newButton.AddComponent<UI_StoryNewButton>().m_button = Btn("NewStorySlotButton", newButton);
         MyStories.m_newButton = newButton;
 
-        StoryPopup = Screen<UI_LoadStoryPopup>("LoadStoryPopup", false, stories);
-        var popup = StoryPopup.gameObject;
-        StoryPopup.m_load = MyStories;
-        StoryPopup.m_shareScreen = Share.gameObject;
-        StoryPopup.m_play = Btn("PlayStoryButton", popup, StoryPopup.ForceClose);
-        StoryPopup.m_edit = Btn("EditStoryButton", popup, StoryPopup.ForceClose);
-        StoryPopup.m_share = Btn("ShareStoryButton", popup);
-        StoryPopup.m_delete = Btn("DeleteStoryButton", popup);
-        foreach (var b in new[] { StoryPopup.m_play, StoryPopup.m_edit, StoryPopup.m_share })
+        var load = Screen<UI_LoadStoryPopup>("LoadStoryPopup", false, stories);
+        var popup = load.gameObject;
+        load.m_load = MyStories;
+        load.m_shareScreen = Share.gameObject;
+        load.m_play = Btn("PlayStoryButton", popup, load.ForceClose);
+        load.m_edit = Btn("EditStoryButton", popup, load.ForceClose);
+        load.m_share = Btn("ShareStoryButton", popup);
+        load.m_delete = Btn("DeleteStoryButton", popup);
+        foreach (var b in new[] { load.m_play, load.m_edit, load.m_share })
             b.gameObject.AddComponent<ButtonEX>();
-        Btn("LoadStoryClose", popup, StoryPopup.Close);
-        MyStories.m_popup = StoryPopup;
+        Btn("LoadStoryClose", popup, load.Close);
+        MyStories.m_popup = load;
 
-        DeleteStoryPopup = Screen<UI_SwitchableScreen>("DeleteStoryPopup", false, stories);
-        var confirm = DeleteStoryPopup.gameObject;
-        Btn("DeleteYesButton", confirm, () => { MyStories.DeleteCurrent(); DeleteStoryPopup.Close(); });
-        Btn("DeleteNoButton", confirm, DeleteStoryPopup.Close);
-        MyStories.m_deletePopup = DeleteStoryPopup;
+        var delete = MyStories.m_deletePopup = Screen<UI_SwitchableScreen>("DeleteStoryPopup", false, stories);
+        Btn("DeleteYesButton", delete.gameObject, () => { MyStories.DeleteCurrent(); delete.Close(); });
+        Btn("DeleteNoButton", delete.gameObject, delete.Close);
     }
 }

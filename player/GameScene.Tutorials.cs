@@ -28,10 +28,7 @@ public partial class GameScene
         help.m_assets = Btn("HelpAssetsButton", go);
         help.m_recording = Btn("HelpRecordingButton", go);
         help.m_backButton = Btn("HelpBackButton", go);
-        help.m_gameScreen = Game;
         help.m_homeSettings = HomeSettings.gameObject;
         help.m_gameSettings = GameSettings.gameObject;
-        Btn("SettingsHelpButton", HomeSettings.gameObject, () => HomeSettings.GoToScreen(go));
-        Btn("SettingsHelpButton", GameSettings.gameObject, () => GameSettings.GoToScreen(go));
     }
 }

@@ -51,7 +51,6 @@ public partial class GameScene
         var camera = new GameObject("Main Camera");
         camera.transform.position = new Vector3(0, 0, -10);
         camera.AddComponent<Camera>();
-        var listener = camera.AddComponent<AudioListener>();
         camera.AddComponent<CameraShake>();
         new GameObject("EventSystem").AddComponent<EventSystem>();
         Stage = new GameObject("Stage");
@@ -85,24 +84,19 @@ public partial class GameScene
         Manager.AddComponent<SuperAwesomeAds>().regional = Regional;
         Manager.AddComponent<StoreAndVideoLinkManager>().regional = Regional;
         Manager.AddComponent<DownloadXML>();
-        var record = Manager.AddComponent<RecordSequence>();
-        record.audioHandler = Manager.AddComponent<SequenceAudio>();
-        record.audioHandler.audioSource = Manager.AddComponent<AudioSource>();
-        record.audioHandler.audioListener = listener;
+        Manager.AddComponent<RecordSequence>();
+        Manager.AddComponent<SequenceAudio>().audioSource = Manager.AddComponent<AudioSource>();
         Manager.AddComponent<RecordFullStory>();
         Manager.AddComponent<ScreenshotRecord>();
-        var objects = Manager.AddComponent<SceneObjectHandler>();
-        objects.m_spawnArea = new GameObject("SpawnArea").transform;
+        Manager.AddComponent<SceneObjectHandler>();
         Screens = Manager.AddComponent<UI_ScreenHandler>();
         Screens.m_Screens = new List<GameObject>();
         Webpage = Manager.AddComponent<LocalWebpage>();
         Webpage.webview = Manager.AddComponent<UniWebView>();
         var pointer = Manager.AddComponent<Pointer>();
         pointer.m_background = Stage;
-        pointer.m_handler = objects;
         BuildBackgrounds(Manager.AddComponent<BackgroundManager>());
 
-        Startup.regional = Regional;
         Startup.webpage = Webpage;
         Startup.languageList = Asset<TermsLanguageList>("TermsLanguageList");
 
@@ -136,10 +130,12 @@ public partial class GameScene
         Tutorials = tutorials.AddComponent<TutorialUIHandler>();
         Tutorials.m_tutorials = new List<TutorialData>();
         Tutorials.m_blocker = Obj("TutorialBlocker", tutorials);
-        Tutorials.m_helperTextAnim = Obj("HelperText", tutorials).AddComponent<Animator>();
+        // A tap on the helper text puts it away with its children.
+        var helper = Btn("HelperText", tutorials, null, "Follow the hand");
+        Tutorials.m_helperTextAnim = helper.gameObject.AddComponent<Animator>();
+        helper.onClick.AddPersistentListener(helper.gameObject.AddComponent<UI_HelperText>().setHelperPanelInActive);
         Tutorials.m_hand = Obj("TutorialHand", tutorials).AddComponent<TutorialHand>();
-        Tutorials.m_hand.m_handDisplay = Img("HandDisplay", Tutorials.m_hand.gameObject).gameObject;
-        Tutorials.m_hand.m_handAnim = Tutorials.m_hand.m_handDisplay.AddComponent<Animator>();
+        Tutorials.m_hand.m_handAnim = Img("HandDisplay", Tutorials.m_hand.gameObject).gameObject.AddComponent<Animator>();
         Screens.m_tutorials = Tutorials;
     }
 
@@ -202,10 +198,19 @@ public partial class GameScene
         return screen;
     }
 
+    /// <summary>A popup (NAMEPopup) under parent: its text (NAMEText) if given and a close button (NAMEClose).</summary>
+    UI_SwitchableScreen Popup(string name, GameObject parent, string text = null)
+    {
+        var popup = Screen<UI_SwitchableScreen>(name + "Popup", false, parent);
+        if (text != null)
+            Txt(name + "Text", popup.gameObject, text);
+        Btn(name + "Close", popup.gameObject, popup.Close);
+        return popup;
+    }
+
     public Button Btn(string name, GameObject parent, UnityAction onClick = null, string label = null)
     {
-        var go = Obj(name, parent);
-        go.AddComponent<Image>().sprite = Blank(name);
+        var go = Img(name, parent).gameObject;
         var button = go.AddComponent<Button>();
         if (onClick != null)
             button.onClick.AddPersistentListener(onClick);

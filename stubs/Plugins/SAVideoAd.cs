@@ -29,7 +29,6 @@ namespace SuperAwesome
 
         public static void play(int placement)
         {
-            if (!available.Contains(placement)) { Console.WriteLine("[ads] no ad for placement " + placement); return; }
             Played.Add(placement);
             Console.WriteLine("[ads] playing placement " + placement);
         }

@@ -9,9 +9,7 @@ public static class SavWav
     public static bool Save(string filename, AudioClip clip)
     {
         if (clip == null) { Console.WriteLine("[savwav] no clip for " + filename); return false; }
-        if (!filename.ToLowerInvariant().EndsWith(".wav")) filename += ".wav";
         string path = Path.Combine(Application.persistentDataPath, filename);
-        Directory.CreateDirectory(Path.GetDirectoryName(path));
         var samples = new float[clip.samples * clip.channels];
         clip.GetData(samples, 0);
         int dataBytes = samples.Length * 2;

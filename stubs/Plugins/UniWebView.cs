@@ -40,13 +40,11 @@ public class UniWebView : MonoBehaviour
     {
         shown = true;
         Console.WriteLine("[webview] shown " + url);
-        finishAction?.Invoke();
     }
 
     public void Hide(bool fade = false, UniWebViewTransitionEdge direction = UniWebViewTransitionEdge.None, float duration = 0.4f, Action finishAction = null)
     {
         shown = false;
         Console.WriteLine("[webview] hidden");
-        finishAction?.Invoke();
     }
 }

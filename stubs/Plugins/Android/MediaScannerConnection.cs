@@ -13,7 +13,7 @@ namespace android.media
 
         public static void scanFile(object context, string[] paths, string[] mimeTypes, object callback)
         {
-            foreach (var p in paths ?? Array.Empty<string>()) { Scanned.Add(p); Console.WriteLine("[media scanner] scanned " + p); }
+            foreach (var p in paths) { Scanned.Add(p); Console.WriteLine("[media scanner] scanned " + p); }
         }
     }
 }

@@ -33,7 +33,6 @@ namespace com.milazo.android.ppg
             if (!Recording) { Fail(callback, "not recording"); return; }
             Recording = false;
             string path = Path.Combine(Application.persistentDataPath, "native_recording_" + ++count + ".mp4");
-            Directory.CreateDirectory(Path.GetDirectoryName(path));
             File.WriteAllBytes(path, placeholderVideo);
             LastRecording = path;
             Console.WriteLine("[recorder] stopped: " + path);
