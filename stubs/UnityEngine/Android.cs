@@ -27,7 +27,6 @@ namespace UnityEngine
         {
             const BindingFlags flags = BindingFlags.Public | BindingFlags.Static;
             if (type.GetField(fieldName, flags) is FieldInfo f) return Convert<T>(f.GetValue(null));
-            if (type.GetProperty(fieldName, flags) is PropertyInfo p) return Convert<T>(p.GetValue(null));
             throw new AndroidJavaException("java.lang.NoSuchFieldError: " + type.FullName + "." + fieldName);
         }
 
@@ -40,13 +39,9 @@ namespace UnityEngine
             return CallMethod(Pick(type.GetMethods(flags), name, args) ?? throw new AndroidJavaException("java.lang.NoSuchMethodError: " + type.FullName + "." + name), instance, args);
         }
 
-        // By name and argument count; among overloads, the first whose parameters take the arguments.
-        internal static MethodInfo Pick(MethodInfo[] methods, string name, object[] args)
-        {
-            var named = methods.Where(m => m.Name == name && m.GetParameters().Length == args.Length).ToList();
-            return named.FirstOrDefault(m => m.GetParameters().Zip(args).All(p => p.Second == null ? !p.First.ParameterType.IsValueType : p.First.ParameterType.IsInstanceOfType(p.Second)))
-                ?? named.FirstOrDefault();
-        }
+        // By name and argument count.
+        internal static MethodInfo Pick(MethodInfo[] methods, string name, object[] args) =>
+            methods.FirstOrDefault(m => m.Name == name && m.GetParameters().Length == args.Length);
 
         internal static object CallMethod(MethodInfo method, object instance, object[] args)
         {
@@ -59,7 +54,7 @@ namespace UnityEngine
         {
             if (value == null) return default;
             if (typeof(T) == typeof(AndroidJavaObject) && !(value is AndroidJavaObject)) return (T)(object)new AndroidJavaObject(value, value.GetType());
-            return value is T t ? t : (T)System.Convert.ChangeType(value, typeof(T));
+            return (T)value;
         }
     }
 

@@ -98,7 +98,7 @@ namespace UnityEngine
         internal static AudioClip clip;
         static float[] heard; // mono samples of the WAV
         static int heardRate;
-        static bool recording, looping;
+        static bool recording;
         static float start;
         static long filled;
         static Microphone() { Host.OnReset += () => { clip = null; recording = false; }; }
@@ -114,8 +114,7 @@ namespace UnityEngine
                 if (src == null) Console.WriteLine("[microphone] no 16-bit WAV at " + wav + ", recording silence");
                 else
                 {
-                    var all = new float[src.samples * src.channels];
-                    src.GetData(all, 0);
+                    var all = src.data;
                     heard = new float[src.samples]; heardRate = src.frequency;
                     for (int i = 0; i < heard.Length; i++)
                     {
@@ -124,26 +123,26 @@ namespace UnityEngine
                     }
                 }
             }
-            recording = true; looping = loop; filled = 0; start = Time.realtimeSinceStartup;
+            recording = true; filled = 0; start = Time.realtimeSinceStartup;
             return clip;
         }
 
-        // Copies what the microphone has heard up to now into the clip; a non-looping recording stops when the clip is full.
+        // Copies what the microphone has heard up to now into the clip; the recording stops when the clip is full (the game never loops it).
         internal static void Fill()
         {
             if (!recording || clip.samples == 0) return;
             long total = clip.samples, now = (long)((Time.realtimeSinceStartup - start) * clip.frequency);
-            if (!looping && now >= total) { now = total; recording = false; }
-            for (long i = Math.Max(filled, now - total); i < now; i++)
+            if (now >= total) { now = total; recording = false; }
+            for (long i = filled; i < now; i++)
             {
                 long j = i * heardRate / clip.frequency;
-                clip.data[i % total] = j < heard.Length ? heard[j] : 0f;
+                clip.data[i] = j < heard.Length ? heard[j] : 0f;
             }
             filled = now;
         }
 
         // Unity reports 0 once a non-looping recording has stopped at its end.
-        public static int GetPosition(string deviceName) { Fill(); return recording ? (int)(filled % clip.samples) : 0; }
+        public static int GetPosition(string deviceName) { Fill(); return recording ? (int)filled : 0; }
         public static void End(string deviceName) { Fill(); recording = false; }
     }
 }

@@ -5,25 +5,19 @@ using UnityEngine.Events;
 
 namespace UnityEngine.EventSystems
 {
-    public interface IEventSystemHandler { }
-    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
-    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
-    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
-    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
-    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+    public interface IPointerEnterHandler { void OnPointerEnter(PointerEventData eventData); }
+    public interface IPointerExitHandler { void OnPointerExit(PointerEventData eventData); }
+    public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IPointerClickHandler { void OnPointerClick(PointerEventData eventData); }
+    public interface IDragHandler { void OnDrag(PointerEventData eventData); }
+    public interface IEndDragHandler { void OnEndDrag(PointerEventData eventData); }
 
-    public class BaseEventData
-    {
-        public BaseEventData(EventSystem eventSystem) { }
-    }
+    public class BaseEventData { }
 
     public class PointerEventData : BaseEventData
     {
         public Vector2 delta;
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
     }
 
     public class EventSystem : MonoBehaviour
@@ -34,8 +28,7 @@ namespace UnityEngine.EventSystems
         public GameObject pointerOverObject; // host-side: the UI object under the pointer (UIInput.Enter/Exit set it)
 
         public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
-        public bool IsPointerOverGameObject() => IsPointerOverGameObject(-1);
-        public bool IsPointerOverGameObject(int pointerId) => pointerOverObject && pointerOverObject.activeInHierarchy;
+        public bool IsPointerOverGameObject(int pointerId = -1) => pointerOverObject && pointerOverObject.activeInHierarchy;
 
         // As the input module does: a press that lands on no UI object clears the selection.
         void Update()
@@ -44,11 +37,11 @@ namespace UnityEngine.EventSystems
         }
     }
 
-    public enum EventTriggerType { PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick, Drag, BeginDrag, EndDrag }
+    public enum EventTriggerType { PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick, EndDrag }
 
     // Inspector-wired callbacks per event type.
     public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler,
-        IPointerClickHandler, IBeginDragHandler, IDragHandler, IEndDragHandler
+        IPointerClickHandler, IEndDragHandler
     {
         public class TriggerEvent : UnityEvent<BaseEventData> { }
         public class Entry { public EventTriggerType eventID; public TriggerEvent callback = new TriggerEvent(); }
@@ -60,8 +53,6 @@ namespace UnityEngine.EventSystems
         public virtual void OnPointerDown(PointerEventData eventData) => Run(EventTriggerType.PointerDown, eventData);
         public virtual void OnPointerUp(PointerEventData eventData) => Run(EventTriggerType.PointerUp, eventData);
         public virtual void OnPointerClick(PointerEventData eventData) => Run(EventTriggerType.PointerClick, eventData);
-        public virtual void OnBeginDrag(PointerEventData eventData) => Run(EventTriggerType.BeginDrag, eventData);
-        public virtual void OnDrag(PointerEventData eventData) => Run(EventTriggerType.Drag, eventData);
         public virtual void OnEndDrag(PointerEventData eventData) => Run(EventTriggerType.EndDrag, eventData);
     }
 
@@ -103,9 +94,7 @@ namespace UnityEngine.EventSystems
         {
             if (!Live(go)) return false;
             var target = Handler<IDragHandler>(go);
-            if (target == null) return true;
             var data = Data(); data.delta = delta;
-            Send<IBeginDragHandler>(target, h => h.OnBeginDrag(data));
             Send<IDragHandler>(target, h => h.OnDrag(data));
             Send<IEndDragHandler>(target, h => h.OnEndDrag(data));
             return true;
@@ -122,7 +111,7 @@ namespace UnityEngine.EventSystems
         }
 
         static bool Live(GameObject go) => go && go.activeInHierarchy;
-        static PointerEventData Data() => new PointerEventData(EventSystem.current);
+        static PointerEventData Data() => new PointerEventData();
         static bool Handles<T>(Component c) => c is T && (!(c is Behaviour b) || b.enabled);
 
         static GameObject Handler<T>(GameObject go)

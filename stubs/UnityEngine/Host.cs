@@ -146,7 +146,6 @@ namespace UnityEngine
 
         internal static void Activate(GameObject g)
         {
-            if (loading) return;
             foreach (var x in Tree(g, true)) foreach (var c in x.components.ToArray()) Wake(c);
         }
 
@@ -154,15 +153,13 @@ namespace UnityEngine
         {
             foreach (var x in Tree(g, false))
             {
-                foreach (var c in x.components.ToArray())
-                {
-                    if (c.m_on) { c.m_on = false; Send(c, "OnDisable"); }
-                    StopCoroutines(c);
-                }
+                foreach (var c in x.components.ToArray()) { Disable(c); StopCoroutines(c); }
             }
         }
 
-        static void StopCoroutines(Component c)
+        internal static void Disable(Component c) { if (c.m_on) { c.m_on = false; Send(c, "OnDisable"); } }
+
+        internal static void StopCoroutines(Component c)
         {
             if (c is MonoBehaviour) foreach (var co in coroutines) if (co.owner == c) co.Stop();
         }
@@ -178,7 +175,7 @@ namespace UnityEngine
             if (o is GameObject g)
             {
                 var tree = Tree(g, false).ToList();
-                foreach (var c in tree.SelectMany(x => x.components).ToArray()) if (c.m_on) { c.m_on = false; Send(c, "OnDisable"); }
+                foreach (var c in tree.SelectMany(x => x.components).ToArray()) Disable(c);
                 foreach (var c in tree.SelectMany(x => x.components).ToArray()) { if (c.m_awake) Send(c, "OnDestroy"); StopCoroutines(c); }
                 g.transform.Attach(null, -1);
                 foreach (var x in tree) { x.m_destroyed = true; foreach (var c in x.components) c.m_destroyed = true; }
@@ -188,7 +185,7 @@ namespace UnityEngine
             else if (o is Component c)
             {
                 if (c is Transform) { Console.WriteLine("Destroying the transform component is not allowed."); return; }
-                if (c.m_on) { c.m_on = false; Send(c, "OnDisable"); }
+                Disable(c);
                 if (c.m_awake) Send(c, "OnDestroy");
                 StopCoroutines(c);
                 c.m_destroyed = true;

@@ -71,7 +71,6 @@ public struct Quaternion {
             else { ex = r12 < 0 ? Math.PI / 2 : -Math.PI / 2; ez = 0; ey = Math.Atan2(-2 * (X * Z - W * Y), 1 - 2 * (Y * Y + Z * Z)); }
             return new Vector3(Wrap(ex), Wrap(ey), Wrap(ez));
         }
-        set { this = Euler(value); }
     }
     static float Wrap(double rad) { float d = Mathf.Repeat((float)(rad * 180 / Math.PI), 360); return d >= 359.9999f ? 0 : d; }
     public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
@@ -139,7 +138,6 @@ public struct Ray {
 public struct RaycastHit {
     public Vector3 point;
     public float distance;
-    public Collider collider { get; internal set; }
-    public Transform transform => collider != null ? collider.transform : null;
+    public Transform transform { get; internal set; }
 }
 }

@@ -28,9 +28,8 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Clone(original, parent, false, default, default);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Clone(original, null, true, position, rotation);
 
-        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
+        public static T FindObjectOfType<T>() where T : Object => Host.SceneComponents(typeof(T)).OfType<T>().FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object => (T[])FindObjectsOfType(typeof(T));
-        public static Object FindObjectOfType(Type type) => Host.SceneComponents(type).FirstOrDefault();
         public static Object[] FindObjectsOfType(Type type)
         {
             var found = Host.SceneComponents(type).ToList();
@@ -52,7 +51,7 @@ namespace UnityEngine
             root.name = src.name + "(Clone)";
             if (parent != null) root.transform.Attach(parent, -1);
             if (placed) { root.transform.position = position; root.transform.rotation = rotation; }
-            if (root.live) Host.Activate(root);
+            Host.Activate(root);
             return (T)map[original];
         }
 
@@ -81,12 +80,12 @@ namespace UnityEngine
         static void CopyFields(object src, object dst, Dictionary<object, object> map)
         {
             if (src is Behaviour sb) ((Behaviour)dst).m_enabled = sb.m_enabled;
-            for (var t = src.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(ScriptableObject) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
+            for (var t = src.GetType(); t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
             {
                 bool engine = t.Assembly == typeof(Object).Assembly;
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!engine && !Kept(f)) continue;
+                    if (engine ? f.IsNotSerialized : !Kept(f)) continue;
                     f.SetValue(dst, CopyValue(f.GetValue(src), map));
                 }
             }
@@ -109,7 +108,7 @@ namespace UnityEngine
             if (v == null) return null;
             if (v is Object o) return map.TryGetValue(o, out var c) ? c : o;
             var t = v.GetType();
-            if (t.IsPrimitive || t.IsEnum || t.IsValueType || v is string || v is Type || v is MemberInfo) return v;
+            if (t.IsValueType || v is string) return v;
             if (map.TryGetValue(v, out var done)) return done;
             if (v is Delegate d)
             {
@@ -139,7 +138,7 @@ namespace UnityEngine
             map[v] = copy;
             for (var bt = t; bt != null && bt != typeof(object); bt = bt.BaseType)
                 foreach (var f in bt.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (engine || Kept(f))
+                    if (engine ? !f.IsNotSerialized : Kept(f))
                         f.SetValue(copy, CopyValue(f.GetValue(v), map));
             return copy;
         }
@@ -193,9 +192,6 @@ namespace UnityEngine
                 else
                 {
                     components[components.IndexOf(old)] = t;
-                    t.localPosition = old.localPosition; t.localRotation = old.localRotation; t.localScale = old.localScale;
-                    foreach (var ch in old.children) { ch.parent_ = t; t.children.Add(ch); }
-                    if (old.parent != null) { t.parent_ = old.parent; old.parent.children[old.parent.children.IndexOf(old)] = t; }
                     old.m_destroyed = true;
                     Host.components.Remove(old);
                 }
@@ -205,13 +201,12 @@ namespace UnityEngine
             return c;
         }
 
-        public Component AddComponent(Type type)
+        public T AddComponent<T>() where T : Component
         {
-            var c = AddComponentRaw(type);
-            if (live && !Host.loading) Host.Wake(c);
-            return c;
+            var c = AddComponentRaw(typeof(T));
+            Host.Wake(c);
+            return (T)c;
         }
-        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
         public T GetComponent<T>() { foreach (var c in components) if (c is T t && !c.m_destroyed) return t; return default; }
         public T[] GetComponents<T>() => components.Where(c => !c.m_destroyed).OfType<T>().ToArray();
@@ -242,7 +237,7 @@ namespace UnityEngine
 
         public GameObject gameObject => m_go;
         public Transform transform => m_go?.transform;
-        public override string name { get => m_go?.name; set => m_go.name = value; }
+        public override string name => m_go?.name;
         public T GetComponent<T>() => m_go.GetComponent<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => m_go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_go.GetComponentsInChildren<T>(includeInactive);
@@ -259,9 +254,8 @@ namespace UnityEngine
             {
                 if (m_enabled == value) return;
                 m_enabled = value;
-                if (!m_awake || m_destroyed || !m_go.live || Host.loading) return;
-                if (value && !m_on) { m_on = true; Host.Send(this, "OnEnable"); }
-                else if (!value && m_on) { m_on = false; Host.Send(this, "OnDisable"); }
+                if (!m_awake || Host.loading) return;
+                if (value) Host.Wake(this); else Host.Disable(this);
             }
         }
     }
@@ -282,13 +276,12 @@ namespace UnityEngine
             return co;
         }
         public void StopCoroutine(Coroutine routine) { if (routine != null && routine.owner == this) routine.Stop(); }
-        public void StopAllCoroutines() { foreach (var co in Host.coroutines.ToArray()) if (co.owner == this) co.Stop(); }
+        public void StopAllCoroutines() => Host.StopCoroutines(this);
     }
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-        public static ScriptableObject CreateInstance(Type type) => (ScriptableObject)Activator.CreateInstance(type, true);
+        public static T CreateInstance<T>() where T : ScriptableObject => (T)Activator.CreateInstance(typeof(T), true);
     }
 
     public class YieldInstruction { }

@@ -8,13 +8,12 @@ namespace UnityEngine {
 public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
 public struct Touch {
-    public Vector2 position;
     public TouchPhase phase;
 }
 
 public static class Input {
-    class Finger { public int id; public Vector2 pos, last; public bool began, ended; }
-    static readonly List<Finger> fingers = new List<Finger>();
+    class Finger { public Vector2 pos, last; public bool began, ended; }
+    static Finger finger; // the one finger the host puts down; null when none
     static bool button, buttonBefore;
     static Vector3 mouse;
 
@@ -22,50 +21,41 @@ public static class Input {
     public static bool GetMouseButton(int b) => b == 0 && button;
     public static bool GetMouseButtonDown(int b) => b == 0 && button && !buttonBefore;
     public static bool GetMouseButtonUp(int b) => b == 0 && !button && buttonBefore;
-    public static int touchCount => fingers.Count;
-    public static Touch GetTouch(int i) {
-        Finger f = fingers[i];
-        TouchPhase p = f.ended ? TouchPhase.Ended : f.began ? TouchPhase.Began : f.pos != f.last ? TouchPhase.Moved : TouchPhase.Stationary;
-        return new Touch { position = f.pos, phase = p };
-    }
-    public static Touch[] touches { get { var t = new Touch[fingers.Count]; for (int i = 0; i < t.Length; i++) t[i] = GetTouch(i); return t; } }
+    public static int touchCount => finger == null ? 0 : 1;
+    public static Touch[] touches => finger == null ? new Touch[0] : new[] { new Touch { phase =
+        finger.ended ? TouchPhase.Ended : finger.began ? TouchPhase.Began : finger.pos != finger.last ? TouchPhase.Moved : TouchPhase.Stationary } };
 
     // host-side: the mouse (left button) at a screen point; presses and releases show as Down/Up for one frame.
     public static void SetMouse(Vector3 position, bool down) { mouse = new Vector3(position.x, position.y, 0); button = down; }
-    // host-side: a finger on the screen (pressed, or moved while down); the first finger also drives the mouse, as on a phone.
-    public static void SetTouch(Vector2 position, int finger = 0) {
-        Finger f = fingers.Find(x => x.id == finger);
-        if (f == null || f.ended) { fingers.Remove(f); f = new Finger { id = finger, last = position, began = true }; fingers.Add(f); }
-        f.pos = position;
-        if (fingers[0] == f) SetMouse(position, true);
+    // host-side: the finger on the screen (pressed, or moved while down); it also drives the mouse, as on a phone.
+    public static void SetTouch(Vector2 position) {
+        if (finger == null || finger.ended) finger = new Finger { last = position, began = true };
+        finger.pos = position;
+        SetMouse(position, true);
     }
     // host-side: the finger leaves the screen; it reports Ended for one frame.
-    public static void Lift(int finger = 0) {
-        Finger f = fingers.Find(x => x.id == finger);
-        if (f == null) return;
-        f.ended = true;
-        if (fingers[0] == f) SetMouse(mouse, false);
+    public static void Lift() {
+        if (finger == null) return;
+        finger.ended = true;
+        SetMouse(mouse, false);
     }
     // host-side: called by the frame loop at the end of each frame.
     public static void EndFrame() {
         buttonBefore = button;
-        fingers.RemoveAll(f => f.ended);
-        foreach (Finger f in fingers) { f.began = false; f.last = f.pos; }
+        if (finger != null && finger.ended) finger = null;
+        else if (finger != null) { finger.began = false; finger.last = finger.pos; }
     }
-    static Input() { Host.OnReset += () => { fingers.Clear(); button = buttonBefore = false; mouse = Vector3.zero; }; }
+    static Input() { Host.OnReset += () => { finger = null; button = buttonBefore = false; mouse = Vector3.zero; }; }
 }
 
 public struct Resolution { public int width, height; }
 
 public static class Screen {
-    static int nativeW = 1920, nativeH = 1080;
-    static Screen() { Host.OnReset += () => SetSize(1920, 1080); }
+    static Screen() { Host.OnReset += () => { width = 1920; height = 1080; }; }
     public static int width { get; private set; } = 1920;
     public static int height { get; private set; } = 1080;
-    public static Resolution currentResolution => new Resolution { width = nativeW, height = nativeH };
+    public static Resolution currentResolution => new Resolution { width = 1920, height = 1080 };
     public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; }
-    // host-side: the device's display size (also the current size).
-    public static void SetSize(int w, int h) { nativeW = width = w; nativeH = height = h; }
 }
 
 // Saves the screen at its current size as a PNG (black: the stand-in draws nothing); as on the phone, the name goes under persistentDataPath.
@@ -79,18 +69,8 @@ public class Camera : Behaviour {
     public float orthographicSize = 5, nearClipPlane = 0.3f;
     public RenderTexture targetTexture;
 
-    // The enabled camera on an active object named "MainCamera" or "Main Camera"; else the first enabled camera.
-    public static Camera main {
-        get {
-            Camera first = null;
-            foreach (Camera c in FindObjectsOfType<Camera>()) {
-                if (!c.enabled || !c.gameObject.activeInHierarchy) continue;
-                if (c.gameObject.name == "MainCamera" || c.gameObject.name == "Main Camera") return c;
-                first ??= c;
-            }
-            return first;
-        }
-    }
+    // The first enabled camera on an active object.
+    public static Camera main => Array.Find(FindObjectsOfType<Camera>(), c => c.enabled);
     public int pixelWidth => targetTexture != null ? targetTexture.width : Screen.width;
     public int pixelHeight => targetTexture != null ? targetTexture.height : Screen.height;
     public float aspect => (float)pixelWidth / pixelHeight;
@@ -111,14 +91,10 @@ public class Camera : Behaviour {
     public void Render() { }
 }
 
-public class Collider : Component {
-    internal virtual bool Cast(Ray ray, out float distance) { distance = 0; return false; }
-}
-
 // Axis-aligned in world space: centred on the transform's position, size scaled by the lossy scale; rotation is ignored.
-public class BoxCollider : Collider {
+public class BoxCollider : Component {
     public Vector3 size = Vector3.one;
-    internal override bool Cast(Ray ray, out float distance) {
+    internal bool Cast(Ray ray, out float distance) {
         Vector3 s = transform.lossyScale, c = transform.position;
         Vector3 half = new Vector3(MathF.Abs(size.x * s.x), MathF.Abs(size.y * s.y), MathF.Abs(size.z * s.z)) / 2;
         float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
@@ -141,10 +117,10 @@ public static class Physics {
     public static bool Raycast(Ray ray, out RaycastHit hit) {
         hit = default;
         bool found = false;
-        foreach (Collider c in Object.FindObjectsOfType<Collider>()) {
-            if (!c.gameObject.activeInHierarchy || !c.Cast(ray, out float d)) continue;
+        foreach (BoxCollider c in Object.FindObjectsOfType<BoxCollider>()) {
+            if (!c.Cast(ray, out float d)) continue;
             if (found && d >= hit.distance) continue;
-            hit = new RaycastHit { point = ray.GetPoint(d), distance = d, collider = c };
+            hit = new RaycastHit { point = ray.GetPoint(d), distance = d, transform = c.transform };
             found = true;
         }
         return found;
@@ -210,20 +186,17 @@ public class RenderTexture : Texture {
 public class Sprite : Object { }
 
 public class MaterialPropertyBlock {
-    internal Dictionary<string, object> values = new Dictionary<string, object>();
+    internal Dictionary<string, float> values = new Dictionary<string, float>();
     public void SetFloat(string name, float value) { values[name] = value; }
-    public void SetColor(string name, Color value) { values[name] = value; }
-    public float GetFloat(string name) => values.TryGetValue(name, out object v) && v is float f ? f : 0;
+    public void SetColor(string name, Color value) { } // nothing is drawn
+    public float GetFloat(string name) => values.GetValueOrDefault(name);
 }
 
-public class Renderer : Component {
-    Dictionary<string, object> block = new Dictionary<string, object>();
-    public void GetPropertyBlock(MaterialPropertyBlock p) { p.values = new Dictionary<string, object>(block); }
-    public void SetPropertyBlock(MaterialPropertyBlock p) { block = new Dictionary<string, object>(p.values); }
-}
-
-public class SpriteRenderer : Renderer {
+public class SpriteRenderer : Component {
     public Sprite sprite;
+    Dictionary<string, float> block = new Dictionary<string, float>();
+    public void GetPropertyBlock(MaterialPropertyBlock p) { p.values = new Dictionary<string, float>(block); }
+    public void SetPropertyBlock(MaterialPropertyBlock p) { block = new Dictionary<string, float>(p.values); }
 }
 
 // State only: nothing is simulated.

@@ -38,11 +38,11 @@ namespace UnityEngine
             get => parent_ == null ? localRotation : parent_.rotation * localRotation;
             set => localRotation = parent_ == null ? value : Quaternion.Inverse(parent_.rotation) * value;
         }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+        public Vector3 eulerAngles => rotation.eulerAngles;
         public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => parent_ == null ? localScale : Vector3.Scale(parent_.lossyScale, localScale);
 
-        public Transform parent { get => parent_; set => SetParent(value); }
+        public Transform parent => parent_;
 
         public void SetParent(Transform p, bool worldPositionStays = true)
         {

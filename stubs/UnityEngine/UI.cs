@@ -1,7 +1,6 @@
 // Stands in for Unity's UI: UnityEvent, Graphic/Image/RawImage/Text, Button, Toggle, InputField, ScrollRect, Mask, layout groups, CanvasGroup, Font.
 using System;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -14,9 +13,7 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase<TAction> where TAction : Delegate
     {
         readonly List<TAction> persistent = new List<TAction>();
-        // Kept outside the event object, so that Instantiate's field copy leaves them behind.
-        static readonly ConditionalWeakTable<UnityEventBase<TAction>, List<TAction>> runtime = new ConditionalWeakTable<UnityEventBase<TAction>, List<TAction>>();
-        List<TAction> Runtime => runtime.GetOrCreateValue(this);
+        [NonSerialized] readonly List<TAction> Runtime = new List<TAction>(); // Instantiate's field copy leaves them behind
 
         public void AddListener(TAction call) => Runtime.Add(call);
         public void RemoveListener(TAction call) => Runtime.RemoveAll(d => d.Equals(call));
@@ -48,7 +45,6 @@ namespace UnityEngine
     [Serializable] public class RectOffset
     {
         public int left, right, top, bottom;
-        public RectOffset() { }
         public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
     }
 }
@@ -127,9 +123,8 @@ namespace UnityEngine.UI
     {
         public class ToggleEvent : UnityEvent<bool> { }
         public ToggleEvent onValueChanged = new ToggleEvent();
-        [SerializeField] bool m_IsOn;
-        public bool isOn { get => m_IsOn; set { if (m_IsOn == value) return; m_IsOn = value; onValueChanged.Invoke(value); } }
-        public virtual void OnPointerClick(PointerEventData eventData) { if (IsLive) isOn = !isOn; }
+        bool isOn;
+        public virtual void OnPointerClick(PointerEventData eventData) { if (IsLive) onValueChanged.Invoke(isOn = !isOn); }
     }
 
     public class InputField : Selectable
@@ -157,8 +152,8 @@ namespace UnityEngine.UI
         }
     }
 
-    // Dragging moves content by the pointer's delta (no inertia or elasticity); velocity is the drag speed, zero once it ends.
-    public class ScrollRect : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
+    // Dragging moves content by the pointer's delta (no inertia or elasticity); a drag ends in the frame it starts, so velocity stays zero.
+    public class ScrollRect : MonoBehaviour, IDragHandler
     {
         public RectTransform content, viewport;
         public bool horizontal = true, vertical = true;
@@ -193,22 +188,18 @@ namespace UnityEngine.UI
             }
         }
 
-        public virtual void OnBeginDrag(PointerEventData eventData) => velocity = Vector2.zero;
         public virtual void OnDrag(PointerEventData eventData)
         {
             if (!content || !enabled) return;
             var d = new Vector2(horizontal ? eventData.delta.x : 0, vertical ? eventData.delta.y : 0);
             content.anchoredPosition += d;
-            velocity = d / Host.FrameStep;
         }
-        public virtual void OnEndDrag(PointerEventData eventData) => velocity = Vector2.zero;
     }
 
-    public abstract class LayoutGroup : MonoBehaviour
+    public abstract class HorizontalOrVerticalLayoutGroup : MonoBehaviour
     {
-        public RectOffset padding = new RectOffset();
+        public RectOffset padding = new RectOffset(0, 0, 0, 0);
     }
-    public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup { }
     // Places the active children left to right from the left padding, after the frame's updates (y, sizes and the group's own size are left alone).
     public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup
     {
