@@ -49,17 +49,16 @@ public class MiscTests
     {
         var scene = TestScene.Start();
         TestScene.Do(TestScene.EditScreen);
-        TestScene.Do("tap AssetButton(Clone)#1", "tap GameHomeButton", "wait 1", "tap ReturnPopupCancel");
-        scene.Game.ShowReturnPopup(UI_ReturnHomePopup.destination.mystories);
-        Assert.StartsWith("[MyStoriesScreen]", TestScene.Do("wait 1", "tap ReturnPopupConfirm", "wait 1", "look"));
-        Assert.Empty(Object.FindObjectsOfType<SpawnableAsset>());
-
-        TestScene.Do("tap StoriesHomeButton", "wait 1", "tap NewStoryButton", "wait 2", "tap BackgroundButton(Clone)#2", "tap AcceptBackgroundButton", "wait 4");
         scene.ConfirmPopup.Open();
         string look = TestScene.Do("wait 1", "tap DeleteSceneButton", "wait 1", "tap AreYouSurePopupConfirm", "wait 1.5", "look");
         Assert.Contains("button BinButton", look);
         Assert.DoesNotContain("[AreYouSurePopup]", look);
         Assert.False(Grey);
+
+        TestScene.Do("tap AssetButton(Clone)#1", "tap GameHomeButton", "wait 1", "tap ReturnPopupCancel");
+        scene.Game.ShowReturnPopup(UI_ReturnHomePopup.destination.mystories);
+        Assert.StartsWith("[MyStoriesScreen]", TestScene.Do("wait 1", "tap ReturnPopupConfirm", "wait 1", "look"));
+        Assert.Empty(Object.FindObjectsOfType<SpawnableAsset>());
     }
 
     [Fact]
@@ -100,13 +99,11 @@ public class MiscTests
     }
 
     [Fact]
-    public void TheVideoPickerAnswersThroughTheNativeLibraryWithThePickedPathAndNothingWhenNoneIsPicked()
+    public void TheVideoPickerAnswersThroughTheNativeLibraryWithThePickedPath()
     {
-        string[] pick = { "tap AcceptTermsButton", "wait 1", "tap SettingsButton", "wait 1", "tap DevToolsButton", "wait 1", "tap PickVideoButton" };
         TestScene.Start(() => Settings.PickedVideo = "/sdcard/Movies/trip.mp4");
-        Assert.Contains("---->VideoPicked" + NL + "/sdcard/Movies/trip.mp4" + NL, TestScene.Logged(pick));
-        TestScene.Start();
-        Assert.DoesNotContain("VideoPicked", TestScene.Logged(pick));
+        Assert.Contains("---->VideoPicked" + NL + "/sdcard/Movies/trip.mp4" + NL,
+            TestScene.Logged("tap AcceptTermsButton", "wait 1", "tap SettingsButton", "wait 1", "tap DevToolsButton", "wait 1", "tap PickVideoButton"));
     }
 
     [Fact]

@@ -1,7 +1,6 @@
 // Making the movie from the ready popup: the storage check, the intro, every scene, the tail, and
 // the capture on newer (native recorder) and older phones (screenshots and an audio list).
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using com.adobe.mobile;
@@ -11,40 +10,12 @@ using Xunit;
 
 public class MovieTests
 {
-    /// <summary>A two-scene story saved as the game saves it: a cat walking with a 1 s voice, then a
-    /// dog with a 2 s voice; returns its file name.</summary>
-    static string SaveTwoScenes()
-    {
-        var record = RecordSequence.Instance;
-        record.CreateNewStory();
-        for (int i = 0; i < 2; i++)
-        {
-            if (i > 0) { record.LoadSequence(record.AddNewStorySequence(), false); Host.Step(); }
-            BackgroundManager.Instance.SetBackground(i + 1, false);
-            var asset = SceneObjectHandler.Instance.SpawnAssetByID(i).GetComponent<SpawnableAsset>();
-            asset.Initialise(i, SceneObjectHandler.Instance.GetAssetByID(i), false);
-            SceneObjectHandler.Instance.AddAsset(asset);
-            record.assetObjects = new List<SpawnableAsset> { asset };
-            asset.PrepareToRecord();
-            for (int f = 0; f <= 30; f++)
-            {
-                asset.transform.position = new Vector3(f * 0.1f, 0, 10);
-                asset.RecordFrame(f / 30f);
-            }
-            record.audioHandler.audioSource.clip = GameScene.Clip("voice", i + 1);
-            record.SaveStory();
-        }
-        record.currentStoryMetadata.completed = true;
-        record.SaveStoryName("two scenes");
-        return Path.GetFileName(record.currentStoryFilepath);
-    }
-
-    /// <summary>Saves the story, opens it from My Stories (Edit, Continue) and taps make movie.</summary>
+    /// <summary>Story_0 of two scenes (StoryActionsTests.Save) opened from home's load, then make movie.</summary>
     static string MakeMovie()
     {
-        string story = SaveTwoScenes();
-        TestScene.Do("tap MyStoriesButton", "wait 1", "tap StoryButton", "wait 1", "tap EditStoryButton", "wait 2", "tap StoryContinueButton", "wait 1", "tap MakeMovieButton");
-        return story;
+        StoryActionsTests.Save(1, 2);
+        TestScene.Do("tap AcceptTermsButton", "tap LoadButton", "wait 2", "tap StoryContinueButton", "wait 1", "tap MakeMovieButton");
+        return "story_0.story";
     }
 
     [Fact]
@@ -52,27 +23,32 @@ public class MovieTests
     {
         TestScene.Start();
         string story = MakeMovie();
+        Assert.True(PluginActivity.Recording);
+        Assert.Equal(story + ".mp4", new StoryDataManager().LoadStoryMetadataForStorypath(Application.persistentDataPath + "/" + story).videoFilepath);
 
-        string seen = TestScene.Do("look", "wait 0.5", "look", "wait 0.6", "look");
+        string seen = TestScene.Do("look", "wait 0.5", "look", "wait 0.4", "look");
         Assert.Matches(@"\[movie\] frame Intro01 music 0\n(.|\n)*\[movie\] frame Intro18 music 0\n", seen);
         Assert.Contains("[movie] voice " + story + "_audio_0 music 0.4\n[stage]\n  asset Cat(Clone) at 0 0", seen);
         Assert.DoesNotContain("transition", seen);
 
-        seen = TestScene.Do("wait 0.5", "look");
+        seen = TestScene.Do("wait 1", "look");
         Assert.Contains("asset Cat(Clone) at", seen);
         Assert.All(UnityEngine.Object.FindObjectsOfType<Motion_Limb>(), limb => Assert.False(limb.m_moving));
 
-        seen = TestScene.Do("wait 1.1", "look", "wait 0.3", "look");
+        seen = TestScene.Do("wait 1.4", "look", "wait 0.55", "look");
         Assert.Contains("[movie] transition music 0.4\n[stage]\n  asset Cat(Clone) at 3 0", seen);
-        Assert.Contains("voice " + story + "_audio_1 music 0.4\n[stage]\n  asset Dog(Clone) at 0 0", seen);
+        Assert.Contains("transition voice " + story + "_audio_1 music 0.4\n[stage]\n  asset Dog(Clone) at 0 0", seen);
 
-        seen = TestScene.Do("wait 1.7", "look");
+        seen = TestScene.Do("wait 2.4", "look");
         Assert.Matches(@"\[movie\] frame Tail\d\d music 0\n", seen);
         seen = TestScene.Do("wait 2", "look");
-        Assert.Contains("[NameScreen]\n  text NameTitle: Name your story\n  text NameText: two scenes", seen);
+        Assert.Contains("[NameScreen]\n  text NameTitle: Name your story\n", seen);
         Assert.DoesNotContain("[movie]", seen);
         Assert.True(UI_Audio.Instance.m_music.isPlaying);
         Assert.True(Startup.s_tutorialDone);
+        Assert.False(PluginActivity.Recording);
+        Assert.False(File.Exists(PluginActivity.LastRecording));
+        Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, story + ".mp4")));
     }
 
     [Fact]
@@ -87,20 +63,6 @@ public class MovieTests
         Assert.Contains(ADBMobile.Actions, a => a.name == "out_of_storage_popup");
         Assert.False(PluginActivity.Recording);
         Assert.DoesNotContain("[StorageErrorPopup]", TestScene.Do("tap StorageErrorClose", "wait 1", "look"));
-    }
-
-    [Fact]
-    public void NewerPhonesSaveTheVideoPathBeforeRecordingAndMoveTheRecordersFileToIt()
-    {
-        TestScene.Start();
-        string story = MakeMovie();
-        Assert.True(PluginActivity.Recording);
-        Assert.Equal(story + ".mp4", new StoryDataManager().LoadStoryMetadataForStorypath(Application.persistentDataPath + "/" + story).videoFilepath);
-
-        TestScene.Do("wait 10");
-        Assert.False(PluginActivity.Recording);
-        Assert.False(File.Exists(PluginActivity.LastRecording));
-        Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, story + ".mp4")));
     }
 
     [Fact]

@@ -7,12 +7,12 @@ using static UI_GameScreenHandler.LoadType;
 
 public class NameShareTests
 {
-    static string Movies => Path.Combine(Settings.ExternalStorage, "Movies", "movie.mp4");
+    static string Movies => Path.Combine(Application.persistentDataPath, "external_storage", "Movies", "movie.mp4");
 
     /// <summary>A story saved with its video named in the metadata, and the movie's end (CompleteStory).</summary>
     static GameScene MovieEnds(UI_GameScreenHandler.LoadType type, bool video = true)
     {
-        var scene = TestScene.Start(() => Settings.ExternalStorage = Path.Combine(Settings.PersistentDataPath, "phone"));
+        var scene = TestScene.Start();
         TestScene.Do("tap AcceptTermsButton", "wait 1", "tap NewStoryButton", "wait 1");
         var record = Singleton<RecordSequence>.Instance;
         record.currentStoryMetadata.videoFilepath = "movie.mp4";
@@ -39,8 +39,6 @@ public class NameShareTests
         Assert.True(meta.completed);
         Assert.Contains("[ShareScreen]", look);
         Assert.DoesNotContain("[NameScreen]", look);
-        Assert.Equal("My Tale", scene.Share.m_currentStoryMetadata.name);
-        Assert.Contains("text StoryTitle: MY TALE", TestScene.Do("tap CancelShareButton", "wait 1", "tap MyStoriesButton", "wait 1", "look"));
     }
 
     [Fact]

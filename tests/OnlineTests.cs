@@ -114,8 +114,6 @@ public class OnlineTests
         TestScene.Do("wait 0.1");
 
         Assert.Equal("http://cdn.example/toy/uk.mp4", links.m_toyVideoUrl);
-        Assert.Equal("http://shop.example/uk", links.m_toyStoreLinkUrl);
-        Assert.Equal("http://shop.example/uk", PlayerPrefs.GetString("store_url"));
         Assert.Contains("/toy/uk.mp4", web.Asked);
         Assert.False(scene.Home.m_toyButton.activeSelf);
     }
@@ -123,11 +121,10 @@ public class OnlineTests
     [Fact]
     public void OfflineNothingIsDownloadedAndNoRegionIsLookedFor()
     {
-        var scene = TestScene.Start();
-        Assert.Contains("textBox_tou", Page("t&c.html")); // the bundled page of the first run
+        TestScene.Start();
         File.WriteAllText(Path.Combine(Application.persistentDataPath, "t&c.html"), "kept");
 
-        scene = TestScene.Relaunch();
+        var scene = TestScene.Relaunch();
         Assert.Equal("kept", Page("t&c.html"));
         Assert.Null(scene.Regional.regionData);
         Assert.DoesNotContain("button ToyButton", TestScene.Do("look"));

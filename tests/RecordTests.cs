@@ -15,7 +15,7 @@ public class RecordTests
 
     /// <summary>The record panel of a new story on the second background with a cat placed; the microphone hears a
     /// 12 s tone.</summary>
-    static GameScene RecordPanel(Action setup = null)
+    internal static GameScene RecordPanel(Action setup = null)
     {
         var scene = TestScene.Start(() =>
         {

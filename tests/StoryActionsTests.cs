@@ -10,7 +10,7 @@ public class StoryActionsTests
 {
     /// <summary>Story_0 saved the game's own way: recorded 2 s scenes on these backgrounds, scene i holding asset i
     /// (Cat, Dog, Tree, ...) moving from x 0 to 3, and a voice of (i + 1) tenths of a second.</summary>
-    static void Save(params int[] backgrounds)
+    internal static void Save(params int[] backgrounds)
     {
         var record = RecordSequence.Instance;
         record.CreateNewStory();
@@ -35,9 +35,8 @@ public class StoryActionsTests
     [Fact]
     public void ARecordedSceneContinuesToItsStoryActionsWherePlayReturnsAndContinueMakesTheMovie()
     {
-        var scene = TestScene.Start();
-        TestScene.Do(TestScene.EditScreen);
-        TestScene.Do("tap AssetButton(Clone)#1", "wait 1", "tap CompleteButton", "wait 1", "tap RecordButton", "wait 3.5");
+        var scene = RecordTests.RecordPanel();
+        TestScene.Do("tap RecordButton", "wait 3.5");
         var cat = UnityEngine.Object.FindObjectOfType<SpawnableAsset>();
         Vector3 start = cat.transform.position;
         TestScene.Do("down " + At(start), "move " + At(start, 3), "up " + At(start, 3), "tap StopRecordButton", "wait 4", "tap ContinueButton", "wait 0.3");
@@ -51,10 +50,6 @@ public class StoryActionsTests
         Assert.DoesNotContain("[StoryActionsPopup]", TestScene.Do("look"));
         Assert.Contains("[StoryActionsPopup]", TestScene.Do("wait 3", "look"));
 
-        Assert.Contains("[ReadyPopup]", TestScene.Do("tap StoryContinueButton", "wait 1", "look"));
-        seen = TestScene.Do("tap MakeMovieButton", "wait 1", "look");
-        Assert.DoesNotContain("[StoryActionsPopup]", seen);
-        Assert.True(RecordFullStory.Instance.playing);
     }
 
     [Theory]

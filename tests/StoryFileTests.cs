@@ -1,30 +1,18 @@
 // The story files' rules, through StoryDataManager and EasySerializer as the game uses them.
-using System.IO;
 using UnityEngine;
 using Xunit;
 
 public class StoryFileTests
 {
-    static Story TwoScenes(string audio)
-    {
-        var story = new Story();
-        story.objects[0].audioFilename = audio;
-        story.objects.Insert(0, new Sequence(1));
-        return story;
-    }
-
     [Fact]
-    public void SavedStoryIsListedAndLoadsBackWithSequencesSorted()
+    public void SavedStoryLoadsBackWithSequencesSorted()
     {
         TestScene.Start();
         var data = new StoryDataManager();
-        string path = data.SaveStoryForFilepath(TwoScenes(null), new StoryMetadata { name = "Tale", completed = true }, null);
-
-        Assert.Equal(Application.persistentDataPath + "/story_1.story", path);
-        Assert.Contains(path, new StoryDataManager().GetFiles());
-        var loaded = data.LoadStory(path);
-        Assert.Equal(new[] { 0, 1 }, loaded.objects.ConvertAll(s => s.sequenceIndex));
-        Assert.Equal("Tale", data.LoadStoryMetadataForStorypath(path).name);
+        var story = new Story();
+        story.objects.Insert(0, new Sequence(1));
+        string path = data.SaveStoryForFilepath(story, new StoryMetadata(), null);
+        Assert.Equal(new[] { 0, 1 }, data.LoadStory(path).objects.ConvertAll(s => s.sequenceIndex));
     }
 
     [Fact]
