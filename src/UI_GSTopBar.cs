@@ -106,9 +106,8 @@ public class UI_GSTopBar : UI_GSBar
     //called by home button
     private void GoHome(){
         m_handler.ShowReturnPopup(UI_ReturnHomePopup.destination.home);
-        // The current story file is deleted as soon as home is pressed, before the popup gets any
-        // answer.
-        RecordSequence.Instance.dataManager.DeleteStory(RecordSequence.Instance.currentStoryFilepath, false);
+        // The current story file is deleted only when the popup's confirm is pressed, so cancel keeps it.
+        m_handler.m_returnPopup.GetComponent<UI_ReturnHomePopup>().m_confirm.onClick.AddListener(() => RecordSequence.Instance.dataManager.DeleteStory(RecordSequence.Instance.currentStoryFilepath, false));
     }
 
     private void GoToStories(){
