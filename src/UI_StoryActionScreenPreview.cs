@@ -11,8 +11,9 @@ public class UI_StoryActionScreenPreview : MonoBehaviour {
     [ContextMenu("GO")]
     public void Initialise()
     {
-        // Subscribes on every call; Clear never unsubscribes, so repeated previews add more
-        // handlers.
+        // Removing before adding keeps one Clear subscription across repeated previews; OnDestroy
+        // removes it.
+        UI_PreviewDone.e_animDone -= Clear;
         UI_PreviewDone.e_animDone += Clear;
         
         int divider = 1;
@@ -42,9 +43,15 @@ public class UI_StoryActionScreenPreview : MonoBehaviour {
         // snapshot.
         Camera.main.targetTexture = null;
         RenderTexture.active = null;
+        Destroy(rt);
 
         m_image.texture = tex;
         CameraShake.Instance.SetGreyScale(true);
+    }
+
+    void OnDestroy()
+    {
+        UI_PreviewDone.e_animDone -= Clear;
     }
 
     public void Clear()
