@@ -17,11 +17,12 @@ public class UI_Emotion : MonoBehaviour
 	public int TESTME = 0;
 
 	/// <summary>
-	/// Subscribes on every enable but unsubscribes only on destroy, so each disable and enable
-	/// cycle adds another ClearUI handler.
+	/// Removing before adding keeps one ClearUI handler across disable and enable cycles; it is
+	/// removed on destroy.
 	/// </summary>
 	void OnEnable(){
 		m_asset = GetComponent<SpawnableAsset>();
+		Pointer.e_endholding -= ClearUI;
 		Pointer.e_endholding += ClearUI;
 	}
 

@@ -28,6 +28,7 @@ public class UI_FinishStoryPopup : MonoBehaviour
 
     void OnDestroy(){
         UI_PreviewDone.e_animDone -= LoadButtonList;
+        UI_PulseDone.e_animDone -= ShowContinue;
     }
     
     public void Initialise(){

@@ -475,11 +475,12 @@ public class UI_GSBottomBar : UI_GSBar
 	/// </summary>
 	public void Populate (List<SceneAssetObject> list)
 	{
-		// Old buttons are destroyed before a new list is started. A previous spawn coroutine that
-		// is still running is not stopped.
+		// Old buttons are destroyed and a previous spawn coroutine still scrolling is stopped
+		// before a new list is started.
 		ClearList();
 		m_spawnedItems = new List<GameObject>();
 
+		if (populateAnim != null) { StopCoroutine(populateAnim); }
 		populateAnim = StartCoroutine(SpawnList(list));
 	}
 

@@ -120,7 +120,7 @@ public class UI_SequenceSelectionButton : MonoBehaviour
             RecordSequence.Instance.currentStory.objects.Remove(tempSeq);
         }
         else
-            Debug.LogError("No Sequence Deleted!. " + tempSeq.sequenceIndex);
+            Debug.LogError("No Sequence Deleted!. " + sequence.sequenceIndex);
 
         // The count drops even if nothing was removed.
         m_selectionHandler.sequenceCount--;

@@ -142,7 +142,7 @@ public class UI_ShareScreen : UI_SwitchableScreen
 			StopCoroutine (c_anim);
 		}
 		Debug.Log ("<color=green> aaargh!2 </color>");
-		StartCoroutine (openScreen (Singleton<UI_GameScreenHandler>.Instance.m_myStoriesPanel, shares));
+		c_anim = StartCoroutine (openScreen (Singleton<UI_GameScreenHandler>.Instance.m_myStoriesPanel, shares));
 	}
 
 	void CheckInstructions()
