@@ -15,7 +15,10 @@ public class Analytics : MonoBehaviour {
 
     void OnEnable () {
         ADBMobile.CollectLifecycleData ();
-        heartbeatCoroutine = StartCoroutine (AppStillAliveCoroutine ());
+        // The first enable comes before Start, which makes the wait and starts the first heartbeat.
+        if (heartbeatWait != null) {
+            heartbeatCoroutine = StartCoroutine (AppStillAliveCoroutine ());
+        }
     }
 
     WaitForSeconds heartbeatWait;
@@ -28,13 +31,15 @@ public class Analytics : MonoBehaviour {
     }
 
     /// <summary>
-    /// Sends a heartbeat carrying the seconds since startup.
+    /// Sends a heartbeat carrying the seconds since startup, then another every 30 seconds.
     /// </summary>
     IEnumerator AppStillAliveCoroutine () {
-        Dictionary<string, object> data = new Dictionary<string, object>(); 
-        data.Add ("time_since_app_startup", Time.realtimeSinceStartup.ToString ());
-        TrackAction ("app_heartbeat", data);
-        yield return heartbeatWait;
+        while (true) {
+            Dictionary<string, object> data = new Dictionary<string, object>(); 
+            data.Add ("time_since_app_startup", Time.realtimeSinceStartup.ToString ());
+            TrackAction ("app_heartbeat", data);
+            yield return heartbeatWait;
+        }
     }
 
     void OnDisable () {

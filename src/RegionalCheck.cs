@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Looks up the user's country once at start and picks matching ad and store regions; listeners get
-/// e_RegionAcquired after both are chosen.
+/// e_RegionAcquired after both are chosen, or left null when the lookup fails.
 /// </summary>
 public class RegionalCheck : MonoBehaviour
 {
@@ -39,10 +39,13 @@ public class RegionalCheck : MonoBehaviour
         yield return www;
 
         string json = www.text;
-        regionData = JsonUtility.FromJson<Region>(json);
+        // A failed lookup leaves regionData null, and one without a country leaves both regions null.
+        if (www.error == null)
+            regionData = JsonUtility.FromJson<Region>(json);
         UnityEngine.Debug.Log("<color=green>" + www.text + "</color>");
         UnityEngine.Debug.Log("<color=green>" + regionData + "</color>");
-        CheckRegion();
+        if (regionData != null && regionData.country != null)
+            CheckRegion();
 
         if (e_RegionAcquired != null)
             e_RegionAcquired();

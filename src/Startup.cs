@@ -370,12 +370,12 @@ public class Startup : MonoBehaviour
     }
 
     /// <summary>
-    /// A download with null text leaves the bundled copy in place.
+    /// A failed download (an error, or an error page) leaves the bundled copy in place.
     /// </summary>
     IEnumerator WaitForData(WWW data, string filepath)
     {
         yield return data;
-        if (data.text != null)
+        if (data.error == null && data.text != null)
         {
             UnityEngine.Debug.Log("the download happened, filepath = " + filepath);
             UnityEngine.Debug.Log("termspath = " + termsAndConditionsFilepath + " and privacy path = " + privacyPolicyFilepath);

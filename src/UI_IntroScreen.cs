@@ -12,6 +12,7 @@ public class UI_IntroScreen : UI_SwitchableScreen
     static public bool s_isTransitioning = false;
 
     Coroutine m_urlTestCoroutine;
+    WWW m_toyRequest;
 
 
     /// <summary>
@@ -43,6 +44,11 @@ public class UI_IntroScreen : UI_SwitchableScreen
     {
         // Unsubscribes so a disabled screen does not react to a late region event.
         RegionalCheck.e_RegionAcquired -= CheckToy;
+        // A toy check cut short by the disable releases its request; the next enable checks again.
+        if (m_toyRequest != null)
+        {
+            m_toyRequest.Dispose();
+        }
     }
 
     public void CheckToy()
@@ -74,12 +80,11 @@ public class UI_IntroScreen : UI_SwitchableScreen
     IEnumerator CheckURLForToy()
     {
         string url = Singleton<StoreAndVideoLinkManager>.Instance.m_toyVideoUrl;
-        WWW request = new WWW(url);
+        WWW request = m_toyRequest = new WWW(url);
         yield return request;
 
-        // Any downloaded bytes count as proof that the video exists. An error page with a body
-        // would also pass this check.
-        if(request.bytesDownloaded > 0)
+        // Downloaded bytes without an error count as proof that the video exists.
+        if(request.error == null && request.bytesDownloaded > 0)
         {
             m_toyButton.SetActive(true);
         }

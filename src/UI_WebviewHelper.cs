@@ -18,6 +18,12 @@ public class UI_WebviewHelper : MonoBehaviour
 		UI_AnimTrigger.triggerEvent += SetWebviewInsets;
 	}
 
+	void OnDisable()
+	{
+		// A helper disabled before the trigger neither shows the view nor keeps a second subscription.
+		UI_AnimTrigger.triggerEvent -= SetWebviewInsets;
+	}
+
 	private void SetWebviewInsets()
 	{
 		// Unsubscribes first so each enable sets the insets and shows the view only once.
@@ -27,10 +33,11 @@ public class UI_WebviewHelper : MonoBehaviour
 		
 		Debug.Log("<color=red>WORLD CORNERS</color> "+corners[0]+corners[1]+corners[2]+corners[3]);
 
-		Vector3 topLeft = Camera.main.WorldToScreenPoint(corners[0]);
-		Vector3 bottomLeft = Camera.main.WorldToScreenPoint(corners[1]);
-		Vector3 bottomRight = Camera.main.WorldToScreenPoint(corners[2]);
-		Vector3 topRight = Camera.main.WorldToScreenPoint(corners[3]);
+		// World corners run bottom-left, top-left, top-right, bottom-right; screen y counts up from the bottom.
+		Vector3 bottomLeft = Camera.main.WorldToScreenPoint(corners[0]);
+		Vector3 topLeft = Camera.main.WorldToScreenPoint(corners[1]);
+		Vector3 topRight = Camera.main.WorldToScreenPoint(corners[2]);
+		Vector3 bottomRight = Camera.main.WorldToScreenPoint(corners[3]);
 		
 		Debug.Log("<color=green>SCREEN CORNERS</color> "+topLeft+bottomLeft+bottomRight+topRight);
 
@@ -40,13 +47,13 @@ public class UI_WebviewHelper : MonoBehaviour
 		Debug.Log("actual calculated screensize... width = "+calculatedScreenWidth+" height = "+calculatedScreenHeight);
 
 		int left = (int)topLeft.x + leftOffset;
-		int top = (int) topLeft.y + topoffset;
+		int top = (int)(calculatedScreenHeight - topLeft.y) + topoffset;
 		// Distance from the screen's right edge plus padding. With width 1080, bottomRight.x 1000
 		// and offset 30, this gives 110.
 		int right = (int)(calculatedScreenWidth-bottomRight.x) + rightOffset;
 		Debug.Log("calculating RIGHT - screenwidth "+calculatedScreenWidth+" - bottomRight.x "+bottomRight.x+" + rightoffset "+rightOffset+" = "+right);
-		// Same form for the bottom edge: screen height minus bottomLeft.y, plus bottomOffset.
-		int bottom = (int)(calculatedScreenHeight-bottomLeft.y) + bottomOffset;
+		// The bottom edge's distance from the screen's bottom, plus bottomOffset.
+		int bottom = (int)bottomLeft.y + bottomOffset;
 
 		webview.webview.insets.left = left;
 		webview.webview.insets.right = right;

@@ -6,7 +6,7 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 
-/// <summary>A web server on 127.0.0.1: serves Files by path (404 otherwise) and keeps the paths asked.</summary>
+/// <summary>A web server on 127.0.0.1: serves Files by path (a 404 page otherwise) and keeps the paths asked.</summary>
 public sealed class Loopback : IDisposable
 {
     public readonly Dictionary<string, string> Files = new();
@@ -30,7 +30,7 @@ public sealed class Loopback : IDisposable
                 string path = context.Request.Url.AbsolutePath;
                 lock (Asked) Asked.Add(path);
                 context.Response.StatusCode = Files.TryGetValue(path, out var text) ? 200 : 404;
-                await context.Response.OutputStream.WriteAsync(Encoding.UTF8.GetBytes(text ?? ""));
+                await context.Response.OutputStream.WriteAsync(Encoding.UTF8.GetBytes(text ?? "Not found"));
                 context.Response.Close();
             }
         });

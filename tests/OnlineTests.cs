@@ -37,9 +37,11 @@ public class OnlineTests
         Assert.Equal(120, view.insets.top);
         TestScene.Do("tap WebviewCloseButton", "wait 1.5");
         Assert.False(view.shown);
+        scene.WebviewPanel.GetComponent<UI_WebviewHelper>().panelRect.position += new Vector3(0, 0.5f); // 54 pixels above the middle
         TestScene.Do("tap PrivacyButton", "wait 1");
         Assert.Equal("file://" + scene.Startup.privacyPolicyFilepath + "#textBox_priv", view.url);
         Assert.True(view.shown);
+        Assert.Equal((66, 174), (view.insets.top, view.insets.bottom));
         PlayerPrefs.SetString(Startup.firstUseKey, "");
         TestScene.Do("tap AcceptTermsButton");
         Assert.True(Startup.s_firstUse);
@@ -47,6 +49,11 @@ public class OnlineTests
         TestScene.Relaunch(); // the first run's bundled copy came after the download; now the download stays
         Assert.Equal("<p id=\"textBox_tou\">conditions</p>", Page("t&c.html"));
         Assert.Equal(Page("t&c.html"), Page("privacy.html"));
+
+        web.Files.Remove("/legal/terms_french.html"); // a failed download leaves the bundled page
+        TestScene.Relaunch();
+        Assert.Contains("lang=\"fr\"", Page("t&c.html"));
+        Assert.Contains("lang=\"fr\"", Page("privacy.html"));
     }
 
     [Fact]
@@ -96,10 +103,19 @@ public class OnlineTests
         Assert.Null(scene.Regional.currentStoreSupportedRegion);
         Assert.DoesNotContain(XmlPath, web.Asked);
         Assert.False(scene.Home.m_toyButton.activeSelf);
+
+        web.Files["/json/"] = "{\"status\":\"fail\"}"; // a lookup without a country, then a failed one: no region, no crash
+        scene = TestScene.Relaunch();
+        TestScene.Do();
+        Assert.Null(scene.Regional.currentAdvertisingSupportedRegion);
+        web.Files.Remove("/json/");
+        scene = TestScene.Relaunch();
+        TestScene.Do();
+        Assert.Null(scene.Regional.regionData);
     }
 
     [Fact]
-    public void StoreLinksComeFromOurRegionInTheStoreXmlOnlyAndAToyVideoWithoutBytesHidesTheButton()
+    public void StoreLinksComeFromOurRegionInTheStoreXmlOnlyAndAMissingToyVideoHidesTheButton()
     {
         using var web = Web("Ireland"); // the store XML is missing at first: no event, the manager keeps waiting
         var scene = TestScene.Start(() => Settings.WebAddress = web.Address);
@@ -136,7 +152,9 @@ public class OnlineTests
     {
         TestScene.Start();
         Assert.Contains(ADBMobile.Actions, a => a.name == "app_start");
-        Assert.Contains(ADBMobile.Actions, a => a.name == "app_heartbeat");
+        Assert.Single(ADBMobile.Actions, a => a.name == "app_heartbeat");
+        TestScene.Do("wait 30");
+        Assert.Equal(2, ADBMobile.Actions.Count(a => a.name == "app_heartbeat"));
 
         TestScene.Do("pause");
         Assert.False(ADBMobile.Collecting);
