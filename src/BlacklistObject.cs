@@ -20,7 +20,7 @@ public class BlacklistObject : ScriptableObject {
 	public void LoadBlacklist () {
 		m_count = 0;
 		m_list.Clear ();
-		XmlReader reader = XmlReader.Create (m_listFilePath +"Blacklist.xml");
+		using XmlReader reader = XmlReader.Create (m_listFilePath +"Blacklist.xml");
         int count = 0;
 		while (reader.Read ()) {
 			// Each Item node supplies one word in its item attribute.

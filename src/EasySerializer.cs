@@ -22,9 +22,14 @@ public class EasySerializer
 
         bf.Binder = new VersionDeserializationBinder();
 
-        bf.Serialize(stream, serializableObject);
-
-        stream.Close();
+        try
+        {
+            bf.Serialize(stream, serializableObject);
+        }
+        finally
+        {
+            stream.Close();
+        }
     }
 
     public static object DeserializeObjectFromFile(string filePath)
@@ -48,9 +53,15 @@ public class EasySerializer
         BinaryFormatter bf = new BinaryFormatter();
 
         bf.Binder = new VersionDeserializationBinder();
-        object result = bf.Deserialize(stream);
-
-        stream.Close();
+        object result;
+        try
+        {
+            result = bf.Deserialize(stream);
+        }
+        finally
+        {
+            stream.Close();
+        }
 
         return result;
     }

@@ -43,6 +43,8 @@ public class RecordTest : MonoBehaviour {
             else
             {
                 recording = false;
+                QualitySettings.vSyncCount = vSyncCount;
+                Application.targetFrameRate = frameTarget;
                 Debug.Log(Application.persistentDataPath);
                 return;
             }

@@ -37,6 +37,7 @@ public class SequenceAudio : MonoBehaviour
                 }
             }
             if (www.error != null) { 
+                www.Dispose();
                 return;
             }
             Debug.LogSpam("checking path at:  " + path);
