@@ -108,9 +108,8 @@ public class Motion_Handler : MonoBehaviour {
 			m_deltaY = transform.position.y - m_deltaPos.y;
 			UpdateLimbPositions();
 			m_moveTime += Time.deltaTime;
-			// This tests distance from the world origin, so anywhere beyond 1 unit from it the
-			// swing timer resets every moving frame.
-			if(m_deltaPos.magnitude > 1.0f)
+			// A jump of more than 1 unit in one frame starts the swing timer again.
+			if((transform.position - m_deltaPos).magnitude > 1.0f)
 			{
 				m_moveTime = 0.0f;
 			}

@@ -194,9 +194,9 @@ public class Pointer : Singleton<Pointer>
 		{
 			if(Input.GetMouseButton(0))
 			{
-				// Compares distances from the world origin, not the distance moved, so motion
-				// along a circle around the origin still counts as holding.
-				float deltaPos = m_mousePosition.magnitude - m_mouseDeltaPosition.magnitude;
+				// The distance the pointer moved since last frame; under a quarter unit counts as
+				// holding.
+				float deltaPos = (m_mousePosition - m_mouseDeltaPosition).magnitude;
 				if(deltaPos < 0.25f)
 				{
 					DoHoldCheck();

@@ -412,7 +412,8 @@ public class RecordSequence : Singleton<RecordSequence> {
 
         currentStoryMetadata = dataManager.LoadStoryMetadataForStorypath(filepath);
         if (currentStory == null) {
-            Debug.Log("<color=red>TODO: " + "</color> properly handle error upon not being able to load story");
+            Debug.Log("<color=red>could not load story</color>, starting a new one");
+            CreateNewStory();
             return;
         }
         currentStoryFilepath = filepath;
@@ -458,7 +459,7 @@ public class RecordSequence : Singleton<RecordSequence> {
             var seq = currentStory.objects[i];
             PrepareSequenceForSave(seq);
             // The preview background always comes from the sequence with index 0.
-            if (seq.sequenceIndex == 0) {
+            if (seq != null && seq.sequenceIndex == 0) {
                 currentStoryMetadata.previewBackgroundId = seq.backgroundId;
             }
         }

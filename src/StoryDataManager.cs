@@ -99,9 +99,9 @@ public class StoryDataManager {
 
             // Load metadata, delete the webM
             StoryMetadata meta = LoadStoryMetadataForStorypath(path);
-            // The metadata file must still exist here; it is read before being deleted below.
-            Debug.LogSpam("<color=yellow>ready to delete the video. the path is " + meta.videoFilepath + "</color>");
-            if(meta.videoFilepath != null && meta.videoFilepath != string.Empty){
+            // The metadata is read before its file is deleted below; without it there is no video to delete.
+            Debug.LogSpam("<color=yellow>ready to delete the video. the path is " + (meta != null ? meta.videoFilepath : null) + "</color>");
+            if(meta != null && meta.videoFilepath != null && meta.videoFilepath != string.Empty){
                 // videoFilepath is stored relative to the persistent data folder.
                 string testWebmPath = Path.Combine(Application.persistentDataPath, meta.videoFilepath);
                 if(File.Exists(testWebmPath)){
@@ -144,8 +144,8 @@ public class StoryDataManager {
     /// </summary>
     public string FindFirstUnusedStoryFilepath() {
 
-        // Uses a strict greater-than, so it is not the same check as EmptySaveSlotExists.
-        if(existingFilepaths.Count > maxStoryCount){
+        // No new path once every slot is taken, as EmptySaveSlotExists counts them.
+        if(existingFilepaths.Count >= maxStoryCount){
             return null;
         }
 

@@ -46,7 +46,7 @@ public class VoiceScript
             {
                 return;
             }
-            float[] data = new float[recordedClip.samples * recordedClip.channels];
+            float[] data = new float[recLength * recordedClip.channels];
             recordedClip.GetData(data, 0); //get the data from the original clip
 
             // The new clip holds only the recorded sample count, so the untouched tail of the full
@@ -54,7 +54,7 @@ public class VoiceScript
             AudioClip actualClip = AudioClip.Create("name", recLength, 1, 22050, false);
             actualClip.SetData(data, 0); //set the new clip data
 
-
+            Object.Destroy(recordedClip); // the full microphone buffer is no longer needed
             recordedClip = actualClip; //set the OG clip to the new clip
         }
     }

@@ -151,6 +151,26 @@ public class BuildSceneTests
     }
 
     [Fact]
+    public void AFastDragOpensNoExpressionsAndASteadyDragSwingsTheLimbsLessAsItGoesOn()
+    {
+        EditScreen();
+        TestScene.Do("tap AssetButton(Clone)#1", "wait 1");
+        var cat = Assets().Single();
+        Vector3 p = cat.transform.position;
+        string[] Drag(float step, int from, int to) => Enumerable.Range(from, to - from + 1).Select(i => "move " + At(p, -step * i)).ToArray();
+        TestScene.Do("down " + At(p), "up " + At(p), "down " + At(p));
+        TestScene.Do(Drag(0.3f, 1, 6));
+        Assert.Empty(Object.FindObjectsOfType<UI_EmoteButton>());
+
+        p = cat.transform.position;
+        TestScene.Do("up " + At(p), "wait 2", "down " + At(p));
+        TestScene.Do(Drag(0.02f, 1, 15));
+        float early = Swing(cat);
+        TestScene.Do(Drag(0.02f, 16, 60));
+        Assert.InRange(Swing(cat), 1, early - 1);
+    }
+
+    [Fact]
     public void TheBinDeletesTheSelectedAssetAndCompleteNeedsOneLeft()
     {
         var scene = EditScreen();

@@ -119,13 +119,15 @@ public class RecordTests
         RecordPanel();
         var other = new Sequence(1) { backgroundId = 3, sequenceLength = 7 };
         Record.currentStory.objects.Add(other);
+        Record.currentStory.objects.Add(null);
         Record.Record();
         TestScene.Do("wait 0.5");
         Record.Record();
 
         var saved = new StoryDataManager().LoadStory(Record.currentStoryFilepath).objects;
-        Assert.Equal((1, "Cat"), (saved[0].backgroundId, saved[0].objects.Single().name));
-        Assert.Equal((3, 7f, 0), (saved[1].backgroundId, saved[1].sequenceLength, saved[1].objects.Count));
+        Assert.Null(saved[0]);
+        Assert.Equal((1, "Cat"), (saved[1].backgroundId, saved[1].objects.Single().name));
+        Assert.Equal((3, 7f, 0), (saved[2].backgroundId, saved[2].sequenceLength, saved[2].objects.Count));
         Assert.Equal(1, new StoryDataManager().LoadStoryMetadataForStorypath(Record.currentStoryFilepath).previewBackgroundId);
     }
 }

@@ -58,6 +58,7 @@ public class StoriesTests
         Assert.Contains("button AcceptBackgroundButton", TestScene.Do("tap NewStorySlotButton", "wait 2", "look"));
         Assert.EndsWith("story_3.story", RecordSequence.Instance.currentStoryFilepath);
 
+        TestScene.Relaunch();
         Save("three", 1);
         Save("four", 1);
         TestScene.Relaunch().Config.m_maxStories = 3;
@@ -115,6 +116,15 @@ public class StoriesTests
         Assert.Contains("[MyStoriesScreen]", seen);
         Assert.DoesNotContain("[NameScreen]", seen);
         Assert.True(UI_Audio.Instance.m_music.isPlaying);
+    }
+
+    [Fact]
+    public void HomeLoadWithNoSavedStoryStartsANewOne()
+    {
+        TestScene.Start();
+        TestScene.Do("tap AcceptTermsButton", "tap LoadButton", "wait 2");
+        Assert.EndsWith("/story_1.story", RecordSequence.Instance.currentStoryFilepath);
+        Assert.Single(RecordSequence.Instance.currentStory.objects);
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 // The story files' rules, through StoryDataManager and EasySerializer as the game uses them.
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -23,11 +24,14 @@ public class StoryFileTests
         var data = new StoryDataManager();
         string first = data.SaveStoryForFilepath(new Story(), new StoryMetadata(), null);
         Assert.True(data.EmptySaveSlotExists());
-        data.SaveStoryForFilepath(new Story(), new StoryMetadata(), null);
+        string second = data.SaveStoryForFilepath(new Story(), new StoryMetadata(), null);
         Assert.False(data.EmptySaveSlotExists());
 
         data.DeleteStory(first, true);
         Assert.True(new StoryDataManager().EmptySaveSlotExists());
+        File.Delete(second + ".meta");
+        data.DeleteStory(second, true);
+        Assert.False(File.Exists(second));
         Assert.EndsWith("story_3.story", new StoryDataManager().FindFirstUnusedStoryFilepath());
     }
 }
