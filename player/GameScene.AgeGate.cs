@@ -10,8 +10,7 @@ public partial class GameScene
     public UI_SwitchableScreen AgeGateScreen, AgeGateSuccess, AgeGateFailure;
     public UI_AgeGate AgeGate;
 
-    // Entries are 40 high and the panels padded by half that, so that a selector's snap to an index
-    // ((index + 1) x height, padding not counted) lands on the same centre as its snap after a scroll.
+    // Entries are 40 high and the panels padded by half that, so entry i is centred at 40 + 40 i.
     const int EntryHeight = 40;
 
     void BuildAgeGate()

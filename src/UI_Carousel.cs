@@ -96,9 +96,8 @@ public class UI_Carousel : MonoBehaviour
         {
             if (zeroToPositive)
             {
-                // positionArray[i + 1] needs at least two pages. With a single page this reads
-                // past the end of the array.
-                if (i == 0 && currentScrollPosition <= positionArray[i + 1]) //If we're at the start of the scroll, and our position is smaller than the second
+                // A single page is always the one found; positionArray[i + 1] needs a second page.
+                if (i == 0 && (valueCount == 1 || currentScrollPosition <= positionArray[i + 1])) //If we're at the start of the scroll, and our position is smaller than the second
                 {
                     found = true;
                     currentIndexValue = i;
@@ -119,7 +118,7 @@ public class UI_Carousel : MonoBehaviour
             {
                 // In the negative layout the test bounds are shifted by half a page, so each
                 // page's span is centred on its snap point.
-                if (i == 0 && currentScrollPosition >= positionArray[i + 1] + (calcValueLength / 2f))
+                if (i == 0 && (valueCount == 1 || currentScrollPosition >= positionArray[i + 1] + (calcValueLength / 2f)))
                 {
                     found = true;
                     currentIndexValue = i;
@@ -149,13 +148,13 @@ public class UI_Carousel : MonoBehaviour
         }
     }
     /// <summary>
-    /// Starts a new lerp without stopping one already running, so two snaps in quick succession can
-    /// both write the position.
+    /// Stops a lerp already running, so that of two snaps in quick succession the newer one wins.
     /// </summary>
     void snapToPoint(float point)
     {
         float firstPoint = m_PanelScroll.GetComponent<RectTransform>().localPosition.x;
         //Lerp to position
+        if (m_lerp != null) StopCoroutine(m_lerp);
         m_lerp = StartCoroutine(lerpToPoint(firstPoint, point, snapTime));
 
         if (currentIndexValue == 0)
@@ -163,7 +162,7 @@ public class UI_Carousel : MonoBehaviour
             ToggleButton(m_leftButton, false);
             ToggleButton(m_rightButton, true);
         }
-        else if (currentIndexValue == m_carouselButtons.Count - 1)
+        else if (currentIndexValue == valueCount - 1)
         {
             ToggleButton(m_leftButton, true);
             ToggleButton(m_rightButton, false);
@@ -266,7 +265,7 @@ public class UI_Carousel : MonoBehaviour
             ToggleButton(m_leftButton, false);
             ToggleButton(m_rightButton, true);
         }
-        if(currentIndexValue == m_carouselButtons.Count - 1)
+        if(currentIndexValue == valueCount - 1)
         {
             ToggleButton(m_leftButton, true);
             ToggleButton(m_rightButton, false);

@@ -142,8 +142,9 @@ public class UI_ScrollSelector : MonoBehaviour
     {
         float currentPosition = m_PanelScroll.GetComponent<RectTransform>().localPosition.y;
         float height = m_values[0].GetComponent<RectTransform>().rect.height;
-        // Padding is not counted here. Example: index 2, height 40 gives 120.
-        float point = (index+1) * height;
+        float topValue = m_PanelScroll.GetComponent<VerticalLayoutGroup>().padding.top;
+        // The centre of the entry, as checkPosition snaps to it. Example: top 100, index 2, height 40 gives 200.
+        float point = topValue + (index * height) + (height/2);
 
 		Debug.Log("Snapping to point in SNAPTOINDEX: " + point);
         if (m_lerp != null) StopCoroutine(m_lerp);

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using com.adobe.mobile;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class AgeGateTests
@@ -18,9 +19,9 @@ public class AgeGateTests
         return scene;
     }
 
-    // Scrolls a selector onto entry index (entries 40 high, entry 0 centred at 40) and lets it snap.
+    // Scrolls a selector onto entry index (entries 40 high, entry 0 centred 20 below the top padding) and lets it snap.
     static void Pick(UI_ScrollSelector s, int index) =>
-        TestScene.Do($"scroll {s.gameObject.name} 0 {40 + 40 * index - s.m_PanelScroll.transform.localPosition.y}", "wait 1");
+        TestScene.Do($"scroll {s.gameObject.name} 0 {s.m_PanelScroll.GetComponent<VerticalLayoutGroup>().padding.top + 20 + 40 * index - s.m_PanelScroll.transform.localPosition.y}", "wait 1");
 
     static void Pick(GameScene s, DateTime d)
     {
@@ -91,6 +92,7 @@ public class AgeGateTests
     {
         var scene = Open();
         var gate = scene.AgeGate;
+        gate.daySelector.m_PanelScroll.GetComponent<VerticalLayoutGroup>().padding.top = 100; // the clamp's snap counts it
         Pick(gate.monthSelector, 2);
         Pick(gate.daySelector, 30);
         Pick(gate.monthSelector, 3);

@@ -135,6 +135,9 @@ public class MiscTests
         Assert.Equal(0, pages.localPosition.x);
         Look("scroll HowToCarousel 300 0");
         Assert.Equal(0, pages.localPosition.x);
+        // Two quick arrow taps: the second snap wins over the first.
+        Look("tap HowToRight", "tap HowToRight");
+        Assert.Equal(-1600, pages.localPosition.x);
     }
 
     [Fact]
