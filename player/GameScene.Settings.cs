@@ -24,7 +24,7 @@ public partial class GameScene
         localisation.m_arabicFont = new Font { name = "ArabicFont" };
         localisation.m_languages = new List<SystemLanguage>();
 
-        // Each language asset: its English name first (lower case, as UI_LanguagePopup compares it), then its own.
+        // Each language asset: its English name first (UI_LanguagePopup reads the language from it), then its own.
         var languages = new List<LocalisedAsset>();
         foreach (var (language, own) in s_languages)
         {

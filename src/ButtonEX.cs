@@ -17,9 +17,9 @@ public class ButtonEX : MonoBehaviour
 
     void OnEnable()
     {
-        // Runs on every enable and adds listeners each time, so repeated enables play the click
-        // more than once.
-        InitialiseButton();
+        // Listeners are added once, when the click source is made, so repeated enables play the
+        // click once.
+        if (!m_source) InitialiseButton();
         //Stop button click blocked by the timer out not called on pause
         if (m_button && !m_button.interactable) m_button.interactable = true;
     }

@@ -33,7 +33,8 @@ public class UI_LanguagePopup : UI_SwitchableScreen {
     }
     public void Initialise(UI_Settings settings)
     {
-        m_buttons = new List<GameObject>();
+        // Kept when it exists, so that SpawnAssets' Clear removes the entries of an earlier opening.
+        if (m_buttons == null) m_buttons = new List<GameObject>();
         initialised = true;
         Open();
         m_settings = settings;
@@ -135,9 +136,8 @@ public class UI_LanguagePopup : UI_SwitchableScreen {
         // So we can see which language is selected
         string forcomparison = lang.m_data.m_info[0].m_text;
         string currentlang = Singleton<LocalisationManager>.Instance.m_currentLanguage.ToString().ToLower();
-        // Compares the lower-cased enum name with the asset's first text, which must be lowercase
-        // for the match to work.
-        if (forcomparison == currentlang)
+        // Compares the lower-cased enum name with the asset's first text, lower-cased too.
+        if (forcomparison.ToLower() == currentlang)
         {
             newobj.GetComponent<UI_LanguageEntry>().Select();
         }

@@ -57,6 +57,14 @@ public class UI_ScreenHandler : Singleton<UI_ScreenHandler>
     }
 
     /// <summary>
+    /// Unsubscribes while disabled, so a later enable does not subscribe a second time.
+    /// </summary>
+    void OnDisable()
+    {
+        e_screenChange -= SwitchOffPreviousScreen;
+    }
+
+    /// <summary>
     /// The event is static, so without unsubscribing it would keep a reference to a destroyed
     /// handler.
     /// </summary>

@@ -1,6 +1,7 @@
 // Settings: sound, the language popup and its rules (saved choice, titles, fonts, right to left),
 // terms and privacy, through the player's scene.
 using System;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -27,7 +28,10 @@ public class SettingsTests
         Assert.Contains("button SoundButton image SoundOff", TestScene.Do("tap SoundButton", "look"));
         Assert.Equal((0, -100f), (PlayerPrefs.GetInt("Audio"), Volume(scene)));
 
+        // Left open and shown again, the list holds each language once.
+        TestScene.Do("tap LanguageButton", "wait 1", "tap SettingsBackButton", "wait 1", Open, "wait 1");
         string popup = TestScene.Do("tap LanguageButton", "wait 1", "look");
+        Assert.Single(Regex.Matches(popup, "label ENGLISH"));
         Assert.Contains("image LanguageSelected label ENGLISH", popup);
         Assert.Contains("image LanguageNotSelected label FRANÇAIS", popup);
         int applied = 0;
