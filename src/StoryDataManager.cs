@@ -144,7 +144,9 @@ public class StoryDataManager {
     /// </summary>
     public string FindFirstUnusedStoryFilepath() {
 
-        // No new path once every slot is taken, as EmptySaveSlotExists counts them.
+        // No new path once every slot is taken, as EmptySaveSlotExists counts them. The files are counted
+        // again, as another manager (My Stories) may have deleted a story since this list was read.
+        PopulateFilepathList();
         if(existingFilepaths.Count >= maxStoryCount){
             return null;
         }

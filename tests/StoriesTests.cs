@@ -81,6 +81,11 @@ public class StoriesTests
         foreach (var file in new[] { path, path + ".meta", path + ".mp4", wav })
             Assert.False(File.Exists(file), file);
         Assert.Equal(1, Count(list, "button NewStorySlotButton"));
+
+        TestScene.Do("tap NewStorySlotButton", "wait 2");
+        Assert.EndsWith("story_2.story", RecordSequence.Instance.currentStoryFilepath);
+        RecordSequence.Instance.SaveStory();
+        Assert.True(File.Exists(RecordSequence.Instance.currentStoryFilepath));
     }
 
     [Fact]
