@@ -1,4 +1,4 @@
-// Job 6, building a scene, through the player's commands: background, asset list and filters, adding
+// Building a scene, through the player's commands: background, asset list and filters, adding
 // with caps, selecting, moving, turning, scaling, expressions and the bin.
 using System.Linq;
 using com.adobe.mobile;

@@ -1,4 +1,4 @@
-// Jobs 16 to 21: screens and popups, links, the video picker, the carousel, small behaviours, and the editor and test tools.
+// Screens and popups, links, the video picker, the carousel, small behaviours, and the editor and test tools.
 using System;
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Jobs 10 and 11: name the finished story, then share its video.
+// Name the finished story, then share its video.
 using System.IO;
 using android.media;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Job 7, recording a scene through the player's commands: permission, countdown, motion, expressions and
+// Recording a scene through the player's commands: permission, countdown, motion, expressions and
 // voice, stop or timeout, the saved story and WAV, playback, the confirm popup and loading the story again.
 using System;
 using System.IO;

@@ -1,4 +1,4 @@
-// Job 1: the first launch and later launches (Startup).
+// The first launch and later launches (Startup).
 using System.IO;
 using com.milazo.android.ppg;
 using UnityEngine;

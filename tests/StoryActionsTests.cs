@@ -1,4 +1,4 @@
-// Job 8, story actions, through the player's commands: the scene list, add scene, edit, play and delete a
+// Story actions, through the player's commands: the scene list, add scene, edit, play and delete a
 // scene, the preview and continue.
 using System.Collections.Generic;
 using System.Linq;
