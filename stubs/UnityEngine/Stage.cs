@@ -76,8 +76,7 @@ public class Camera : Behaviour {
     public float aspect => (float)pixelWidth / pixelHeight;
 
     public Ray ScreenPointToRay(Vector3 p) {
-        Quaternion r = transform.rotation;
-        return new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, nearClipPlane)), r * Vector3.forward);
+        return new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, nearClipPlane)), transform.rotation * Vector3.forward);
     }
     public Vector3 ScreenToWorldPoint(Vector3 p) {
         float sx = (p.x / pixelWidth * 2 - 1) * orthographicSize * aspect, sy = (p.y / pixelHeight * 2 - 1) * orthographicSize;
