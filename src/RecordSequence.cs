@@ -481,12 +481,12 @@ public class RecordSequence : Singleton<RecordSequence> {
         Debug.Log("<color=blue>saving for filepath " + currentStoryFilepath + "</color>");
         dataManager.SaveStoryForFilepath(currentStory, currentStoryMetadata, currentStoryFilepath);
     }
-    public void SaveStoryName(string n) {
+    public void SaveStoryName(string storyName) {
         // Renaming rewrites the whole story file and needs a loaded story and a path.
         if (currentStory == null || currentStoryFilepath == null) {
             return;
         }
-        currentStoryMetadata.name = n;
+        currentStoryMetadata.name = storyName;
         if (dataManager == null) {
             dataManager = new StoryDataManager();
         }
