@@ -440,10 +440,10 @@ public class RecordSequence : Singleton<RecordSequence> {
     {
         for (int i = 0; i < currentStory.objects.Count; i++)
         {
-            var sZero = currentStory.objects[i];
-            for (int j = 0; j < sZero.objects.Count; j++)
+            var seq = currentStory.objects[i];
+            for (int j = 0; j < seq.objects.Count; j++)
             {
-                var assetObject = sZero.objects[j];
+                var assetObject = seq.objects[j];
                 if (assetObject.objects[0].frames.Count > 1)
                     return true;
                 else
