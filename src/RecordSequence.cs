@@ -440,10 +440,10 @@ public class RecordSequence : Singleton<RecordSequence> {
     {
         for (int i = 0; i < currentStory.objects.Count; i++)
         {
-            var sZero = currentStory.objects[i];
-            for (int j = 0; j < sZero.objects.Count; j++)
+            var seq = currentStory.objects[i];
+            for (int j = 0; j < seq.objects.Count; j++)
             {
-                var assetObject = sZero.objects[j];
+                var assetObject = seq.objects[j];
                 if (assetObject.objects[0].frames.Count > 1)
                     return true;
                 else
@@ -481,12 +481,12 @@ public class RecordSequence : Singleton<RecordSequence> {
         Debug.Log("<color=blue>saving for filepath " + currentStoryFilepath + "</color>");
         dataManager.SaveStoryForFilepath(currentStory, currentStoryMetadata, currentStoryFilepath);
     }
-    public void SaveStoryName(string n) {
+    public void SaveStoryName(string storyName) {
         // Renaming rewrites the whole story file and needs a loaded story and a path.
         if (currentStory == null || currentStoryFilepath == null) {
             return;
         }
-        currentStoryMetadata.name = n;
+        currentStoryMetadata.name = storyName;
         if (dataManager == null) {
             dataManager = new StoryDataManager();
         }
