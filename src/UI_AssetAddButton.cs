@@ -54,14 +54,14 @@ public class UI_AssetAddButton : UI_ListedButton, IPointerDownHandler, IPointerE
 		}
 		if (m_object.m_type == SceneAssetObject.assetType.character)
 		{
-			int num = Singleton<Config>.Instance.m_maxCharacters;
+			int maxCharacters = Singleton<Config>.Instance.m_maxCharacters;
 			if (StartupQuality.m_lowQuality)
 			{
 				// Low quality takes two off the character limit, e.g. 6 becomes 4, while props and
 				// effects are halved, e.g. 10 becomes 5.
-				num -= 2;
+				maxCharacters -= 2;
 			}
-			if (Singleton<SceneObjectHandler>.Instance.m_characterCount >= num)
+			if (Singleton<SceneObjectHandler>.Instance.m_characterCount >= maxCharacters)
 			{
 				m_button.interactable = false;
 				m_iconSlot.color = Color.grey;
@@ -74,12 +74,12 @@ public class UI_AssetAddButton : UI_ListedButton, IPointerDownHandler, IPointerE
 		}
 		if (m_object.m_type == SceneAssetObject.assetType.prop)
 		{
-			int num2 = Singleton<Config>.Instance.m_maxProps;
+			int maxProps = Singleton<Config>.Instance.m_maxProps;
 			if (StartupQuality.m_lowQuality)
 			{
-				num2 /= 2;
+				maxProps /= 2;
 			}
-			if (Singleton<SceneObjectHandler>.Instance.m_propCount >= num2)
+			if (Singleton<SceneObjectHandler>.Instance.m_propCount >= maxProps)
 			{
 				m_button.interactable = false;
 				m_iconSlot.color = Color.grey;
@@ -92,12 +92,12 @@ public class UI_AssetAddButton : UI_ListedButton, IPointerDownHandler, IPointerE
 		}
 		if (m_object.m_type == SceneAssetObject.assetType.effect)
 		{
-			int num3 = Singleton<Config>.Instance.m_maxEffects;
+			int maxEffects = Singleton<Config>.Instance.m_maxEffects;
 			if (StartupQuality.m_lowQuality)
 			{
-				num3 /= 2;
+				maxEffects /= 2;
 			}
-			if (Singleton<SceneObjectHandler>.Instance.m_effectCount >= num3)
+			if (Singleton<SceneObjectHandler>.Instance.m_effectCount >= maxEffects)
 			{
 				m_button.interactable = false;
 				m_iconSlot.color = Color.grey;
