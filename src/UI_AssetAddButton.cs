@@ -138,15 +138,15 @@ public class UI_AssetAddButton : UI_ListedButton, IPointerDownHandler, IPointerE
 		startpos.x += Random.Range(-Singleton<Config>.Instance.m_spawnOffset, Singleton<Config>.Instance.m_spawnOffset);
 		startpos.z += Random.Range(-Singleton<Config>.Instance.m_spawnOffset, Singleton<Config>.Instance.m_spawnOffset);
 		startpos.z = 10f;
-		GameObject gameObject = ObjectUtils.SpawnAssetDefaultOffset(m_object.m_prefab);
-		gameObject.transform.position = startpos;
-		SpawnableAsset component = gameObject.GetComponent<SpawnableAsset>();
-		component.Initialise(m_object.m_id, m_object, true);
-		Singleton<SceneObjectHandler>.Instance.AddAsset(component);
+		GameObject spawned = ObjectUtils.SpawnAssetDefaultOffset(m_object.m_prefab);
+		spawned.transform.position = startpos;
+		SpawnableAsset asset = spawned.GetComponent<SpawnableAsset>();
+		asset.Initialise(m_object.m_id, m_object, true);
+		Singleton<SceneObjectHandler>.Instance.AddAsset(asset);
 		// With min greater than max, Random.Range(int,int) still returns a value inside the range;
 		// it only makes the object name unique-ish.
-		int num = Random.Range(200, 100);
-		gameObject.name += num.ToString();
+		int nameSuffix = Random.Range(200, 100);
+		spawned.name += nameSuffix.ToString();
 		Singleton<UI_GameScreenHandler>.Instance.m_bottomBarHandler.AnimFilterOut();
 	}
 
