@@ -78,13 +78,13 @@ public class UI_AgeGate : MonoBehaviour
 		// Born strictly before today minus minAge passes; someone whose birthday is today and who
 		// turns exactly minAge has a date that is not less than dateTimeMinAge, which still holds
 		// a time of day, so it still counts as passed.
-		DateTime d = new DateTime(currentYear, currentMonth, currentDay);
+		DateTime birthDate = new DateTime(currentYear, currentMonth, currentDay);
 		DateTime dateTimeMinAge = DateTime.Now;
 		dateTimeMinAge = dateTimeMinAge.AddYears(minAge * -1);
 
 		Debug.Log("Min Age: "+minAge + ", dateTimeMinAge: "+dateTimeMinAge);
 
-		if (d < dateTimeMinAge)
+		if (birthDate < dateTimeMinAge)
 		{
 			mySwitchableScreen.gameObject.SetActive(false);
 			successScreen.gameObject.SetActive(true);
@@ -144,11 +144,11 @@ public class UI_AgeGate : MonoBehaviour
 		daySelector.m_values.Clear();
 		for (int i = 1; i <= calendarObject.GetDaysInMonth(currentYear, currentMonth); i++)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(dayPrefab);
-			gameObject.transform.SetParent(daySelector.m_PanelScroll.transform);
-			gameObject.GetComponent<UnityEngine.UI.Text>().text = i.ToString();
-			gameObject.transform.localScale = Vector3.one;
-			daySelector.m_values.Add(gameObject.gameObject);
+			GameObject dayEntry = UnityEngine.Object.Instantiate(dayPrefab);
+			dayEntry.transform.SetParent(daySelector.m_PanelScroll.transform);
+			dayEntry.GetComponent<UnityEngine.UI.Text>().text = i.ToString();
+			dayEntry.transform.localScale = Vector3.one;
+			daySelector.m_values.Add(dayEntry.gameObject);
 		}
 	}
 
@@ -166,11 +166,11 @@ public class UI_AgeGate : MonoBehaviour
 		yearSelector.m_values.Clear();
 		for (int i = 0; i < numberOfYears; i++)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(dayPrefab);
-			gameObject.transform.SetParent(yearSelector.m_PanelScroll.transform);
-			gameObject.GetComponent<UnityEngine.UI.Text>().text = (currentYear - i).ToString();
-			gameObject.transform.localScale = Vector3.one;
-			yearSelector.m_values.Add(gameObject.gameObject);
+			GameObject yearEntry = UnityEngine.Object.Instantiate(dayPrefab);
+			yearEntry.transform.SetParent(yearSelector.m_PanelScroll.transform);
+			yearEntry.GetComponent<UnityEngine.UI.Text>().text = (currentYear - i).ToString();
+			yearEntry.transform.localScale = Vector3.one;
+			yearSelector.m_values.Add(yearEntry.gameObject);
 		}
 	}
 
