@@ -126,12 +126,12 @@ public class TutorialUIHandler : Singleton<TutorialUIHandler>
 		}
 	}
 
-	public void ShowHelperText(TutorialData type)
+	public void ShowHelperText(TutorialData tutorial)
 	{
 		base.gameObject.SetActive(value: true);
-		Debug.LogSpam(type.m_type.ToString());
+		Debug.LogSpam(tutorial.m_type.ToString());
 		m_helperTextAnim.gameObject.SetActive(value: true);
-		m_helperTextAnim.SetTrigger(type.m_animation);
+		m_helperTextAnim.SetTrigger(tutorial.m_animation);
 	}
 
 	public void InitialiseTutorialFlags()
@@ -155,8 +155,8 @@ public class TutorialUIHandler : Singleton<TutorialUIHandler>
 	public bool CheckTutorial(tutType type)
 	{
 		// A missing key reads as 0, so a tutorial never fired counts as not done.
-		int @int = PlayerPrefs.GetInt(type.ToString());
-		if (@int == 1)
+		int storedFlag = PlayerPrefs.GetInt(type.ToString());
+		if (storedFlag == 1)
 		{
 			return true;
 		}
