@@ -25,8 +25,8 @@ public class Sharing
         // Null here, on a Java failure, makes the Path.Combine below throw.
         path = GetAndroidExternalStoragePath();
 
-        string path2 = Path.Combine(path, filepath);
-        string path3 = Path.Combine(Application.persistentDataPath, filepath);
+        string galleryPath = Path.Combine(path, filepath);
+        string sourcePath = Path.Combine(Application.persistentDataPath, filepath);
 
         if (!Directory.Exists(path))
         {
@@ -35,15 +35,15 @@ public class Sharing
 
         // An existing gallery copy is overwritten; if the source is missing, a copy already in the
         // gallery still counts as success.
-        if (File.Exists(path3))
+        if (File.Exists(sourcePath))
         {
-            Debug.Log("copying from " + path3 + " to " + path2);
-            File.Copy(path3, path2, true);
+            Debug.Log("copying from " + sourcePath + " to " + galleryPath);
+            File.Copy(sourcePath, galleryPath, true);
         }
 
-        if (!File.Exists(path2))
+        if (!File.Exists(galleryPath))
         {
-            Debug.Log("file not exist at " + path2);
+            Debug.Log("file not exist at " + galleryPath);
             return false;
         }
 
@@ -54,8 +54,8 @@ public class Sharing
         using (AndroidJavaClass classEnv = new AndroidJavaClass("android.os.Environment"))
         using (AndroidJavaObject objEnv = classEnv.CallStatic<AndroidJavaObject>("getExternalStorageDirectory"))
         {
-            Debug.Log("search path : " + path2);
-            classScanner.CallStatic("scanFile", context, new string[] { path2 }, null, null);
+            Debug.Log("search path : " + galleryPath);
+            classScanner.CallStatic("scanFile", context, new string[] { galleryPath }, null, null);
         }
 
         return true;
