@@ -87,8 +87,7 @@ public class StoryDataManager {
 
     public bool EmptySaveSlotExists(){
         // A slot is free only while fewer than maxStoryCount stories exist, e.g. 7 of 8.
-        bool val = existingFilepaths.Count < maxStoryCount;
-        return val;
+        return existingFilepaths.Count < maxStoryCount;
     }
 
 
@@ -120,10 +119,10 @@ public class StoryDataManager {
             foreach(var o in s.objects){
                 if(o.audioFilename != null && o.audioFilename != string.Empty){
                     // Audio filenames are also relative to the persistent data folder.
-                    string path2 = Path.Combine(Application.persistentDataPath, o.audioFilename);
-                    Debug.LogSpam("<color=yellow>prepping to delete audio with path: " + path2 + "</color>");
-                    if(File.Exists(path2)){
-                        File.Delete(path2);
+                    string audioPath = Path.Combine(Application.persistentDataPath, o.audioFilename);
+                    Debug.LogSpam("<color=yellow>prepping to delete audio with path: " + audioPath + "</color>");
+                    if(File.Exists(audioPath)){
+                        File.Delete(audioPath);
                     }
                 }                
             }
