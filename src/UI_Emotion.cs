@@ -89,11 +89,11 @@ public class UI_Emotion : MonoBehaviour
 			// needed.
 			m_spawnedUI = ObjectUtils.SpawnAndParent(m_emoteUI, m_leftHolder.gameObject);
 			int j = 0;
-			foreach (Sprite i in m_asset.m_data.m_emotes){
-				GameObject temp = ObjectUtils.SpawnAndParentUI(m_emoteUIButton, m_spawnedUI);
-				UI_EmoteButton btn = temp.GetComponent<UI_EmoteButton>();
+			foreach (Sprite emote in m_asset.m_data.m_emotes){
+				GameObject buttonObject = ObjectUtils.SpawnAndParentUI(m_emoteUIButton, m_spawnedUI);
+				UI_EmoteButton btn = buttonObject.GetComponent<UI_EmoteButton>();
 				btn.m_UI = this;
-				btn.m_icon.sprite = i;
+				btn.m_icon.sprite = emote;
 				btn.m_id = j;
 				j++;
 			}
