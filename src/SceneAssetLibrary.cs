@@ -8,9 +8,9 @@ public class SceneAssetLibrary : ScriptableObject {
         // IDs follow list order, so reordering, inserting or removing entries shifts the IDs of
         // every later object.
         int i = 0;
-        foreach (SceneAssetObject go in m_objects) {
-            go.m_id = i;
-            Debug.Log(go.name + " id: " + go.m_id);
+        foreach (SceneAssetObject asset in m_objects) {
+            asset.m_id = i;
+            Debug.Log(asset.name + " id: " + asset.m_id);
             i++;
 
         }
