@@ -30,8 +30,7 @@ public class SceneObjectHandler : Singleton<SceneObjectHandler>
                 // Gathers all assets and deletes them.
                 for (int i = 0; i < m_spawnedAssets.Count; i++)
                 {
-                    var obj = m_spawnedAssets[i];
-                    obj.DeSpawnAssetQuick();
+                    m_spawnedAssets[i].DeSpawnAssetQuick();
                 }
                 m_spawnedAssets.Clear();
                 m_spawnedAssets = null;
@@ -127,7 +126,7 @@ public class SceneObjectHandler : Singleton<SceneObjectHandler>
     }
     public void AddAsset(SpawnableAsset asset)
     {
-        if ((m_spawnedAssets == null))
+        if (m_spawnedAssets == null)
         {
             m_spawnedAssets = new List<SpawnableAsset>();
         }
