@@ -21,10 +21,10 @@ public class UI_Audio : Singleton<UI_Audio> {
         }
 
         //It doesnt so make it
-        GameObject obj = ObjectUtils.SpawnAndParent(new GameObject(), gameObject);
-        obj.AddComponent<AudioSource>();
-        obj.name = "UIAudioAsset " + clip.name;
-        AudioSource source = obj.GetComponent<AudioSource>();
+        GameObject sourceObject = ObjectUtils.SpawnAndParent(new GameObject(), gameObject);
+        sourceObject.AddComponent<AudioSource>();
+        sourceObject.name = "UIAudioAsset " + clip.name;
+        AudioSource source = sourceObject.GetComponent<AudioSource>();
         source.outputAudioMixerGroup = m_mixer;
         source.clip = clip;
         source.volume = 0.5f;
@@ -36,16 +36,16 @@ public class UI_Audio : Singleton<UI_Audio> {
     public void ToggleAudio()
     {
         // A missing key reads as 0, so the first toggle turns audio on.
-        int val = PlayerPrefs.GetInt("Audio");
+        int audioSetting = PlayerPrefs.GetInt("Audio");
 
-        if(val == 1)
+        if(audioSetting == 1)
         {
             // -100 dB on the mixer's Volume parameter silences all UI audio routed through this
             // group.
             m_mixer.audioMixer.SetFloat("Volume", -100);
             PlayerPrefs.SetInt("Audio", 0);
         }
-        else if(val == 0)
+        else if(audioSetting == 0)
         {
             m_mixer.audioMixer.SetFloat("Volume", 0);
             PlayerPrefs.SetInt("Audio", 1);
