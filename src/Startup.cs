@@ -235,9 +235,9 @@ public class Startup : MonoBehaviour
             if (plat == AndroidPlatformCheck.Platform.post_5)
             {
                 AndroidJavaObject currentActivity = null;
-                using (var UnityPlayerClass = new AndroidJavaClass("com.milazo.android.ppg.PluginActivity"))
+                using (var pluginActivityClass = new AndroidJavaClass("com.milazo.android.ppg.PluginActivity"))
                 {
-                    currentActivity = UnityPlayerClass.CallStatic<AndroidJavaObject>("getInstance");
+                    currentActivity = pluginActivityClass.CallStatic<AndroidJavaObject>("getInstance");
                     Debug.LogSpam("Checking Pre Init Callback");
                     currentActivity.Call("startNativeRecording");
                     Debug.LogSpam("Checking Post Init Callback");
@@ -254,9 +254,9 @@ public class Startup : MonoBehaviour
             {
                 AndroidJavaObject currentActivity = null;
 
-                using (var UnityPlayerClass = new AndroidJavaClass("com.milazo.android.ppg.PluginActivity"))
+                using (var pluginActivityClass = new AndroidJavaClass("com.milazo.android.ppg.PluginActivity"))
                 {
-                    currentActivity = UnityPlayerClass.CallStatic<AndroidJavaObject>("getInstance");
+                    currentActivity = pluginActivityClass.CallStatic<AndroidJavaObject>("getInstance");
 
                     currentActivity.Call("stopNativeRecording", new AndroidPluginPostFiveInitialRecordCallback());
                 }
@@ -355,14 +355,14 @@ public class Startup : MonoBehaviour
             // Bundled terms are written first so a usable page exists even if a download fails.
             CopyStartingTerms(); // make sure we have a version of the terms and conditions avaliable, even if for some reason the link breaks
 
-            TermsPrivacyLinkObject obj = languageList.GetLanguage(Singleton<LocalisationManager>.Instance.m_currentLanguage);
-            string termsUrl = obj.termsAndConditionsUrl;
+            TermsPrivacyLinkObject links = languageList.GetLanguage(Singleton<LocalisationManager>.Instance.m_currentLanguage);
+            string termsUrl = links.termsAndConditionsUrl;
             WWW termsData = new WWW(termsUrl);
 
             termsDownload = StartCoroutine(WaitForData(termsData, termsAndConditionsFilepath));
 
             // Both files are downloaded from the same terms url field.
-            string privacyUrl = obj.termsAndConditionsUrl;
+            string privacyUrl = links.termsAndConditionsUrl;
             WWW privacyData = new WWW(privacyUrl);
 
             privacyDownload = StartCoroutine(WaitForData(privacyData, privacyPolicyFilepath));
