@@ -54,14 +54,14 @@ public class UI_AssetAddButton : UI_ListedButton, IPointerDownHandler, IPointerE
 		}
 		if (m_object.m_type == SceneAssetObject.assetType.character)
 		{
-			int num = Singleton<Config>.Instance.m_maxCharacters;
+			int maxCharacters = Singleton<Config>.Instance.m_maxCharacters;
 			if (StartupQuality.m_lowQuality)
 			{
 				// Low quality takes two off the character limit, e.g. 6 becomes 4, while props and
 				// effects are halved, e.g. 10 becomes 5.
-				num -= 2;
+				maxCharacters -= 2;
 			}
-			if (Singleton<SceneObjectHandler>.Instance.m_characterCount >= num)
+			if (Singleton<SceneObjectHandler>.Instance.m_characterCount >= maxCharacters)
 			{
 				m_button.interactable = false;
 				m_iconSlot.color = Color.grey;
@@ -74,12 +74,12 @@ public class UI_AssetAddButton : UI_ListedButton, IPointerDownHandler, IPointerE
 		}
 		if (m_object.m_type == SceneAssetObject.assetType.prop)
 		{
-			int num2 = Singleton<Config>.Instance.m_maxProps;
+			int maxProps = Singleton<Config>.Instance.m_maxProps;
 			if (StartupQuality.m_lowQuality)
 			{
-				num2 /= 2;
+				maxProps /= 2;
 			}
-			if (Singleton<SceneObjectHandler>.Instance.m_propCount >= num2)
+			if (Singleton<SceneObjectHandler>.Instance.m_propCount >= maxProps)
 			{
 				m_button.interactable = false;
 				m_iconSlot.color = Color.grey;
@@ -92,12 +92,12 @@ public class UI_AssetAddButton : UI_ListedButton, IPointerDownHandler, IPointerE
 		}
 		if (m_object.m_type == SceneAssetObject.assetType.effect)
 		{
-			int num3 = Singleton<Config>.Instance.m_maxEffects;
+			int maxEffects = Singleton<Config>.Instance.m_maxEffects;
 			if (StartupQuality.m_lowQuality)
 			{
-				num3 /= 2;
+				maxEffects /= 2;
 			}
-			if (Singleton<SceneObjectHandler>.Instance.m_effectCount >= num3)
+			if (Singleton<SceneObjectHandler>.Instance.m_effectCount >= maxEffects)
 			{
 				m_button.interactable = false;
 				m_iconSlot.color = Color.grey;
@@ -138,15 +138,15 @@ public class UI_AssetAddButton : UI_ListedButton, IPointerDownHandler, IPointerE
 		startpos.x += Random.Range(-Singleton<Config>.Instance.m_spawnOffset, Singleton<Config>.Instance.m_spawnOffset);
 		startpos.z += Random.Range(-Singleton<Config>.Instance.m_spawnOffset, Singleton<Config>.Instance.m_spawnOffset);
 		startpos.z = 10f;
-		GameObject gameObject = ObjectUtils.SpawnAssetDefaultOffset(m_object.m_prefab);
-		gameObject.transform.position = startpos;
-		SpawnableAsset component = gameObject.GetComponent<SpawnableAsset>();
-		component.Initialise(m_object.m_id, m_object, true);
-		Singleton<SceneObjectHandler>.Instance.AddAsset(component);
+		GameObject spawned = ObjectUtils.SpawnAssetDefaultOffset(m_object.m_prefab);
+		spawned.transform.position = startpos;
+		SpawnableAsset asset = spawned.GetComponent<SpawnableAsset>();
+		asset.Initialise(m_object.m_id, m_object, true);
+		Singleton<SceneObjectHandler>.Instance.AddAsset(asset);
 		// With min greater than max, Random.Range(int,int) still returns a value inside the range;
 		// it only makes the object name unique-ish.
-		int num = Random.Range(200, 100);
-		gameObject.name += num.ToString();
+		int nameSuffix = Random.Range(200, 100);
+		spawned.name += nameSuffix.ToString();
 		Singleton<UI_GameScreenHandler>.Instance.m_bottomBarHandler.AnimFilterOut();
 	}
 
