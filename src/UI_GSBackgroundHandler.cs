@@ -131,8 +131,8 @@ public class UI_GSBackgroundHandler : MonoBehaviour
 			{
 				for (int i = 0; i < m_buttons.Count; i++)
 				{
-					GameObject obj = m_buttons[i];
-					Destroy(obj);
+					GameObject button = m_buttons[i];
+					Destroy(button);
 				}
 			}
 			m_buttons.Clear();
@@ -143,22 +143,22 @@ public class UI_GSBackgroundHandler : MonoBehaviour
 	/// <summary>
 	/// Spawn button
 	/// </summary>
-	public void SpawnButton (BackgroundObject dat)
+	public void SpawnButton (BackgroundObject background)
 	{
 		// Create button
-		GameObject obj = ObjectUtils.SpawnAndParentUI(m_button, m_holder.gameObject);
+		GameObject button = ObjectUtils.SpawnAndParentUI(m_button, m_holder.gameObject);
 
 		// Get component
-		UI_BackgroundUpdateButton component = obj.GetComponent<UI_BackgroundUpdateButton>();
+		UI_BackgroundUpdateButton updateButton = button.GetComponent<UI_BackgroundUpdateButton>();
 
 		// Update data
-		component.m_background = dat;
+		updateButton.m_background = background;
 
 		// Initialise
-		component.Initialise();
+		updateButton.Initialise();
 
 		// Add to list of spawned assets
-		m_buttons.Add(obj);
+		m_buttons.Add(button);
 	}
 
 	/// <summary>
@@ -178,19 +178,19 @@ public class UI_GSBackgroundHandler : MonoBehaviour
 			BackgroundObject asset = m_library.m_lib[i];
 
 			// Create button
-			GameObject obj = ObjectUtils.SpawnAndParentUI(prefab, parent);
+			GameObject button = ObjectUtils.SpawnAndParentUI(prefab, parent);
 
 			// Add to list of spawned assets
-			m_buttons.Add(obj);
+			m_buttons.Add(button);
 
 			// Get component
-			UI_BackgroundUpdateButton component = obj.GetComponent<UI_BackgroundUpdateButton>();
+			UI_BackgroundUpdateButton updateButton = button.GetComponent<UI_BackgroundUpdateButton>();
 
 			// Update data
-			component.m_background = asset;
+			updateButton.m_background = asset;
 
 			// Initialise
-			component.Initialise();
+			updateButton.Initialise();
 		}
 	}
 }
