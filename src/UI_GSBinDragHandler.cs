@@ -51,8 +51,8 @@ public class UI_GSBinDragHandler : MonoBehaviour, IPointerEnterHandler {
 	/// <summary>
 	/// Enlarge and shrink object
 	/// </summary>
-	public void SetBin (bool bin)
+	public void SetBin (bool big)
 	{
-		m_anim.SetBool("isBig", bin);
+		m_anim.SetBool("isBig", big);
 	}
 }
