@@ -299,10 +299,10 @@ public class UI_GSBottomBar : UI_GSBar
 		if (type == 2)
 		{
 			List<SceneAssetObject> assets = GetAssetsOfType (SceneAssetObject.assetType.effect);
-			List<SceneAssetObject> assets2 = GetAssetsOfType (SceneAssetObject.assetType.fullscreenEffect);
+			List<SceneAssetObject> fullscreenAssets = GetAssetsOfType (SceneAssetObject.assetType.fullscreenEffect);
 			// Fullscreen effects are appended after normal effects, so they appear at the end of
 			// the effects list.
-			foreach (SceneAssetObject obj in assets2) { assets.Add(obj); }
+			foreach (SceneAssetObject asset in fullscreenAssets) { assets.Add(asset); }
 			Populate(assets);
 			filterType = SceneAssetObject.assetType.effect.ToString();
 		}
@@ -413,11 +413,11 @@ public class UI_GSBottomBar : UI_GSBar
 		List<SceneAssetObject> list = new List<SceneAssetObject>();
 
 		// Filters the SceneObjectHandler's current list, keeping the library order.
-		foreach (SceneAssetObject obj in SceneObjectHandler.Instance.m_currentList.m_objects)
+		foreach (SceneAssetObject asset in SceneObjectHandler.Instance.m_currentList.m_objects)
 		{
-			if (obj.m_type == type)
+			if (asset.m_type == type)
 			{
-				list.Add(obj);
+				list.Add(asset);
 			}
 		}
 
@@ -493,9 +493,9 @@ public class UI_GSBottomBar : UI_GSBar
 		{
 			if (m_spawnedItems.Count > 0)
 			{
-				foreach (GameObject obj in m_spawnedItems)
+				foreach (GameObject item in m_spawnedItems)
 				{
-					Destroy(obj);
+					Destroy(item);
 				}
 			}
 			m_spawnedItems.Clear();
@@ -508,7 +508,7 @@ public class UI_GSBottomBar : UI_GSBar
 		int assets = 0;
 			// All buttons are spawned within a single frame; only the scroll animation that
 			// follows spreads across frames.
-			foreach (SceneAssetObject obj in list)
+			foreach (SceneAssetObject asset in list)
 			{
 				GameObject clone = ObjectUtils.SpawnAndParentUI(m_buttonPrefab, m_holder.gameObject);
 
@@ -519,7 +519,7 @@ public class UI_GSBottomBar : UI_GSBar
 				UpdateAssetMask(cloneScript.m_iconSlot.gameObject);
 
 				cloneScript.m_scroll = m_bottomScroll;
-				cloneScript.m_object = obj;
+				cloneScript.m_object = asset;
 				cloneScript.Initialise();
 
 				assets++;
