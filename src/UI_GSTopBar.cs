@@ -204,14 +204,14 @@ public class UI_GSTopBar : UI_GSBar
     #endregion
     #region Sequence Selection
     public UI_SequenceSelectionButton AddSequence(Sequence sequence, bool select){
-        GameObject temp = ObjectUtils.SpawnAndParentUI(buttonPrefab, holder.gameObject);
-        UI_SequenceSelectionButton butt = temp.GetComponent<UI_SequenceSelectionButton>();
-        butt.Initialise(sequence, this, select);
-        m_spawnedButtons.Add(butt);
+        GameObject buttonObject = ObjectUtils.SpawnAndParentUI(buttonPrefab, holder.gameObject);
+        UI_SequenceSelectionButton button = buttonObject.GetComponent<UI_SequenceSelectionButton>();
+        button.Initialise(sequence, this, select);
+        m_spawnedButtons.Add(button);
         // The add button is destroyed at the start of LoadButtonList, so this logs a warning
         // during that rebuild.
         ArrangeAddButton();
-        return butt;
+        return button;
     }
     
     private void SortSequenceSelectionButtons(){
@@ -233,10 +233,10 @@ public class UI_GSTopBar : UI_GSBar
         sequenceCount = 0;
         if (m_spawnedButtons != null) {
             for (int i = 0; i < m_spawnedButtons.Count; i++){
-                UI_SequenceSelectionButton butt = m_spawnedButtons[i];
+                UI_SequenceSelectionButton button = m_spawnedButtons[i];
                 // The rollout drops its static event handler before its button is destroyed.
-                butt.m_rollout.Deregister();
-                Destroy(butt.gameObject);
+                button.m_rollout.Deregister();
+                Destroy(button.gameObject);
             }
             m_spawnedButtons.Clear();
             m_spawnedButtons = null;
@@ -269,11 +269,11 @@ public class UI_GSTopBar : UI_GSBar
         if (!RecordSequence.Instance.currentSequence.hasBeenRecorded){
             return;
         }
-        GameObject temp = ObjectUtils.SpawnAndParentUI(m_placeholder, holder.gameObject);
-        m_spawnedAddButton = temp;
+        GameObject addButtonObject = ObjectUtils.SpawnAndParentUI(m_placeholder, holder.gameObject);
+        m_spawnedAddButton = addButtonObject;
         ArrangeAddButton();
-        UI_SequenceAddButton butt = temp.GetComponent<UI_SequenceAddButton>();
-        butt.Initialise(this);
+        UI_SequenceAddButton addButton = addButtonObject.GetComponent<UI_SequenceAddButton>();
+        addButton.Initialise(this);
     }
     #endregion
     #region Toggle Visibility
