@@ -176,7 +176,7 @@ public class UI_GameScreenHandler : Singleton<UI_GameScreenHandler>
     }
 
     //Leave the game and return to home
-    public void CloseAndSwitch(GameObject obj)
+    public void CloseAndSwitch(GameObject screen)
     {
         m_returnPopup.gameObject.SetActive(false);
         // Drop pointer targets before the scene objects are cleared so no gesture keeps acting on
@@ -187,7 +187,7 @@ public class UI_GameScreenHandler : Singleton<UI_GameScreenHandler>
         SceneObjectHandler.Instance.ClearGame();
         Singleton<UI_ScreenHandler>.Instance.ShowUIBackground();
         CameraShake.Instance.SetGreyScale(false);
-        m_screen.GoToScreen(obj);
+        m_screen.GoToScreen(screen);
     }
 
     //Deletion of objects
@@ -270,10 +270,10 @@ public class UI_GameScreenHandler : Singleton<UI_GameScreenHandler>
     }
 
     //Show a return home popup
-    public void ShowReturnPopup(UI_ReturnHomePopup.destination home)
+    public void ShowReturnPopup(UI_ReturnHomePopup.destination target)
     {
         m_returnPopup.Open();
-        m_returnPopup.GetComponent<UI_ReturnHomePopup>().Initialise(home);
+        m_returnPopup.GetComponent<UI_ReturnHomePopup>().Initialise(target);
     }
 
     //Start naming the final video

@@ -14,9 +14,9 @@ public class UI_ReturnHomePopup : MonoBehaviour
     public UI_GameScreenHandler m_handler;
     public destination m_goesHome;
 
-    public void Initialise(destination home)
+    public void Initialise(destination target)
     {
-        m_goesHome = home;
+        m_goesHome = target;
 
         // Listeners are cleared each time, otherwise reopening the popup would stack several
         // destinations on one confirm button.
