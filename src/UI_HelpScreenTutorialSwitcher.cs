@@ -12,6 +12,6 @@ public class UI_HelpScreenTutorialSwitcher : StateMachineBehaviour
 		{
 			Singleton<UI_ScreenHandler>.Instance.m_help.ComeBackToHelp();
 		}
-		TutorialUIHandler.Instance.m_blocker.SetActive(value: false);
+		TutorialUIHandler.Instance.m_blocker.SetActive(false);
 	}
 }
