@@ -130,16 +130,16 @@ public class UI_LanguagePopup : UI_SwitchableScreen {
     }
     public void AddLanguage(LocalisedAsset lang, int id)
     {
-        GameObject newobj = ObjectUtils.SpawnAndParentUI(m_prefab, m_holder.gameObject);
-        m_buttons.Add(newobj);
-        newobj.GetComponent<UI_LanguageEntry>().Initialise(m_settings,this, lang.getNativelanguageTitle(), id, lang);
+        GameObject button = ObjectUtils.SpawnAndParentUI(m_prefab, m_holder.gameObject);
+        m_buttons.Add(button);
+        button.GetComponent<UI_LanguageEntry>().Initialise(m_settings,this, lang.getNativelanguageTitle(), id, lang);
         // So we can see which language is selected
         string forcomparison = lang.m_data.m_info[0].m_text;
         string currentlang = Singleton<LocalisationManager>.Instance.m_currentLanguage.ToString().ToLower();
         // Compares the lower-cased enum name with the asset's first text, lower-cased too.
         if (forcomparison.ToLower() == currentlang)
         {
-            newobj.GetComponent<UI_LanguageEntry>().Select();
+            button.GetComponent<UI_LanguageEntry>().Select();
         }
 
     }
