@@ -62,8 +62,8 @@ public class UI_NameStory : MonoBehaviour
         UI_SwitchableScreen myScreen = GetComponent<UI_SwitchableScreen>();
 
 
-		string deviceModel = SystemInfo.operatingSystem;
-		var platform = AndroidPlatformCheck.GetPlatform(deviceModel);
+		string operatingSystem = SystemInfo.operatingSystem;
+		var platform = AndroidPlatformCheck.GetPlatform(operatingSystem);
 
 		// iOS goes straight home and skips the share screen.
 		if (platform == AndroidPlatformCheck.Platform.IOS) {
@@ -82,20 +82,20 @@ public class UI_NameStory : MonoBehaviour
 	{
 		for (int i = 0; i < m_lists.Count; i++)
 		{
-			BlacklistObject chk = m_lists[i];
+			BlacklistObject list = m_lists[i];
 
-			if (chk.m_lang == Application.systemLanguage) {
-				return chk;
+			if (list.m_lang == Application.systemLanguage) {
+				return list;
 			}
 
 		}
 
 		for (int i = 0; i < m_lists.Count; i++)
 		{
-			BlacklistObject chk = m_lists[i];
+			BlacklistObject list = m_lists[i];
 
-			if (chk.m_lang == SystemLanguage.English) {
-				return chk;
+			if (list.m_lang == SystemLanguage.English) {
+				return list;
 			}
 
 		}
@@ -132,15 +132,15 @@ public class UI_NameStory : MonoBehaviour
 		CheckInput(m_inputField.text);
 	}
 
-	bool CheckAgainstList(string input, BlacklistObject obj)
+	bool CheckAgainstList(string input, BlacklistObject blacklist)
 	{
-		for (int i = 0; i < obj.m_list.Count; i++)
+		for (int i = 0; i < blacklist.m_list.Count; i++)
 		{
-			string chk = obj.m_list[i];
+			string word = blacklist.m_list[i];
 
 			// Case-insensitive substring match, so a listed word inside a longer word also
 			// rejects.
-			if (input.ToLower().Contains(chk.ToLower())) {
+			if (input.ToLower().Contains(word.ToLower())) {
 				return true;
 			}
 		}
