@@ -101,24 +101,24 @@ public class UI_ScreenHandler : Singleton<UI_ScreenHandler>
         m_current = newScreen.GetComponent<UI_SwitchableScreen>();
 
         // Search for current active screen and store it. Should be first time set to default
-        foreach (GameObject screens in m_Screens)
+        foreach (GameObject screen in m_Screens)
         {
             // If several screens are active, the last one in the list wins; the new screen is never
             // the outgoing one, even while its own Out animation still runs.
-            if (screens.activeInHierarchy && screens != newScreen)
+            if (screen.activeInHierarchy && screen != newScreen)
             {
-                m_previousScreen = screens;
+                m_previousScreen = screen;
             }
         }
 
         // Disable all screens except the new screen
-        foreach (GameObject screens in m_Screens)
+        foreach (GameObject screen in m_Screens)
         {
             // The outgoing screen is left active here; SwitchOffPreviousScreen turns it off once
             // its animation has finished.
-            if (screens != m_previousScreen)
+            if (screen != m_previousScreen)
             {
-                screens.SetActive(false);
+                screen.SetActive(false);
             }
         }
 
@@ -202,27 +202,27 @@ public class UI_ScreenHandler : Singleton<UI_ScreenHandler>
     }
 
     /// <summary>
-    /// Hides every screen, including ones that are already hidden, then shows obj without animating
-    /// it. It also resets the background to the default one.
+    /// Hides every screen, including ones that are already hidden, then shows initialScreen
+    /// without animating it. It also resets the background to the default one.
     /// </summary>
-    public void ShowInitialScreen(GameObject obj)
+    public void ShowInitialScreen(GameObject initialScreen)
     {
         // Get rid of all screens
-        foreach(GameObject objects in m_Screens)
+        foreach(GameObject screen in m_Screens)
         {
-            if(objects != null)
+            if(screen != null)
             {
-                objects.SetActive(false);
+                screen.SetActive(false);
             }
         }
-        obj.SetActive(true);
+        initialScreen.SetActive(true);
         ShowUIBackground();
-        m_current = obj.GetComponent<UI_SwitchableScreen>();
+        m_current = initialScreen.GetComponent<UI_SwitchableScreen>();
     }
 
-    public void ShowPopup(GameObject obj)
+    public void ShowPopup(GameObject popup)
     {
-        obj.SetActive(true);
+        popup.SetActive(true);
     }
 
     public delegate void d_UIHandler();
