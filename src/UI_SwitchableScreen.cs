@@ -131,10 +131,10 @@ public class UI_SwitchableScreen : MonoBehaviour
     {
         Singleton<UI_ScreenHandler>.Instance.SwitchToPrevious();
     }
-    public virtual void GoToScreen(GameObject obj)
+    public virtual void GoToScreen(GameObject screen)
     {
         UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(null);
-        Singleton<UI_ScreenHandler>.Instance.SwitchTo(obj);
+        Singleton<UI_ScreenHandler>.Instance.SwitchTo(screen);
     }
     public virtual void OpenScreen(UI_SwitchableScreen screen)
     {
