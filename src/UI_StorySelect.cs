@@ -28,15 +28,15 @@ public class UI_StorySelect : UI_SwitchableScreen
         // Runs before GetFiles so the listing reflects the removal.
         m_manager.RemoveIncompleteStories();
         
-        List<string> fileNames = m_manager.GetFiles();
-        for (int i = 0; i < fileNames.Count; i++)
+        List<string> filePaths = m_manager.GetFiles();
+        for (int i = 0; i < filePaths.Count; i++)
         {
-            string str = fileNames[i];
-            SpawnStoryElement(str);
+            string path = filePaths[i];
+            SpawnStoryElement(path);
         }
         // Spawns m_maxStories minus saved count buttons. With 5 slots and 3 files, i runs 1 then
         // 0, giving 2. With as many files as slots or more, none.
-        for (int i = Singleton<Config>.Instance.m_maxStories - fileNames.Count - 1; i >= 0; i--)
+        for (int i = Singleton<Config>.Instance.m_maxStories - filePaths.Count - 1; i >= 0; i--)
         {
             SpawnNewStoryButton();
         }
@@ -67,13 +67,13 @@ public class UI_StorySelect : UI_SwitchableScreen
         m_buttons.Add(button);
     }
 
-    public void SpawnStoryElement(string str)
+    public void SpawnStoryElement(string path)
     {
-        StoryMetadata data = m_manager.LoadStoryMetadataForStorypath(str);
+        StoryMetadata data = m_manager.LoadStoryMetadataForStorypath(path);
 
         GameObject btn = ObjectUtils.SpawnAndParentUI(m_storyButton, m_storyHolder.gameObject);
         UI_StorySelectButton storyButton = btn.GetComponent<UI_StorySelectButton>();
-        storyButton.Initialise(data, this, str);
+        storyButton.Initialise(data, this, path);
         m_buttons.Add(btn);
     }
 
