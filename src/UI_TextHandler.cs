@@ -20,13 +20,11 @@ public class UI_TextHandler : MonoBehaviour
   {
     if (m_type == textType.allCaps)
     {
-        string str = m_text.text;
-        m_text.text = str.ToUpper();
+        m_text.text = m_text.text.ToUpper();
     }
     if (m_type == textType.allLower)
     {
-        string str = m_text.text;
-        m_text.text = str.ToLower();
+        m_text.text = m_text.text.ToLower();
     }
   }
 }
