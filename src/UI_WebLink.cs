@@ -47,9 +47,9 @@ public class UI_WebLink : MonoBehaviour {
     {
         // Both parts are escaped so spaces and symbols such as & in the subject or body don't
         // break the mailto query.
-        string email = Uri.EscapeDataString(mailToSubject.m_data.getString());
+        string subject = Uri.EscapeDataString(mailToSubject.m_data.getString());
         string body = Uri.EscapeDataString(mailToBody);
-        Application.OpenURL("mailto:" + mailToReciever + "?subject=" + email  + "&body=" + body );
+        Application.OpenURL("mailto:" + mailToReciever + "?subject=" + subject  + "&body=" + body );
         Debug.Log("Email Time");
     }
     public void OpenRateLink()
