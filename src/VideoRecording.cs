@@ -38,9 +38,9 @@ public class VideoRecording
                 AndroidJavaObject currentActivity = null;
                 if (currentActivity == null)
                 {
-                    using (var UnityPlayerClass = new AndroidJavaClass("com.milazo.android.ppg.PluginActivity"))
+                    using (var pluginActivityClass = new AndroidJavaClass("com.milazo.android.ppg.PluginActivity"))
                     {
-                        currentActivity = UnityPlayerClass.CallStatic<AndroidJavaObject>("getInstance");
+                        currentActivity = pluginActivityClass.CallStatic<AndroidJavaObject>("getInstance");
 
                         currentActivity.Call("initialisePluginDependencies", new AndroidPluginInitialiseCallback());
                     }
@@ -72,9 +72,9 @@ public class VideoRecording
 
                 AndroidJavaObject currentActivity = null;
 
-                using (var UnityPlayerClass = new AndroidJavaClass("com.milazo.android.ppg.PluginActivity"))
+                using (var pluginActivityClass = new AndroidJavaClass("com.milazo.android.ppg.PluginActivity"))
                 {
-                    currentActivity = UnityPlayerClass.CallStatic<AndroidJavaObject>("getInstance");
+                    currentActivity = pluginActivityClass.CallStatic<AndroidJavaObject>("getInstance");
 
                     currentActivity.Call("startNativeRecording");
                 }
@@ -110,9 +110,9 @@ public class VideoRecording
             {
                 AndroidJavaObject currentActivity = null;
 
-                using (var UnityPlayerClass = new AndroidJavaClass("com.milazo.android.ppg.PluginActivity"))
+                using (var pluginActivityClass = new AndroidJavaClass("com.milazo.android.ppg.PluginActivity"))
                 {
-                    currentActivity = UnityPlayerClass.CallStatic<AndroidJavaObject>("getInstance");
+                    currentActivity = pluginActivityClass.CallStatic<AndroidJavaObject>("getInstance");
 
                     // The native file is moved into persistent data by the callback once the
                     // plugin reports success.
@@ -131,9 +131,9 @@ public class VideoRecording
 
                 AndroidJavaObject currentActivity = null;
 
-                using (var UnityPlayerClass = new AndroidJavaClass("com.milazo.android.ppg.PluginActivity"))
+                using (var pluginActivityClass = new AndroidJavaClass("com.milazo.android.ppg.PluginActivity"))
                 {
-                    currentActivity = UnityPlayerClass.CallStatic<AndroidJavaObject>("getInstance");
+                    currentActivity = pluginActivityClass.CallStatic<AndroidJavaObject>("getInstance");
 
                     // The audio list must exist before processRecordedFrames is called, as its
                     // path is passed to the plugin.
