@@ -210,11 +210,11 @@ class AndroidPluginPostFiveCallback : AndroidJavaProxy
     public void onSuccess(string videoPath)
     {
         Debug.LogSpam("ENTER callback onSuccess: " + videoPath);
-        var nativevideoname = Singleton<RecordSequence>.Instance.currentStoryMetadata.videoFilepath;
+        var ourVideoFilename = Singleton<RecordSequence>.Instance.currentStoryMetadata.videoFilepath;
 
-        Debug.LogSpam("SUCCESS - our own video filename is " + nativevideoname);
+        Debug.LogSpam("SUCCESS - our own video filename is " + ourVideoFilename);
 
-        string ourVideoPath = Path.Combine(Application.persistentDataPath, nativevideoname);
+        string ourVideoPath = Path.Combine(Application.persistentDataPath, ourVideoFilename);
 
 
         // If the plugin's file is missing nothing is copied, and the story keeps a video path with
