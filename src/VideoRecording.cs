@@ -38,9 +38,9 @@ public class VideoRecording
                 AndroidJavaObject currentActivity = null;
                 if (currentActivity == null)
                 {
-                    using (var UnityPlayerClass = new AndroidJavaClass("com.milazo.android.ppg.PluginActivity"))
+                    using (var pluginActivityClass = new AndroidJavaClass("com.milazo.android.ppg.PluginActivity"))
                     {
-                        currentActivity = UnityPlayerClass.CallStatic<AndroidJavaObject>("getInstance");
+                        currentActivity = pluginActivityClass.CallStatic<AndroidJavaObject>("getInstance");
 
                         currentActivity.Call("initialisePluginDependencies", new AndroidPluginInitialiseCallback());
                     }
@@ -72,9 +72,9 @@ public class VideoRecording
 
                 AndroidJavaObject currentActivity = null;
 
-                using (var UnityPlayerClass = new AndroidJavaClass("com.milazo.android.ppg.PluginActivity"))
+                using (var pluginActivityClass = new AndroidJavaClass("com.milazo.android.ppg.PluginActivity"))
                 {
-                    currentActivity = UnityPlayerClass.CallStatic<AndroidJavaObject>("getInstance");
+                    currentActivity = pluginActivityClass.CallStatic<AndroidJavaObject>("getInstance");
 
                     currentActivity.Call("startNativeRecording");
                 }
@@ -110,9 +110,9 @@ public class VideoRecording
             {
                 AndroidJavaObject currentActivity = null;
 
-                using (var UnityPlayerClass = new AndroidJavaClass("com.milazo.android.ppg.PluginActivity"))
+                using (var pluginActivityClass = new AndroidJavaClass("com.milazo.android.ppg.PluginActivity"))
                 {
-                    currentActivity = UnityPlayerClass.CallStatic<AndroidJavaObject>("getInstance");
+                    currentActivity = pluginActivityClass.CallStatic<AndroidJavaObject>("getInstance");
 
                     // The native file is moved into persistent data by the callback once the
                     // plugin reports success.
@@ -131,9 +131,9 @@ public class VideoRecording
 
                 AndroidJavaObject currentActivity = null;
 
-                using (var UnityPlayerClass = new AndroidJavaClass("com.milazo.android.ppg.PluginActivity"))
+                using (var pluginActivityClass = new AndroidJavaClass("com.milazo.android.ppg.PluginActivity"))
                 {
-                    currentActivity = UnityPlayerClass.CallStatic<AndroidJavaObject>("getInstance");
+                    currentActivity = pluginActivityClass.CallStatic<AndroidJavaObject>("getInstance");
 
                     // The audio list must exist before processRecordedFrames is called, as its
                     // path is passed to the plugin.
@@ -210,11 +210,11 @@ class AndroidPluginPostFiveCallback : AndroidJavaProxy
     public void onSuccess(string videoPath)
     {
         Debug.LogSpam("ENTER callback onSuccess: " + videoPath);
-        var nativevideoname = Singleton<RecordSequence>.Instance.currentStoryMetadata.videoFilepath;
+        var ourVideoFilename = Singleton<RecordSequence>.Instance.currentStoryMetadata.videoFilepath;
 
-        Debug.LogSpam("SUCCESS - our own video filename is " + nativevideoname);
+        Debug.LogSpam("SUCCESS - our own video filename is " + ourVideoFilename);
 
-        string ourVideoPath = Path.Combine(Application.persistentDataPath, nativevideoname);
+        string ourVideoPath = Path.Combine(Application.persistentDataPath, ourVideoFilename);
 
 
         // If the plugin's file is missing nothing is copied, and the story keeps a video path with
