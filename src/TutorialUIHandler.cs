@@ -32,7 +32,7 @@ public class TutorialUIHandler : Singleton<TutorialUIHandler>
 		// Instance is set here rather than through Singleton, so other code reads it only after
 		// Start has run.
 		Instance = this;
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 		m_blocker.SetActive(false);
 	}
 
@@ -46,7 +46,7 @@ public class TutorialUIHandler : Singleton<TutorialUIHandler>
 		// Always shows the charMove entry and does not check the saved flags, so it replays every
 		// time it is called.
 		m_currentTutorial = GetTutorialData(tutType.charMove);
-		base.gameObject.SetActive(true);
+		gameObject.SetActive(true);
 		FireTutorial();
 		m_currentAnimtut++;
 	}
@@ -74,7 +74,7 @@ public class TutorialUIHandler : Singleton<TutorialUIHandler>
 
 	public void ShowTutorial(tutType type)
 	{
-		base.gameObject.SetActive(true);
+		gameObject.SetActive(true);
 		m_currentTutorial = GetTutorialData(type);
 		ShowHelperText(m_currentTutorial);
 		// The hand is only queued when tutorials overall are not done and this type's flag is
@@ -90,7 +90,7 @@ public class TutorialUIHandler : Singleton<TutorialUIHandler>
 	public void ForceShowTutorial(tutType type)
 	{
 		m_currentTutorial = GetTutorialData(type);
-		base.gameObject.SetActive(true);
+		gameObject.SetActive(true);
 		foreach (TutorialData tutorial in m_tutorials)
 		{
 			if (tutorial.m_type == type)
@@ -118,8 +118,8 @@ public class TutorialUIHandler : Singleton<TutorialUIHandler>
 		// Unsubscribes itself so one ready event fires the tutorial only once.
 		UI_TutorialTrigger.e_ready -= FireTutorial;
 		// Marks the tutorial as seen as soon as it fires, before the user finishes it.
-		SetTut(m_currentTutorial.m_type, on: true);
-		Singleton<CameraShake>.Instance.SetGreyScale(on: false);
+		SetTut(m_currentTutorial.m_type, true);
+		Singleton<CameraShake>.Instance.SetGreyScale(false);
 		if (m_currentTutorial.m_type == tutType.addCharacters)
 		{
 			m_currentAnimtut = 1;
@@ -128,9 +128,9 @@ public class TutorialUIHandler : Singleton<TutorialUIHandler>
 
 	public void ShowHelperText(TutorialData tutorial)
 	{
-		base.gameObject.SetActive(value: true);
+		gameObject.SetActive(true);
 		Debug.LogSpam(tutorial.m_type.ToString());
-		m_helperTextAnim.gameObject.SetActive(value: true);
+		m_helperTextAnim.gameObject.SetActive(true);
 		m_helperTextAnim.SetTrigger(tutorial.m_animation);
 	}
 
@@ -141,7 +141,7 @@ public class TutorialUIHandler : Singleton<TutorialUIHandler>
 		for (int i = 0; i < length; i++)
 		{
 			tutType type = (tutType)i;
-			SetTut(type, on: false);
+			SetTut(type, false);
 		}
 	}
 

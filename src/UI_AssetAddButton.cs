@@ -28,7 +28,7 @@ public class UI_AssetAddButton : UI_ListedButton, IPointerDownHandler, IPointerE
 
 	public override void Initialise()
 	{
-		m_scale = base.transform.localScale;
+		m_scale = transform.localScale;
 		if (m_button == null)
 		{
 			m_button = GetComponent<Button>();
@@ -158,7 +158,7 @@ public class UI_AssetAddButton : UI_ListedButton, IPointerDownHandler, IPointerE
 
 	public void Update()
 	{
-		if (UnityEngine.Input.GetMouseButtonUp(0))
+		if (Input.GetMouseButtonUp(0))
 		{
 			isDragging = false;
 			// Clearing hasSpawned on release lets the next press start a new drag.
@@ -167,13 +167,13 @@ public class UI_AssetAddButton : UI_ListedButton, IPointerDownHandler, IPointerE
 		if (m_draggable != null)
 		{
 			m_draggable.transform.position = Singleton<Pointer>.Instance.m_mousePosition;
-			if (UnityEngine.Input.GetMouseButtonUp(0))
+			if (Input.GetMouseButtonUp(0))
 			{
 				DestroyDragable();
 			}
 			// Dragging back below the button's height plus m_maxYHeight cancels the drag without
 			// spawning.
-			if (UnityEngine.Input.mousePosition.y < base.transform.position.y + Singleton<Config>.Instance.m_maxYHeight)
+			if (Input.mousePosition.y < transform.position.y + Singleton<Config>.Instance.m_maxYHeight)
 			{
 				DestroyDragable();
 			}
@@ -185,7 +185,7 @@ public class UI_AssetAddButton : UI_ListedButton, IPointerDownHandler, IPointerE
 		if (m_draggable != null)
 		{
 			// Spawns only when released above that threshold.
-			if (UnityEngine.Input.mousePosition.y > base.transform.position.y + Singleton<Config>.Instance.m_maxYHeight)
+			if (Input.mousePosition.y > transform.position.y + Singleton<Config>.Instance.m_maxYHeight)
 			{
 				SpawnPrefab(m_draggable.transform.position);
 			}
@@ -217,7 +217,7 @@ public class UI_AssetAddButton : UI_ListedButton, IPointerDownHandler, IPointerE
 	private void SpawnDraggable()
 	{
 		GetComponent<ButtonEX>().Play();
-		m_draggable = ObjectUtils.SpawnAndParentUI(base.gameObject, Singleton<UI_GameScreenHandler>.Instance.gameObject);
+		m_draggable = ObjectUtils.SpawnAndParentUI(gameObject, Singleton<UI_GameScreenHandler>.Instance.gameObject);
 		m_draggable.GetComponent<Button>().interactable = false;
 		AutoDestruct autoDestruct = m_draggable.AddComponent<AutoDestruct>();
 		// The copy destroys itself after 15 seconds if it is never released.

@@ -37,7 +37,7 @@ public class UI_BackgroundUpdateButton : UI_ListedButton
 
 	public void AddBackground()
 	{
-		Singleton<BackgroundManager>.Instance.SetBackground(m_background.m_id, isStart: true);
+		Singleton<BackgroundManager>.Instance.SetBackground(m_background.m_id, true);
 		Singleton<RecordSequence>.Instance.currentSequence.backgroundId = m_background.m_id;
 		isSelected = true;
 		// This raises the event on every button, this one too, so Deselect below must leave the
@@ -61,12 +61,12 @@ public class UI_BackgroundUpdateButton : UI_ListedButton
 		{
 			if (GetComponent<Animator>().GetBool("Selected"))
 			{
-				GetComponent<Animator>().SetBool("Selected", value: false);
+				GetComponent<Animator>().SetBool("Selected", false);
 			}
 		}
 		else if (!GetComponent<Animator>().GetBool("Selected"))
 		{
-			GetComponent<Animator>().SetBool("Selected", value: true);
+			GetComponent<Animator>().SetBool("Selected", true);
 		}
 		// Cleared after the animator is updated, so the chosen button keeps its Selected state
 		// while its flag resets; AddBackground then puts the selected border back.
