@@ -148,7 +148,7 @@ public class UI_AgeGate : MonoBehaviour
 			dayEntry.transform.SetParent(daySelector.m_PanelScroll.transform);
 			dayEntry.GetComponent<UnityEngine.UI.Text>().text = i.ToString();
 			dayEntry.transform.localScale = Vector3.one;
-			daySelector.m_values.Add(dayEntry.gameObject);
+			daySelector.m_values.Add(dayEntry);
 		}
 	}
 
@@ -170,7 +170,7 @@ public class UI_AgeGate : MonoBehaviour
 			yearEntry.transform.SetParent(yearSelector.m_PanelScroll.transform);
 			yearEntry.GetComponent<UnityEngine.UI.Text>().text = (currentYear - i).ToString();
 			yearEntry.transform.localScale = Vector3.one;
-			yearSelector.m_values.Add(yearEntry.gameObject);
+			yearSelector.m_values.Add(yearEntry);
 		}
 	}
 
